@@ -1,0 +1,43 @@
+namespace Renritia.Common
+{
+    /// <summary>
+    /// Values are numbered implicitly from 0, so inserting or reordering members changes every
+    /// later member's numeric value.
+    /// </summary>
+    public enum ParameterType
+    {
+        Monitor_HVAC,
+        Monitor_PowerUnit,
+        Monitor_DPF,
+        Monitor_DiagnosticCode,
+        Monitor_CAH,
+        Monitor_All,
+        Configurations_Config,
+        Configurations_Functional,
+        Configurations_All
+    }
+
+    /// <summary>
+    /// Numbered implicitly from 0 (None is 0, Watt is 15). Add new units at the end so existing
+    /// numbers keep their meaning.
+    /// </summary>
+    public enum ParameterUnitType
+    {
+        None,
+        Temperature,
+        Pressure,
+        Voltage,
+        Switch,
+        Other,
+        Hours,
+        Float_Delta_Temp,
+        Float_Range_Temp,
+        Float_Temp,
+        Float_Delta_Temp_Special,
+        Float_Temp_Special,
+        Float_Temp_Setpoint_Special,
+        Int32_Off_Time_Special,
+        Frequency,
+        Watt
+    }
+}
