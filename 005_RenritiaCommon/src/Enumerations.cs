@@ -264,7 +264,9 @@ namespace Renritia.Common
             [Description("Celsius")]
             CELSIUS,
             [Description("Fahrenheit")]
-            FAHRENHEIT
+            FAHRENHEIT,
+            Celsius = CELSIUS, Celcius = CELSIUS, Centigrade = CELSIUS,
+            Fahrenheit = FAHRENHEIT
         }
 
         /// <summary>
@@ -275,7 +277,9 @@ namespace Renritia.Common
             [Description("Psig")]
             PSIG,
             [Description("Bars")]
-            BARS
+            BARS,
+            Psi = PSIG, psig = PSIG,
+            bars = BARS
         }
 
         /// <summary>
@@ -290,7 +294,8 @@ namespace Renritia.Common
             [Description("mm/dd/yyyy")]
             MMDDYYYY,
             [Description("dd/mm/yyyy")]
-            DDMMYYYY
+            DDMMYYYY,
+            American = MMDDYYYY, MM_DD_YY = MMDDYYYY, MM_DD_YYYY = MMDDYYYY, mmddyyyy = MMDDYYYY
         }
 
         /// <summary>

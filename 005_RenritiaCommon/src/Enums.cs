@@ -6,15 +6,16 @@ namespace Renritia.Common
     /// </summary>
     public enum ParameterType
     {
-        Monitor_HVAC,
-        Monitor_PowerUnit,
-        Monitor_DPF,
-        Monitor_DiagnosticCode,
-        Monitor_CAH,
-        Monitor_All,
-        Configurations_Config,
-        Configurations_Functional,
-        Configurations_All
+        HVAC,
+        PowerUnit,
+        DPF,
+        CAH,
+        Configuration,
+        Functional,
+        FUNCTIONAL_LOCKOUT,
+        OTHER,
+        ANALOG_DIGITAL,
+        DEFAULTS
     }
 
     /// <summary>
@@ -38,6 +39,22 @@ namespace Renritia.Common
         Float_Temp_Setpoint_Special,
         Int32_Off_Time_Special,
         Frequency,
-        Watt
+        Watt,
+        /// <summary>Minutes (" Hours" for "Auto Temp Start Duration").</summary>
+        Time,
+        /// <summary>Every unit (a filter value).</summary>
+        All,
+
+        // The same units under the names the other parts use.
+        Empty = None, Undef = None, Undefined = None, NoUnit = None,
+        Celcius = Temperature, Celsius = Temperature, TEMP = Temperature, TEMPERATURE = Temperature,
+        PSI = Pressure, Psi = Pressure, PRESSURE = Pressure,
+        Volt = Voltage, VOLTAGE = Voltage,
+        Boolean = Switch, BOOLEAN = Switch,
+        OTHER = Other,
+        Hour = Hours, HOURS = Hours,
+        Hertz = Frequency, HZ = Frequency,
+        Power = Watt, KiloWatt = Watt, WATT = Watt,
+        Minute = Time
     }
 }

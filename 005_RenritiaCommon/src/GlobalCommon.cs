@@ -5,7 +5,14 @@ namespace Renritia.Common
     /// </summary>
     public enum IODumpType
     {
-        None, AI, AO, DI, DO
+        None, AI, AO, DI, DO,
+
+        // The same kinds under the names the other parts use.
+        NONE = None, Undefined = None,
+        AnalogInputType = AI, AIO = AI,
+        AnalogOutputType = AO, AOO = AO,
+        DiscreteInputType = DI, DIO = DI,
+        DiscreteOutputType = DO, DOO = DO
     }
 
     public delegate void FormCloseHandler();

@@ -10,6 +10,7 @@ namespace Renritia.Common
         /// None.
         /// </summary>
         None = -1,
+        Undefined = None,
         Off = 0,
         /// <summary>
         /// The members after Off count up from 1 (ManualCool is 1, DPFRegen is 9).

@@ -170,6 +170,8 @@ namespace Renritia.Common.Data
             ASPEN_210STA_MAPPING_ID,
             ASPEN_230SKY_MAPPING_ID,
             ASPEN_220PWR_MAPPING_ID,
+            MODEL_A_STA = ASPEN_210STA_MAPPING_ID,
+            MODEL_A_SKY = ASPEN_230SKY_MAPPING_ID,
             /// <summary>
             /// ASPEN_MAPPING_ID and BLANK_MODEL share the value 255, so they compare equal. Only
             /// one of them can be a dictionary key.

@@ -8,6 +8,12 @@ namespace Renritia.Common.Reports
         Event,
         EventDataRecord,
         Sensor,
-        SensorDataRecord
+        SensorDataRecord,
+        USBInfo,
+        Config,
+
+        // The same kinds under the names the other parts use.
+        Events = Event, EventsData = Event, TextData = Event, DataHeader = Event,
+        SensorData = Sensor, DI = Sensor, Data = Sensor, DATA = Sensor
     };
 }
