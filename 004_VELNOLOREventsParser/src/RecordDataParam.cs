@@ -37,7 +37,7 @@ namespace VELNOLOR.EventsParser
         public IODumpType IODump { get; }
         public string Abbrevation { get; }
 
-        public RecordDataParam(int index, string fieldName, int offset, int size, ParamValueType valueType, Dictionary<byte, string> values, bool skipParam = false, byte bitEmunValue = 0xFF, ParameterUnitType parameterUnitType = ParameterUnitType.Empty, IODumpType iODumpType = IODumpType.NONE, string abbrevation = "", bool enable = false)
+        public RecordDataParam(int index, string fieldName, int offset, int size, ParamValueType valueType, Dictionary<byte, string> values = null, bool isSpare = false, byte displayOrder = 0xFF, ParameterUnitType UnitType = ParameterUnitType.Empty, IODumpType IODumpType = IODumpType.NONE, string DisplayName = "", bool enable = false)
         {
             Index = index;
             FieldName = fieldName;
@@ -45,12 +45,12 @@ namespace VELNOLOR.EventsParser
             Size = size;
             ValueType = valueType;
             ValueDescriptions = values;
-            SkipParam = skipParam;
+            SkipParam = isSpare;
             Enable = enable;
-            ParamBitEnumValue = bitEmunValue;
-            ParameterUnitType = parameterUnitType;
-            IODump = iODumpType;
-            Abbrevation = abbrevation;
+            ParamBitEnumValue = displayOrder;
+            ParameterUnitType = UnitType;
+            IODump = IODumpType;
+            Abbrevation = DisplayName;
 
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VELNOLOR.EventsParser;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 using Renritia.Common.Reports;
 
 namespace Renritia.VELNOLOR.Core.Reports

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VELNOLOR.EventsParser;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 using Renritia.Common.Reports;
 
 namespace Renritia.VELNOLOR.Core.Reports
