@@ -34,12 +34,12 @@ namespace VELNOLOR.EventsParser
             model = ADXUtilities.GetReportModelInstance(rawDataRecord, ParameterUnitType.Pressure);
             model.DataContent = "Exhaust Pressure";
 
-            // Integer division by 16 comes before the PSI conversion, so the fraction is lost.
-            // Example: raw 16000 gives 1000, then 1000 / 68.948 ≈ 14.50, truncated to 14.5.
+            // Raw / 16 is mbar; the value is given in bar, the unit the report converts to psi
+            // when psi is selected. Example: raw 16000 gives 1000 mbar = 1 bar.
             int exhaustPressureResult = exhaustPressure / 16;
-            double exhaustPressurePSI = exhaustPressureResult / 68.948;
-            model.SensorValue = Math.Truncate(exhaustPressurePSI * 10) / 10;
-            model.ValueContent = (Math.Truncate(exhaustPressurePSI * 10) / 10).ToString();
+            double exhaustPressureBar = exhaustPressureResult / 1000.0;
+            model.SensorValue = exhaustPressureBar;
+            model.ValueContent = exhaustPressureBar.ToString(Utilities.culture);
             reportDataModels.Add(model);
 
             dataBuffer = new byte[2];

@@ -53,7 +53,7 @@ namespace VELNOLOR.EventsParser
                     // Non-ASCII text is kept once trailing NULs are removed; only text that still
                     // starts with NUL becomes the error text.
                     value = value.TrimEnd('\0');
-                    if (value.StartsWith("\0"))
+                    if (value.StartsWith('\0'))
                     {
                         value = errorText;
                     }

@@ -46,10 +46,6 @@ namespace VELNOLOR.EventsParser
                         switch (counter)
                         {
                             case 0:
-                                // Bit 0 skips one more byte before reading, so its value comes
-                                // from byte 2 rather than byte 1, and the later fields shift
-                                // accordingly.
-                                index++;
                                 currentValue = rawDataRecord.RecordData[index];
                                 index++;
                                 model = ADXUtilities.GetReportModelInstance(rawDataRecord);

@@ -50,9 +50,9 @@ namespace VELNOLOR.EventsParser
                 BitArray barray = new BitArray(bitMapBytes);
                 foreach (RecordDataParam param in dataParams)
                 {
-                    // Parameters with a negative bit value have no bit in the map and do not
-                    // consume any bytes.
-                    if (param.ParamBitEnumValue < 0)
+                    // Parameters without a bit (0xFF) or with a bit beyond the map are not in the
+                    // record and do not consume any bytes.
+                    if (param.ParamBitEnumValue == 0xFF || param.ParamBitEnumValue >= barray.Length)
                     {
                         continue;
                     }

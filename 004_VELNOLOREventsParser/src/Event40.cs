@@ -53,7 +53,7 @@ namespace VELNOLOR.EventsParser
                 if (!ADXUtilities.IsASCII(reportContent))
                 {
                     reportContent = reportContent.TrimEnd('\0');
-                    if (reportContent.StartsWith("\0"))
+                    if (reportContent.StartsWith('\0'))
                     {
                         reportContent = "Error in Intelliset Name(Special Characters are present in Recorded Data)";
                     }

@@ -26,7 +26,7 @@ namespace VELNOLOR.EventsParser
             {
                 string logo = string.Empty;
                 // Source 0 and unknown sources leave logo empty, so the description is reported
-                // without a " by" suffix.
+                // without the "by ..." suffix.
                 if (rawDataRecord.CommSource > 0 && SharedReportData.GetCommSources().ContainsKey(rawDataRecord.CommSource))
                     logo = SharedReportData.GetCommSources()[rawDataRecord.CommSource];
 
@@ -35,16 +35,14 @@ namespace VELNOLOR.EventsParser
                 reportDataModel.RecordCategory = DataTypeEnum.TextData;
 
                 if (!string.IsNullOrWhiteSpace(logo))
-                    reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[5] + " by " + logo;
+                    reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[5] + " " + logo;
                 else
                     reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[5];
 
-                // Bytes 1 and 2 hold the value, so the record needs at least 3 bytes. The entry is
-                // tagged as Temperature, so the value is treated like a temperature reading
-                // downstream.
+                // Bytes 1 and 2 hold the value, so the record needs at least 3 bytes. The version
+                // keeps the unit-less tag, so no unit or conversion is applied to it.
                 float bootVersion = ADXUtilities.Get2ByteFloat(new byte[] { rawDataRecord.RecordData[1], rawDataRecord.RecordData[2] });
 
-                reportDataModel.ParameterUnitValueType = ParameterUnitType.Temperature;
                 reportDataModel.SensorValue = (Double)bootVersion;
                 reportDataModel.ValueContent = string.Format(Utilities.culture, "{0:0.0}", bootVersion);
 

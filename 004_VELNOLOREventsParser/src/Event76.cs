@@ -165,7 +165,7 @@ namespace VELNOLOR.EventsParser
                         // Trailing NULs are trimmed. A string that still starts with NUL is
                         // treated as unset, and its row is added with no value.
                         value = value.TrimEnd('\0');
-                        if (!value.StartsWith("\0"))
+                        if (!value.StartsWith('\0'))
                         {
                             reportDataModel.ValueContent = value;
                         }
@@ -227,7 +227,7 @@ namespace VELNOLOR.EventsParser
                                     byteIndex = byteIndex + 12;
                                     value = Utilities.ByteToString(data);
                                     value = value.TrimEnd('\0');
-                                    if (!value.StartsWith("\0"))
+                                    if (!value.StartsWith('\0'))
                                     {
                                         reportDataModel.ValueContent = value;
                                     }
@@ -420,6 +420,7 @@ namespace VELNOLOR.EventsParser
 
                                 byte tempByte = rawDataRecord.RecordData[byteIndex];
                                 ++byteIndex;
+                                lastShift = 0;
 
                                 for (int j = 0; j < 4; j++)
                                 {
@@ -442,8 +443,7 @@ namespace VELNOLOR.EventsParser
                                         sensorId++;
 
                                         key = ADXUtilities.GetBitFromByte(tempByte, lastShift, shiftBy);
-                                        // lastShift is never reset between bytes, so from the
-                                        // second byte onward it points past bit 7.
+                                        // lastShift starts at bit 0 for each byte.
                                         lastShift = (byte)(lastShift + shiftBy);
                                         if (loggingIntervals.ContainsKey(key))
                                         {

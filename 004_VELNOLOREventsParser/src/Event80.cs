@@ -56,7 +56,7 @@ namespace VELNOLOR.EventsParser
 	                        byteIndex = byteIndex + 12;
 	                        string value = Utilities.ByteToString(data);
 	                        value = value.TrimEnd('\0');
-	                        if (!value.StartsWith("\0"))
+	                        if (!value.StartsWith('\0'))
 	                        {
 	                            reportDataModel.ValueContent = value;
 	                        }

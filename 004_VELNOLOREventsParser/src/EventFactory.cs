@@ -16,13 +16,12 @@ namespace VELNOLOR.EventsParser
         private static object _lock = new object();
 
         /// <summary>
-        /// Field IDs accepted before dispatch. Some listed IDs have no case below and return null;
-        /// some cases (31, 32, 34, 38, 40) are absent here and so are never reached.
+        /// Field IDs accepted before dispatch. Some listed IDs have no case below and return null.
         /// </summary>
         private byte[] mValidFieldIDs = {  1, 2, 3, 4, 5, 6, 7, 9, 10, 11, 12,
                                                 13, 14, 15, 16, 17, 18, 19, 22, 23,
-                                                24, 25, 26, 27, 28, 29, 30, 33, 35,
-                                                36, 37, 39, 43, 44, 54, 56, 60, 62,
+                                                24, 25, 26, 27, 28, 29, 30, 31, 32, 33, 34, 35,
+                                                36, 37, 38, 39, 40, 43, 44, 54, 56, 60, 62,
                                                 66, 67, 68,
                                                 71, 72,73, 75, 76, 80, 88,
                                                 254 ,110, 111, 112, 113};
@@ -107,6 +106,8 @@ namespace VELNOLOR.EventsParser
                         return Event16.ParseEvent(rawDataRecord);
                     case 17:
                         return Event17.ParseEvent(rawDataRecord);
+                    case 18:
+                        return Event18.ParseEvent(rawDataRecord);
                     case 19:
                         return Event19.ParseEvent(rawDataRecord);
                     case 22:
@@ -133,6 +134,8 @@ namespace VELNOLOR.EventsParser
                         return Event35.ParseEvent(rawDataRecord);
                     case 36:
                         return Event36.ParseEvent(rawDataRecord);
+                    case 37:
+                        return Event37.ParseEvent(rawDataRecord);
                     case 38:
                         return Event38.ParseEvent(rawDataRecord);
                     case 39:
@@ -143,6 +146,8 @@ namespace VELNOLOR.EventsParser
                         return Event56.ParseEvent(rawDataRecord);
                     case 60:
                         return Event60.ParseEvent(rawDataRecord);
+                    case 62:
+                        return Event62.ParseEvent(rawDataRecord);
                     case 66:
                         return Event66.ParseEvent(rawDataRecord);
                     case 71:

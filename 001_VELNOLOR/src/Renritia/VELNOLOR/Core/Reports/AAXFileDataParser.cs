@@ -187,9 +187,9 @@ namespace Renritia.VELNOLOR.Core.Reports
 
                     //Process ADX header for various event information. (Header contains 10bytes)
                     result = ProcessAaxHeader(ref adxDataRecordInfo, ref tenByteBuff);
-                    // Lengths of 0 or above 5000 are treated as a false header match. Zero would
-                    // also make the tailer index negative.
-                    if ((adxDataRecordInfo.Length > 5000) || (adxDataRecordInfo.Length == 0) || (result == EOF))
+                    // Lengths below 2 or above 5000 are treated as a false header match. Below 2
+                    // would also make the tailer or checksum index negative.
+                    if ((adxDataRecordInfo.Length > 5000) || (adxDataRecordInfo.Length < 2) || (result == EOF))
                     {
                         isValidatedRecord = false;
                         lastValidatedPosition++;

@@ -216,6 +216,7 @@ namespace Renritia.VELNOLOR.Core.Reports
             {
                 this.ParsedADXRecords = new List<ReportDataModel>();
                 this.AllDateTimesList = new List<DateTime>();
+                mAdxStream.SetCurrentOffset(0);
 
                 // Read the complete ADX file information
                 CurrentADXFileInfo = ReadAdxFileInformation();
@@ -349,9 +350,9 @@ namespace Renritia.VELNOLOR.Core.Reports
 
                     //Process ADX header for various event information. (Header contains 10bytes)
                     result = ProcessAdxHeader(ref adxDataRecordInfo, ref tenByteBuff);
-                    // Rejects a header whose length is zero, which would make the tailer index
-                    // negative, or implausibly large.
-                    if ((adxDataRecordInfo.Length > 5000) || (adxDataRecordInfo.Length == 0) || (result == EOF))
+                    // Rejects a header whose length cannot hold checksum and tailer (0 or 1), which
+                    // would make the tailer or checksum index negative, or implausibly large.
+                    if ((adxDataRecordInfo.Length > 5000) || (adxDataRecordInfo.Length < 2) || (result == EOF))
                     {
                         isValidatedRecord = false;
                         lastValidatedPosition++;

@@ -73,12 +73,13 @@ namespace Renritia.VELNOLOR.Core.Reports
             }
 
             mMemoryStream.Position = lPosition;
+            IsEndOfStream = false;
             return true;
         }
 
         /// <summary>
-        /// Returns -1 and latches IsEndOfStream unless the full count is available. It never
-        /// performs a partial read.
+        /// Returns -1 and sets IsEndOfStream unless the full count is available (SetCurrentOffset
+        /// clears it). It never performs a partial read.
         /// </summary>
         public int ReadByteFromStream(int ByteOffset, int NumOfBytes, ref byte[] ByteArray)
         {
