@@ -29,7 +29,8 @@ namespace Renritia.Common
         InActive = 0,
         Alert,
         NonCritical,
-        Critical
+        Critical,
+        MONITOR_ALARM = Alert, CAUTION_ALARM = NonCritical, SHUTDOWN_ALARM = Critical
     };
 }
 
