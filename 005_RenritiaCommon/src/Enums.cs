@@ -6,6 +6,15 @@ namespace Renritia.Common
     /// </summary>
     public enum ParameterType
     {
+        Monitor_HVAC,
+        Monitor_PowerUnit,
+        Monitor_DPF,
+        Monitor_DiagnosticCode,
+        Monitor_CAH,
+        Monitor_All,
+        Configurations_Config,
+        Configurations_Functional,
+        Configurations_All,
         HVAC,
         PowerUnit,
         DPF,
