@@ -20,6 +20,7 @@ namespace Microsoft.Toolkit.Wpf.UI.Controls
         public WebView()
         {
             Content = _browser;
+            _browser.Loaded += (s, e) => Navigate(Source);
             _browser.LoadCompleted += (s, e) =>
                 NavigationCompleted?.Invoke(this, new WebViewControlNavigationCompletedEventArgs(e.Uri));
         }
@@ -34,7 +35,8 @@ namespace Microsoft.Toolkit.Wpf.UI.Controls
 
         private void Navigate(Uri uri)
         {
-            if (uri != null)
+            // The browser can navigate once it is on screen; Loaded navigates to Source then.
+            if (uri != null && _browser.IsLoaded)
             {
                 _browser.Navigate(uri);
             }
