@@ -1,21 +1,21 @@
 using System;
-using System.Collections.Generic;
+using Microsoft.Practices.EnterpriseLibrary.Caching;
 
 namespace CANManager
 {
     /// <summary>
     /// Process-wide cache of text values keyed by CacheManagerKeys. Each value carries the local
-    /// time it was stored.
+    /// time it was stored. The entries are held in the Enterprise Library cache, by key name.
     /// </summary>
     public class CacheManager
     {
         private static CacheManager mInstance;
-        private Dictionary<CacheManagerKeys, Tuple<string, DateTime>> mCache;
+        private ICacheManager mCache;
         private static readonly object mlock = new object();
 
         private CacheManager()
         {
-            mCache = new Dictionary<CacheManagerKeys, Tuple<string, DateTime>>(typeof(CacheManagerKeys).GetFields().Length);
+            mCache = CacheFactory.GetCacheManager();
         }
 
         public static CacheManager INSTANCE
@@ -41,9 +41,9 @@ namespace CANManager
 
         public string GetData(CacheManagerKeys key)
         {
-            if (mCache.ContainsKey(key))
+            if (mCache.Contains(key.ToString()))
             {
-                Tuple<string, DateTime> tuple = mCache[key];
+                Tuple<string, DateTime> tuple = (Tuple<string, DateTime>)mCache.GetData(key.ToString());
 
                 DateTime d = tuple.Item2;
 
@@ -64,17 +64,17 @@ namespace CANManager
 
         public void SetData(CacheManagerKeys key, string value)
         {
-            if (mCache.ContainsKey(key))
+            if (mCache.Contains(key.ToString()))
             {
                 // A blank value removes an existing key. A key not yet present is added even when
                 // its value is blank.
                 if (string.IsNullOrWhiteSpace(value))
-                    mCache.Remove(key);
+                    mCache.Remove(key.ToString());
                 else
-                    mCache[key] = new Tuple<string, DateTime>(value, DateTime.Now);
+                    mCache.Add(key.ToString(), new Tuple<string, DateTime>(value, DateTime.Now));
             }
             else
-                mCache.Add(key, new Tuple<string, DateTime>(value, DateTime.Now));
+                mCache.Add(key.ToString(), new Tuple<string, DateTime>(value, DateTime.Now));
         }
     }
 }

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using Renritia.Common;
 using Renritia.Common.Data;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 
 namespace Renritia.CANManager
 {

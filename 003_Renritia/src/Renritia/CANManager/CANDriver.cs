@@ -12,14 +12,14 @@ namespace Renritia.CANManager
     public class CANDriver
     {
         /// <summary>
-        /// Downlable folder path which is in windows computer path
+        /// Download folder, under the program's folder setting
         /// </summary>
-        private const string _downloadFolderPath = @"C:\ExampleVendor\AppData\VELNOLOR\Download";
+        private static string _downloadFolderPath => System.IO.Path.Combine(Members.AppDataFolder, "Download");
 
         /// <summary>
-        /// Downlable folder path which is in windows computer path
+        /// Program (software package) folder, under the program's folder setting
         /// </summary>
-        private const string _programFolderPath = @"C:\ExampleVendor\AppData\VELNOLOR\Program";
+        private static string _programFolderPath => System.IO.Path.Combine(Members.AppDataFolder, "Program");
 
         /// <summary>
         /// notifies the current progress while downloading
@@ -38,7 +38,6 @@ namespace Renritia.CANManager
         {
             get
             {
-                // A fixed local path on the service machine.
                 return _downloadFolderPath;
             }
         }

@@ -18,7 +18,7 @@ namespace Renritia.CANManager
 		/// later step and recorder is skipped.
 		/// </summary>
 		private bool _cancelled = false;
-		private const string _destFolder = @"C:\Fabrikam\AppData\VELNOLOR\Download";
+		private static string _destFolder => CANDriver.DownloadedFolderPath;
 		string _rawFileName;
 		string _dataFileName;
 		string _alarmFileName;

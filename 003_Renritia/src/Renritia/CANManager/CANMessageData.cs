@@ -63,7 +63,7 @@ namespace Renritia.CANManager
         /// throws. For example, ("cab_temp", false, false) gives {0x00,0x02,0x00,0x00}, and with
         /// isWriteAction true it gives {0x00,0x02,0x00,0x01}.
         /// </summary>
-        internal static byte[] GetParameterData(string parameterName, bool isConfig_functionalParamter, bool isWriteAction)
+        internal static byte[] GetParameterData(string parameterName, bool isConfig_functionalParamter = false, bool isWriteAction = false)
         {
             byte[] paramData = null;
 

@@ -1,6 +1,7 @@
 using Kvaser.CanLib;
 using System;
 using Renritia.Common;
+using Renritia.CANManager.Interfaces;
 
 namespace Renritia.CANManager
 {

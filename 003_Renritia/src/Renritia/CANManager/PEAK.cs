@@ -1,6 +1,7 @@
 using System;
 using Peak.Can.Basic;
 using Renritia.Common;
+using Renritia.CANManager.Interfaces;
 namespace Renritia.CANManager
 {
     public class PEAK : ICAN

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Renritia.Common;
+using Renritia.CANManager.Interfaces;
 using System.Linq;
 
 namespace Renritia.CANManager

@@ -1207,7 +1207,7 @@ namespace Renritia.CANManager
             UNICAN.CANMsg frameData = new UNICAN.CANMsg();
             // Listens for a broadcast on this ID. The last argument (0x07 here, 0x08 for cabin)
             // selects which frame is accepted.
-            if (_oUNICAN.RecvSpecificCANMsg(0x04202300, ref frameData, 1100, 0x07))
+            if (_oUNICAN.RecvSpecificCANMsg(0x04202300, ref frameData, 1100, (byte)0x07))
             {
                 if (frameData.Data.Length >= 6)
                     ambientTemp = System.BitConverter.ToSingle(frameData.Data, 2).ToString("n2");
@@ -1224,7 +1224,7 @@ namespace Renritia.CANManager
             string cabinTemp = string.Empty;
 
             UNICAN.CANMsg frameData = new UNICAN.CANMsg();
-            if (_oUNICAN.RecvSpecificCANMsg(0x04202300, ref frameData, 1100, 0x08))
+            if (_oUNICAN.RecvSpecificCANMsg(0x04202300, ref frameData, 1100, (byte)0x08))
             {
                 if (frameData.Data.Length >= 6)
                     cabinTemp = System.BitConverter.ToSingle(frameData.Data, 2).ToString("n2");
