@@ -83,7 +83,7 @@ namespace CanDevice
         public CAN_CONTROL_MODE ControlMode { get; set; }
         public byte RunMode { get; set; }
         public bool CabinAirHeaterOn { get; set; }
-        /// <summary>Hour meters by index (0 engine, 1 shore power, 2 switch on, 8 starter, 9 compressor, 10 maintenance).</summary>
+        /// <summary>Hour meters in minutes, by index (0 engine, 1 shore power, 2 switch on, 8 starter, 9 compressor, 10 maintenance).</summary>
         public Dictionary<byte, int> HourMeters { get; } = new Dictionary<byte, int>();
         /// <summary>Parameter values by [kind, block, index]: 1 byte, or 4 bytes of a float.</summary>
         public Dictionary<int, byte[]> Parameters { get; } = new Dictionary<int, byte[]>();
@@ -244,7 +244,7 @@ namespace CanDevice
                 case 0x1F204120:
                     if (data.Length >= 3 && first == 0x09 && data[1] == 0x00 && data[2] == 0x00)
                     {
-                        Reply(0x1E108120, Concat(data.Take(3), Int24(HourMeter(0) * 60)));
+                        Reply(0x1E108120, Concat(data.Take(3), Int24(HourMeter(0))));
                     }
                     break;
                 case 0x1320E920:
