@@ -1,0 +1,9 @@
+namespace VELNOLOR.Models
+{
+    public enum AppTheme
+    {
+        Default,
+        Light,
+        Dark
+    }
+}

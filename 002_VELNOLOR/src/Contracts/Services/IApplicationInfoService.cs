@@ -1,0 +1,9 @@
+using System;
+
+namespace VELNOLOR.Contracts.Services
+{
+    public interface IApplicationInfoService
+    {
+        Version GetVersion();
+    }
+}

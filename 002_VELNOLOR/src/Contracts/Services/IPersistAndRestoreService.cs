@@ -1,0 +1,9 @@
+namespace VELNOLOR.Contracts.Services
+{
+    public interface IPersistAndRestoreService
+    {
+        void PersistData();
+
+        void RestoreData();
+    }
+}

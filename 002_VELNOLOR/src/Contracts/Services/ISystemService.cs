@@ -1,0 +1,7 @@
+namespace VELNOLOR.Contracts.Services
+{
+    public interface ISystemService
+    {
+        void OpenInWebBrowser(string url);
+    }
+}

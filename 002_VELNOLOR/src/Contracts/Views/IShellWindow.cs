@@ -1,0 +1,13 @@
+using System.Windows.Controls;
+
+namespace VELNOLOR.Contracts.Views
+{
+    public interface IShellWindow
+    {
+        Frame GetNavigationFrame();
+
+        void ShowWindow();
+
+        void CloseWindow();
+    }
+}
