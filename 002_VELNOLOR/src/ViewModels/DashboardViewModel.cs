@@ -30,6 +30,7 @@ namespace VELNOLOR.ViewModels
         {
             _dataService = dashboardService;
             _navigationService = navigationService;
+            Init_Dashboard();
         }
 
         public ICommand ItemClickedCommand

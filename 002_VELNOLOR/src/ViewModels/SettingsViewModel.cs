@@ -5,7 +5,7 @@ using System.Windows.Input;
 using VELNOLOR.Contracts.Services;
 using VELNOLOR.Helpers;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 using CustomMessageBox = System.Windows.MessageBox;
 
 namespace VELNOLOR.ViewModels

@@ -11,7 +11,6 @@ using VELNOLOR.SimpleChildWindow;
 
 using Renritia.Common;
 using Renritia.CANManager.Interfaces;
-using VELNOLOR.Controls;
 
 namespace VELNOLOR.ViewModels
 {

@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 
 namespace VELNOLOR.ViewModels
 {

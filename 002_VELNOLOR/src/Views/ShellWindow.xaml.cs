@@ -36,6 +36,13 @@ namespace VELNOLOR.Views
         public void CloseWindow()
             => Close();
 
+        // The view model's LoadedCommand/UnloadedCommand run with the window's Loaded/Unloaded.
+        private void OnLoaded(object sender, RoutedEventArgs e)
+            => (DataContext as ShellViewModel)?.LoadedCommand.Execute(null);
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+            => (DataContext as ShellViewModel)?.UnloadedCommand.Execute(null);
+
         private void hamburgerMenu_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             // Eat keyboard events to prevent unintentional deselects
