@@ -12,7 +12,8 @@ namespace VELNOLOR.Core.Services
     /// <summary>
     /// Lists the downloaded recorder files (.adx in the Download folder) and the saved configuration
     /// files (.cfg in the Settings folder), newest first. With a filter date, only files written on
-    /// or after that day are listed. A missing folder lists nothing.
+    /// or after that day are listed. A missing folder lists nothing. Extensions match in any case
+    /// (downloads are written as .ADX).
     /// </summary>
     public class DashboardService : IDashboardService
     {
@@ -20,10 +21,16 @@ namespace VELNOLOR.Core.Services
         public static string ConfigurationsFolder => Path.Combine(Members.AppDataFolder, "Settings");
 
         public Task<IEnumerable<FileDetail>> GetRecentDownloadsAsync(DateTime? filterDate)
-            => Task.Run(() => ListFiles(DownloadFolder, "*.adx", FileType.ADX, filterDate));
+        {
+            string folder = DownloadFolder;
+            return Task.Run(() => ListFiles(folder, "*.adx", FileType.ADX, filterDate));
+        }
 
         public Task<IEnumerable<FileDetail>> GetRecentConfigurationsAsync(DateTime? filterDate)
-            => Task.Run(() => ListFiles(ConfigurationsFolder, "*.cfg", FileType.CFG, filterDate));
+        {
+            string folder = ConfigurationsFolder;
+            return Task.Run(() => ListFiles(folder, "*.cfg", FileType.CFG, filterDate));
+        }
 
         private static IEnumerable<FileDetail> ListFiles(string folder, string pattern, FileType fileType, DateTime? filterDate)
         {
@@ -32,7 +39,7 @@ namespace VELNOLOR.Core.Services
                 return Enumerable.Empty<FileDetail>();
             }
 
-            return new DirectoryInfo(folder).GetFiles(pattern)
+            return new DirectoryInfo(folder).GetFiles(pattern, new EnumerationOptions { MatchCasing = MatchCasing.CaseInsensitive })
                 .Where(file => filterDate == null || file.LastWriteTime >= filterDate.Value.Date)
                 .OrderByDescending(file => file.LastWriteTime)
                 .Select(file => new FileDetail { FileName = file.Name, FileType = fileType, Date = file.LastWriteTime })
