@@ -1,3 +1,5 @@
+using System;
+
 using Microsoft.Toolkit.Win32.UI.Controls.Interop.WinRT;
 using Microsoft.Toolkit.Wpf.UI.Controls;
 
@@ -6,27 +8,28 @@ using VELNOLOR.Helpers;
 namespace VELNOLOR.ViewModels
 {
     /// <summary>
-    /// WebViewPage's view model: keeps the page's WebView and shows a message when a navigation fails.
+    /// WebViewPage's view model: keeps the page's WebView and the address of the page it loaded last.
     /// </summary>
     public class WebViewViewModel : Observable
     {
         private WebView _webView;
-        private bool _isShowingFailedMessage;
+        private Uri _source;
 
-        public bool IsShowingFailedMessage
+        public Uri Source
         {
-            get { return _isShowingFailedMessage; }
-            set { Set(ref _isShowingFailedMessage, value); }
+            get { return _source; }
+            set { Set(ref _source, value); }
         }
 
         public void Initialize(WebView webView)
         {
             _webView = webView;
+            Source = webView.Source;
         }
 
         public void OnNavigationCompleted(WebViewControlNavigationCompletedEventArgs e)
         {
-            IsShowingFailedMessage = !e.IsSuccess;
+            Source = e.Uri;
         }
     }
 }

@@ -6,7 +6,6 @@ using VELNOLOR.Contracts.Views;
 using VELNOLOR.ViewModels;
 
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace VELNOLOR.Views
 {
