@@ -197,30 +197,30 @@ namespace VELNOLOR.ViewModels
         #region Public Static Properties
         #region FolderAndFileLocations
         /// <summary>
-        /// All folders share one fixed root. For example, this returns
-        /// C:\Northwind\AppData\VELNOLOR\Preferences.
+        /// All folders share one root, Members.AppDataFolder. For example, this returns
+        /// C:\Northwind\AppData\VELNOLOR\Preferences by default.
         /// </summary>
         public string Monitor_FilePath
         {
-            get { return string.Format(@"{0}\Preferences", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Preferences"); }
         }
         public string Configurations_FilePath
         {
-            get { return string.Format(@"{0}\Settings", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Settings"); }
         }
         public string VELNOLOR_Temp_FilePath
         {
-            get { return string.Format(@"{0}\Temp", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Temp"); }
         }
 
         public string EXPORT_FILE_PATH
         {
-            get { return string.Format(@"{0}\Export", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Export"); }
         }
 
         public string RECORD_FOLDER_PATH
         {
-            get { return string.Format(@"{0}\Record", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Record"); }
         }
 
         #endregion
