@@ -6,7 +6,6 @@ using VELNOLOR.Contracts.Views;
 using VELNOLOR.ViewModels;
 
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace VELNOLOR.Views
 {
@@ -35,6 +34,13 @@ namespace VELNOLOR.Views
 
         public void CloseWindow()
             => Close();
+
+        // The view model's LoadedCommand/UnloadedCommand run with the window's Loaded/Unloaded.
+        private void OnLoaded(object sender, RoutedEventArgs e)
+            => (DataContext as ShellViewModel)?.LoadedCommand.Execute(null);
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+            => (DataContext as ShellViewModel)?.UnloadedCommand.Execute(null);
 
         private void hamburgerMenu_PreviewKeyDown(object sender, KeyEventArgs e)
         {
