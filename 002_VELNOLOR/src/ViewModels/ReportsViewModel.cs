@@ -916,7 +916,7 @@ namespace VELNOLOR.ViewModels
 
             openFileDialog.Filter = ADX_FILTER_TYPE;
 
-            string initPath = "C:\\Vendor\\AppData\\VELNOLOR\\Download\\";
+            string initPath = Path.Combine(Members.AppDataFolder, "Download");
 
             openFileDialog.InitialDirectory = initPath;
             openFileDialog.RestoreDirectory = true;
@@ -959,7 +959,7 @@ namespace VELNOLOR.ViewModels
 
             openFileDialog.Filter = AAX_FILTER_TYPE;
 
-            string initPath = "C:\\Vendor\\AppData\\VELNOLOR\\Download\\";
+            string initPath = Path.Combine(Members.AppDataFolder, "Download");
 
             openFileDialog.InitialDirectory = initPath;
             openFileDialog.RestoreDirectory = true;
@@ -2143,7 +2143,7 @@ namespace VELNOLOR.ViewModels
         {
             if (this.EndDateSelected.Date.Subtract(this.StartDateSelected.Date).Days < 0)
             {
-                System.Windows.MessageBox.Show("End date should be greater than Start date.", base.ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show("End date should be greater than Start date.", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
 
@@ -2462,14 +2462,14 @@ namespace VELNOLOR.ViewModels
         private void InitializeGraphViewDefaults()
         {
             this.GraphReportViewModelObj?.ClearInstance();
-            this.GraphReportViewModelObj = new GraphReportViewModel(isSyncGraph: false);
+            this.GraphReportViewModelObj = new GraphReportViewModel(isSyncView: false);
 
             this.GraphReportViewModelObj.GraphViewScrollChanged = GraphViewScrollChanged;
 
             this.GraphReportViewModelObj.CanShowEvents = CanShowEvents;
 
             this.SyncGraphViewModelObj?.ClearInstance();
-            this.SyncGraphViewModelObj = new GraphReportViewModel(isSyncGraph: true);
+            this.SyncGraphViewModelObj = new GraphReportViewModel(isSyncView: true);
 
             this.SyncGraphViewModelObj.SyncTextViewReport = SyncTextViewReport;
 

@@ -215,7 +215,7 @@ namespace VELNOLOR.ViewModels
 
         public string EXPORT_FILE_PATH
         {
-            get { return string.Format(@"{0}\Export", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Export"); }
         }
 
         public string RECORD_FOLDER_PATH
