@@ -916,7 +916,7 @@ namespace VELNOLOR.ViewModels
 
             openFileDialog.Filter = ADX_FILTER_TYPE;
 
-            string initPath = Path.Combine(Members.AppDataFolder, "Download");
+            string initPath = Renritia.CANManager.CANDriver.DownloadedFolderPath;
 
             openFileDialog.InitialDirectory = initPath;
             openFileDialog.RestoreDirectory = true;
@@ -959,7 +959,7 @@ namespace VELNOLOR.ViewModels
 
             openFileDialog.Filter = AAX_FILTER_TYPE;
 
-            string initPath = Path.Combine(Members.AppDataFolder, "Download");
+            string initPath = Renritia.CANManager.CANDriver.DownloadedFolderPath;
 
             openFileDialog.InitialDirectory = initPath;
             openFileDialog.RestoreDirectory = true;
