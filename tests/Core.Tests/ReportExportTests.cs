@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Text;
 using ClosedXML.Excel;
 using Renritia.Common;
 using Renritia.Common.Reports;
@@ -18,9 +17,6 @@ namespace Core.Tests;
 [Collection("Renritia.Common.Members")]
 public class ReportExportTests : IDisposable
 {
-    private static readonly DateTime Epoch = new DateTime(2009, 1, 1);
-    private static readonly DateTime T0 = new DateTime(2024, 3, 5, 14, 0, 0);
-
     private readonly string mFolder = Path.Combine(Path.GetTempPath(), "velnolor-reports-" + Guid.NewGuid().ToString("N"));
     private readonly string mSavedFolder = Members.AppDataFolder;
 
@@ -47,34 +43,17 @@ public class ReportExportTests : IDisposable
             type.GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
-    private static byte[] Frame(byte id, DateTime time, params byte[] payload)
-    {
-        var frame = new List<byte> { 0x23, 0x23, id };
-        frame.AddRange(BitConverter.GetBytes((uint)(time - Epoch).TotalSeconds));
-        frame.Add(0x01);
-        frame.AddRange(BitConverter.GetBytes((ushort)(payload.Length + 2)));
-        frame.AddRange(payload);
-        frame.Add((byte)(-payload.Sum(b => b) & 0xFF));
-        frame.Add(0x25);
-        return frame.ToArray();
-    }
-
     /// <summary>
     /// Two days: main power on, an alarm and sensor readings (cabin 18.0 °C, battery 12.0 V).
     /// </summary>
-    private string WriteAdx()
+    private static string WriteAdx()
     {
-        var header = Encoding.ASCII.GetBytes(
-            "Filename:2024_03_06_09-00-00.ADX\nExtraction Time:24/03/06 09:00\nExtraction Method:WELVEVIA 01.07.00\n" +
-            "Micro Software Revision:02.10.03\nMicro Serial Number:MSN001\nTractor ID:TRK-0001\n" +
-            "Unit Serial Number:USN12345678\nModel Number:A-STA\n\0");
-        string path = Path.Combine(mFolder, "report.ADX");
-        File.WriteAllBytes(path, header
-            .Concat(Frame(17, T0))
-            .Concat(Frame(72, T0, 0x0B, 0x00, 0x01, 0x02))
-            .Concat(Frame(254, T0.AddMinutes(1), 0x00, 0x40, 0x02, 0x0A, 0x80, 0x01))
-            .Concat(Frame(254, T0.AddDays(1), 0x00, 0x60, 0x02)).ToArray());
-        return path;
+        uint t0 = RecorderFiles.T0;
+        return RecorderFiles.Write(".ADX", RecorderFiles.AdxHeader(),
+            RecorderFiles.Frame(17, t0, 0x01),
+            RecorderFiles.Frame(72, t0, 0x01, 0x0B, 0x00, 0x01, 0x02),
+            RecorderFiles.Frame(254, t0 + 60, 0x01, 0x00, 0x40, 0x02, 0x0A, 0x80, 0x01),
+            RecorderFiles.Frame(254, t0 + 86400, 0x01, 0x00, 0x60, 0x02));
     }
 
     /// <summary>
@@ -215,7 +194,7 @@ public class ReportExportTests : IDisposable
         Assert.True(EventsFilter.INSTANCE.IsEventSelected(72));
 
         // A cleared event or sensor drops out of the exported day.
-        var records = DayRecords(Parse(WriteAdx()), T0.Date);
+        var records = DayRecords(Parse(WriteAdx()), RecorderFiles.Time(RecorderFiles.T0).Date);
         Assert.DoesNotContain(records, r => r.ID == 17 || r.DataContent == "Cabin Air Temperature");
         Assert.Contains(records, r => r.DataContent == "Battery Voltage");
     }
