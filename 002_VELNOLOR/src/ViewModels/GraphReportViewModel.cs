@@ -1,10 +1,7 @@
 using VELNOLOR.Helpers;
 using VELNOLOR.Models.Filters;
-using VELNOLOR.Models.Reports;
-using VELNOLOR.Views.Reports;
 using CANManager;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Toolkit.Wpf.UI.Controls;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Syncfusion.Data.Extensions;
@@ -17,15 +14,9 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using Renritia.VELNOLOR.Core;
-using Renritia.VELNOLOR.Core.Graphs;
-using Renritia.VELNOLOR.Core.Helpers;
-using Renritia.VELNOLOR.Core.Helpers.ViewModels;
-using Renritia.VELNOLOR.Core.Models;
 using Renritia.VELNOLOR.Core.Reports;
-using Renritia.VELNOLOR.Core.Shared.Enums;
-using Renritia.VELNOLOR.Core.Shared.Models;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 using Renritia.Common.Reports;
 using NumericalAxis = Syncfusion.UI.Xaml.Charts.NumericalAxis;
 

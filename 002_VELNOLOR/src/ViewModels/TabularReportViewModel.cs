@@ -10,9 +10,8 @@ using System.Linq;
 using System.Windows;
 using Renritia.VELNOLOR.Core;
 using Renritia.VELNOLOR.Core.Reports;
-using Renritia.VELNOLOR.Core.Utilities;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 using Renritia.Common.Reports;
 
 namespace VELNOLOR.ViewModels

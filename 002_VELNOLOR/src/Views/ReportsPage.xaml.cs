@@ -1,15 +1,8 @@
-using VELNOLOR.Data.Abstractions;
 using VELNOLOR.ViewModels;
-using VELNOLOR.WindowForms;
-using Common;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Media3D;
-using Renritia.Data.CAN;
-using Renritia.Data.CAN.Abstractions;
-using Renritia.Data.SQLite;
-using Renritia.Data.SQLite.IxvarexDB;
 
 namespace VELNOLOR.Views
 {

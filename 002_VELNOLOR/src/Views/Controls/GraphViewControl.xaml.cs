@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using VELNOLOR.ViewModels;
 using Renritia.Common;
-using Renritia.Common.Enumerations;
+using static Renritia.Common.Enumerations;
 using static VELNOLOR.Models.Filters.SensorsFilter;
 
 using System.Threading;
