@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
@@ -7,8 +8,9 @@ namespace VELNOLOR.Helpers
     /// <summary>
     /// Runs a view model command when an element raises an event, with the element as the
     /// command parameter (the report views hand their tab control or date picker over this way).
-    /// SelectionChanged also sees selection changes bubbling up from inner selectors; handlers
-    /// that mark the event handled first stop it.
+    /// SelectionChanged runs on a tab change of the element or of a tab control inside it (the
+    /// graph's tabs refresh through the report page's command); row selections inside do not run
+    /// it, and handlers that mark the event handled first stop it.
     /// </summary>
     public static class EventCommand
     {
@@ -26,16 +28,33 @@ namespace VELNOLOR.Helpers
 
         public static void SetLoaded(DependencyObject d, ICommand value) => d.SetValue(LoadedProperty, value);
 
+        private static readonly RoutedEventHandler SelectionChangedHandler = (sender, e) =>
+        {
+            if (e.OriginalSource is TabControl)
+                Run(GetSelectionChanged((DependencyObject)sender), sender);
+        };
+
         private static void OnSelectionChangedSet(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is UIElement element && e.OldValue == null)
-                element.AddHandler(Selector.SelectionChangedEvent, new RoutedEventHandler((sender, args) => Run(GetSelectionChanged(d), sender)));
+            if (d is UIElement element)
+            {
+                element.RemoveHandler(Selector.SelectionChangedEvent, SelectionChangedHandler);
+                element.AddHandler(Selector.SelectionChangedEvent, SelectionChangedHandler);
+            }
         }
 
         private static void OnLoadedSet(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is FrameworkElement element && e.OldValue == null)
-                element.Loaded += (sender, args) => Run(GetLoaded(d), sender);
+            if (d is FrameworkElement element)
+            {
+                element.Loaded -= OnLoaded;
+                element.Loaded += OnLoaded;
+            }
+        }
+
+        private static void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            Run(GetLoaded((DependencyObject)sender), sender);
         }
 
         private static void Run(ICommand command, object parameter)
