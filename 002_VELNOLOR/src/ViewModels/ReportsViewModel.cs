@@ -1,16 +1,13 @@
 using VELNOLOR.Contracts.ViewModels;
 using VELNOLOR.Helpers;
 using VELNOLOR.Models.Filters;
-using VELNOLOR.Models.ReportModels;
 using VELNOLOR.Properties;
 using VELNOLOR.Styles;
 using VELNOLOR.Views;
 using VELNOLOR.Views.Controls;
-using MahApps.Metro.Controls.Extensions;
 using Microsoft.Win32;
 using Syncfusion.Licensing;
 using Syncfusion.UI.Xaml.Charts;
-using Syncfusion.Windows.Controls;
 using Syncfusion.Windows.Shared;
 using Syncfusion.XlsIO;
 using System;
@@ -26,8 +23,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Renritia.VELNOLOR.Core.Models;
-using Renritia.VELNOLOR.Core.Models.AAXModels;
 using Renritia.VELNOLOR.Core.Reports;
 using Renritia.Common;
 using Renritia.Common.Data;
@@ -2143,7 +2138,7 @@ namespace VELNOLOR.ViewModels
         {
             if (this.EndDateSelected.Date.Subtract(this.StartDateSelected.Date).Days < 0)
             {
-                System.Windows.MessageBox.Show("End date should be greater than Start date.", base.ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show("End date should be greater than Start date.", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
 
@@ -2462,14 +2457,14 @@ namespace VELNOLOR.ViewModels
         private void InitializeGraphViewDefaults()
         {
             this.GraphReportViewModelObj?.ClearInstance();
-            this.GraphReportViewModelObj = new GraphReportViewModel(isSyncGraph: false);
+            this.GraphReportViewModelObj = new GraphReportViewModel(isSyncView: false);
 
             this.GraphReportViewModelObj.GraphViewScrollChanged = GraphViewScrollChanged;
 
             this.GraphReportViewModelObj.CanShowEvents = CanShowEvents;
 
             this.SyncGraphViewModelObj?.ClearInstance();
-            this.SyncGraphViewModelObj = new GraphReportViewModel(isSyncGraph: true);
+            this.SyncGraphViewModelObj = new GraphReportViewModel(isSyncView: true);
 
             this.SyncGraphViewModelObj.SyncTextViewReport = SyncTextViewReport;
 
