@@ -96,6 +96,10 @@ namespace Renritia.Common.USB
             Download,
             Program,
             Configuration,
+            // The names the USB operations page uses for the same stick types
+            Config = Configuration,
+            ADXFilesExtraction = Download,
+            Renritia = NoUsb,
         }
 
         #region Data Members
@@ -110,12 +114,12 @@ namespace Renritia.Common.USB
         public const string USB_SECURITY_FILE_1 = "READ_1.DAT";
         public const string USB_SECURITY_FILE_2 = "READ_2.DAT";
 
-        private const string USB_CONFIG_FOLDER = @"\CARRIER\CONFIG\";
-        private const string USB_PROGRAM_FOLDER = @"\CARRIER\PROGRAM\";
-        private const string USB_DOWNLOAD_FOLDER = @"\CARRIER\DOWNLOAD\";
-        private const string USB_ARCHIVE__CONFIG_FOLDER = @"\CARRIER\ARCHIVE\CONFIG\";
-        private const string USB_ARCHIVE_PROGRAM_FOLDER = @"\CARRIER\ARCHIVE\PROGRAM\";
-        private const string USB_ARCHIVE_DOWNLOAD_FOLDER = @"\CARRIER\ARCHIVE\DOWNLOAD\";
+        private static readonly string USB_CONFIG_FOLDER = @"\CARRIER\CONFIG\".Replace('\\', Path.DirectorySeparatorChar);
+        private static readonly string USB_PROGRAM_FOLDER = @"\CARRIER\PROGRAM\".Replace('\\', Path.DirectorySeparatorChar);
+        private static readonly string USB_DOWNLOAD_FOLDER = @"\CARRIER\DOWNLOAD\".Replace('\\', Path.DirectorySeparatorChar);
+        private static readonly string USB_ARCHIVE__CONFIG_FOLDER = @"\CARRIER\ARCHIVE\CONFIG\".Replace('\\', Path.DirectorySeparatorChar);
+        private static readonly string USB_ARCHIVE_PROGRAM_FOLDER = @"\CARRIER\ARCHIVE\PROGRAM\".Replace('\\', Path.DirectorySeparatorChar);
+        private static readonly string USB_ARCHIVE_DOWNLOAD_FOLDER = @"\CARRIER\ARCHIVE\DOWNLOAD\".Replace('\\', Path.DirectorySeparatorChar);
 
 
         private SecFile1InfoType _secFile1;
@@ -145,7 +149,7 @@ namespace Renritia.Common.USB
                     if (!(oManObject["InterfaceType"] == null || oManObject["MediaType"] == null))
                     {
                         bool isFound = false;
-                        if (Environment.OSVersion.Version.Major == 6)
+                        if (Environment.OSVersion.Version.Major >= 6)
                         {
                             if (oManObject["InterfaceType"].ToString() == "USB" && oManObject["MediaType"].ToString().ToUpper() == "REMOVABLE MEDIA")
                                 isFound = true;
@@ -381,14 +385,14 @@ namespace Renritia.Common.USB
                 }
                 foreach (FileInfo oldSetFile in GetSetFilesFromUSB(usbDeviceInfo.USBDriveName))
                 {
-                    string finalFname = archiveUSBFolder + @"\" + oldSetFile.Name;
+                    string finalFname = Path.Combine(archiveUSBFolder, oldSetFile.Name);
                     bool isFileExists = System.IO.File.Exists(finalFname);
                     //if already exists of with same Name then give a new name everytime 
                     if (isFileExists)
                     {
                         do
                         {
-                            finalFname = archiveUSBFolder + @"\" + oldSetFile.Name.Remove(oldSetFile.Name.IndexOf("."));
+                            finalFname = Path.Combine(archiveUSBFolder, oldSetFile.Name.Remove(oldSetFile.Name.IndexOf(".")));
                             finalFname = finalFname + "_" + System.DateTime.Now.ToString("yyyyMMddTHHmmss") + ConstantResource.DotSetFileType;
                             isFileExists = System.IO.File.Exists(finalFname);
                         } while (isFileExists);
@@ -417,7 +421,7 @@ namespace Renritia.Common.USB
 
                 foreach (string softwarePackageDirectory in System.IO.Directory.GetDirectories(usbProgramFolder, "SW*"))
                 {
-                    string[] softwarePackageDirs = softwarePackageDirectory.Split('\\');
+                    string[] softwarePackageDirs = softwarePackageDirectory.Split(Path.DirectorySeparatorChar);
                     string finalFolderName = archiveUSBFolder + softwarePackageDirs[softwarePackageDirs.Length - 1];
 
                     bool isFileExists = System.IO.Directory.Exists(finalFolderName);
@@ -476,7 +480,7 @@ namespace Renritia.Common.USB
                                     do
                                     {
                                         finalFname = Path.Combine(pcFolderPath, item.Name);
-                                        finalFname = finalFname.Remove(finalFname.IndexOf(".")) + "_" + System.DateTime.Now.ToString("yyyyMMddTHHmmss") + ".ADX";
+                                        finalFname = finalFname.Remove(finalFname.LastIndexOf(".")) + "_" + System.DateTime.Now.ToString("yyyyMMddTHHmmss") + ".ADX";
                                         isFileExists = System.IO.File.Exists(finalFname);
                                     } while (isFileExists);
                                 }
