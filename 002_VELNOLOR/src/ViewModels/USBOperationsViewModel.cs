@@ -378,6 +378,7 @@ namespace VELNOLOR.ViewModels
                 if (value is string s)
                 {
                     Set(ref mSelectedProgamDirectory, s);
+                    isFromAddProgram = false;
                     if (SelectedUSB != null)
                     {
                         IsWriteToUSBEnabled = true;
@@ -525,9 +526,9 @@ namespace VELNOLOR.ViewModels
         private void GetPCFolders()
         {
             // Get setting files
-            if (Directory.Exists(@"C:\Carrier\AppData\VELNOLOR\Settings"))
+            if (Directory.Exists(Configurations_FilePath))
             {
-                var filesArray = Directory.GetFiles(@"C:\Carrier\AppData\VELNOLOR\Settings", "*.cfg");
+                var filesArray = Directory.GetFiles(Configurations_FilePath, "*.cfg");
                 var fileNames = new List<string>();
                 foreach (var fileName in filesArray)
                 {
@@ -685,7 +686,7 @@ namespace VELNOLOR.ViewModels
             {
                 // The settings list holds bare file names, so the full path is rebuilt from the
                 // same folder GetPCFolders read.
-                var selectedConfig = Path.Combine(@"C:\Carrier\AppData\VELNOLOR\Settings", SelectedConfigFile.ToString());
+                var selectedConfig = Path.Combine(Configurations_FilePath, SelectedConfigFile.ToString());
                 usbManager.WriteConfigFileToDevice(selectedUSBDeviceInfo, selectedConfig);
             }
             else if (SelectedUsbType == USBManager.WelveViaUSBType.Program.ToString())
@@ -794,6 +795,8 @@ namespace VELNOLOR.ViewModels
             if (openFile.ShowDialog() == CommonFileDialogResult.Ok)
             {
                 selectedProgramFolderPath = openFile.FileName;
+                isFromAddProgram = true;
+                IsWriteToUSBEnabled = SelectedUSB != null;
             }
         }
 
@@ -996,7 +999,13 @@ namespace VELNOLOR.ViewModels
         /// </summary>
         private void OnOpenReportInvoked()
         {
-
+            // The checked file, else the highlighted row, opens on the reports page as after a download.
+            var item = USBDownloadFilesList?.FirstOrDefault(x => x.USBFileChecked) ?? SelectedUSBDownloadItem;
+            var file = item == null ? null : selectedUSBDeviceInfo?.DownloadedFiles?.Find(x => x.Name == item.FileName);
+            if (file != null)
+            {
+                mNavigationService.NavigateTo(typeof(ReportsViewModel).FullName, file.FullName, false);
+            }
         }
         #endregion
     }

@@ -206,7 +206,7 @@ namespace VELNOLOR.ViewModels
         }
         public string Configurations_FilePath
         {
-            get { return string.Format(@"{0}\Settings", @"C:\Northwind\AppData\VELNOLOR"); }
+            get { return System.IO.Path.Combine(Members.AppDataFolder, "Settings"); }
         }
         public string VELNOLOR_Temp_FilePath
         {
