@@ -325,7 +325,7 @@ namespace VELNOLOR.DataLink.Renritia
 
             byte[] intellisetChunkPair;
             RenritiaChunkPair renritiaChunkPair = new RenritiaChunkPair(mModelInfo);
-            intellisetChunkPair = renritiaChunkPair.WriteChunk();
+            intellisetChunkPair = this.intellisetChunkPair.WriteChunk();
             Buffer.BlockCopy(intellisetChunkPair, 0, collection, index, intellisetChunkPair.Length);
             index = index + intellisetChunkPair.Length;
 
