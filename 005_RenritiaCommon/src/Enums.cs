@@ -12,10 +12,12 @@ namespace Renritia.Common
         CAH,
         Configuration,
         Functional,
-        FUNCTIONAL_LOCKOUT,
-        OTHER,
         ANALOG_DIGITAL,
-        DEFAULTS
+        DEFAULTS,
+
+        // The same groups under the names 002 and the model defaults use.
+        Config = Configuration, OTHER = Configuration,
+        PU = PowerUnit, FUNCTIONAL_LOCKOUT = Functional
     }
 
     /// <summary>

@@ -41,18 +41,33 @@ namespace Core.Tests
             parameters.Single(p => p.Name == "ENGINE_OIL_PRESS_SHUTDOWN").Value = "0";
             parameters.Single(p => p.Name == "TEMPERATURE_UNITS").Value = "1";
             parameters.Single(p => p.Name == "ENG_COOL_OVERRIDE").Value = "-7.5";
-            // The lockout byte the page adds when saving (TEMPERATURE_UNITS locked: bit 1 of group 1).
-            parameters.Add(new Parameter { Name = "FUNC_PARAM_LOCKOUT1", DataType = typeof(byte), Value = "2", ParameterType = "Functional", FunctionalLockOut = 1, IntellisetId = 38 });
+            parameters.Single(p => p.Name == "MINIMUM_SETPOINT").Value = "19.5";
+            // The lockout byte the page saves with TEMPERATURE_UNITS locked (bit 1 of group 1).
+            parameters.Single(p => p.Name == "FUNC_PARAM_LOCKOUT1").Value = "2";
             string path = WriteFile("unit.cfg", parameters);
 
             var adapter = new SettingsAdapter { FileName = path };
             Assert.Equal("1", adapter.ReadMappingIdFromFile());
             var read = adapter.Setup.LoadEntireSettingFile(await Definitions(1));
 
+            // Numbers compare as numbers: "30.0" reads back as "30".
+            static string Number(string value) => value == null ? null : float.Parse(value).ToString();
             foreach (var written in parameters)
-                Assert.Equal((written.Name, written.Value), (written.Name, read.Single(p => p.Name == written.Name).Value));
-            var lockout = read.Single(p => p.Name == "FUNC_PARAM_LOCKOUT1");
-            Assert.Equal(("Functional", 1), (lockout.ParameterType, lockout.FunctionalLockOut));
+                Assert.Equal((written.Name, Number(written.Value)), (written.Name, Number(read.Single(p => p.Name == written.Name).Value)));
+        }
+
+        [Fact]
+        public async Task ConfigurationAndFunctionalGroupsHoldTheModelSettings()
+        {
+            var service = new ConfiurationService();
+            var configuration = (await service.GetConfigurationParameters(0)).Select(p => p.Name).ToList();
+            var functional = (await service.GetFunctionalParameters(0)).Select(p => p.Name).ToList();
+
+            Assert.Contains("MINIMUM_SETPOINT", configuration);
+            Assert.Contains("COMPRESSOR_ALARM_SHUTDOWN", configuration);
+            Assert.Contains("CONTROL_PROBE", functional);
+            Assert.Contains("FUNC_PARAM_LOCKOUT4", functional);
+            Assert.Empty(configuration.Intersect(functional));
         }
 
         [Theory]

@@ -15,11 +15,6 @@ namespace VELNOLOR.DataLink
     /// </summary>
     public class Settings
     {
-        /// <summary>
-        /// Lockout bytes FUNC_PARAM_LOCKOUT1-4 are stored under these ids, in that order.
-        /// </summary>
-        private const int FirstLockoutId = (int)SystemConfigData.ParameterIntellisetId.FUNC_PARAM_LOCKOUT1_ID;
-
         private readonly string modelNumber;
         private RenritiaSettingsFile settingsFile;
 
@@ -105,9 +100,8 @@ namespace VELNOLOR.DataLink
         }
 
         /// <summary>
-        /// Gives the definitions the values the read file holds for their intelliset ids (others
-        /// keep theirs), followed by the file's lockout bytes FUNC_PARAM_LOCKOUT1-4 as functional
-        /// parameters, which carry the lock flags.
+        /// Gives the definitions the values the read file holds for their intelliset ids; the
+        /// others keep theirs.
         /// </summary>
         public List<Parameter> LoadEntireSettingFile(List<Parameter> definitions)
         {
@@ -129,29 +123,12 @@ namespace VELNOLOR.DataLink
                     parameter.Value = value;
             }
 
-            for (int lockout = 1; lockout <= 4; lockout++)
-            {
-                string value;
-                int id = FirstLockoutId + lockout - 1;
-                if (values.TryGetValue(id, out value) && !definitions.Exists(x => x.IntellisetId == id))
-                {
-                    result.Add(new Parameter
-                    {
-                        Name = "FUNC_PARAM_LOCKOUT" + lockout,
-                        DataType = typeof(byte),
-                        Value = value,
-                        ParameterType = ParameterType.Functional.ToString(),
-                        FunctionalLockOut = lockout,
-                        IntellisetId = id
-                    });
-                }
-            }
             return result;
         }
 
         /// <summary>
         /// Walks a chunk pair's ids and data side by side, each value taking the width the writer
-        /// gave it. Packed and lockout values go straight to their member definitions. Stops at an
+        /// gave it (from the definition's data type, else the setting table's). Packed and lockout values go straight to their member definitions. Stops at an
         /// id the setting table does not know (its width is unknown) or where the data runs out.
         /// </summary>
         private static void ReadValues(RenritiaChunkPair pair, IntellisetModelInfo modelInfo, Dictionary<int, string> values, List<Parameter> definitions)
@@ -169,8 +146,9 @@ namespace VELNOLOR.DataLink
                 else if (info.HasLockoutParams)
                     modelInfo?.LockoutParameterCollection?.TryGetValue(id, out lockout);
 
+                bool isFloat = (definitions.Find(x => x.IntellisetId == id)?.DataType ?? info.ValueType) == typeof(float);
                 int bitLength = packet != null ? packet.BitLength : lockout != null ? (lockout.BitLength > 0 ? lockout.BitLength : 8)
-                    : info.BitLength > 0 ? info.BitLength : info.ValueType == typeof(float) ? 32 : 8;
+                    : info.BitLength > 0 ? info.BitLength : isFloat ? 32 : 8;
                 int length = (bitLength + 7) / 8;
                 if (offset + length > data.Length)
                     return;
@@ -197,7 +175,7 @@ namespace VELNOLOR.DataLink
                         definitions.FindAll(x => x.IntellisetId == format.Parameters[index].IntellisetId).ForEach(x => x.IsLocked = isLocked);
                     }
                 }
-                else if (info.BitLength == 0 && info.ValueType == typeof(float))
+                else if (info.BitLength == 0 && isFloat)
                     values[id] = BitConverter.ToSingle(data, offset - length).ToString();
                 else
                     values[id] = bits.ToString();

@@ -226,7 +226,7 @@ namespace VELNOLOR.ViewModels
                 value = -1;
                 if (!float.TryParse(paraminfo.Value, out value))
                 {
-                    if (paraminfo.ParameterType == ParameterType.Configuration.ToString())
+                    if (paraminfo.ParameterType == ParameterType.Config.ToString())
                         SelectedTabIndex = 0;
                     else if (paraminfo.ParameterType == ParameterType.Functional.ToString())
                         SelectedTabIndex = 1;
@@ -238,7 +238,7 @@ namespace VELNOLOR.ViewModels
                 // Both bounds are inclusive.
                 if (value < paraminfo.GetMinValue || value > paraminfo.GetMaxValue)
                 {
-                    if (paraminfo.ParameterType == ParameterType.Configuration.ToString())
+                    if (paraminfo.ParameterType == ParameterType.Config.ToString())
                         SelectedTabIndex = 0;
                     else if (paraminfo.ParameterType == ParameterType.Functional.ToString())
                         SelectedTabIndex = 1;
@@ -1220,7 +1220,7 @@ namespace VELNOLOR.ViewModels
 
             var settingsFromFile = settings.LoadEntireSettingFile(allData.ToList());
 
-            _configData = settingsFromFile.FindAll(x => x.ParameterType == ParameterType.Configuration.ToString());
+            _configData = settingsFromFile.FindAll(x => x.ParameterType == ParameterType.Config.ToString());
             _functionalData = settingsFromFile.FindAll(x => x.ParameterType == ParameterType.Functional.ToString());
             // The lockout entries from the file feed the IsLocked flags in GroupParameters.
             _functionalLockData = _functionalData.Where(x => x.Name.Contains("FUNC_PARAM_LOCKOUT")).ToList();

@@ -471,7 +471,7 @@ namespace VELNOLOR.ViewModels
             {
                 monitorParameterTypeValue = HVACParameterList.FirstOrDefault(x => x.Name == removeParam.Name);
             }
-            else if (removeParam.ParameterType == ParameterType.PowerUnit.ToString())
+            else if (removeParam.ParameterType == ParameterType.PU.ToString())
             {
                 monitorParameterTypeValue = PowerUnitParameterList.FirstOrDefault(x => x.Name == removeParam.Name);
             }
@@ -951,7 +951,7 @@ namespace VELNOLOR.ViewModels
                             {
                                 monitorParameterTypeValue = HVACParameterList.FirstOrDefault(x => x.Name == removeParam.Name);
                             }
-                            else if (removeParam.ParameterType == ParameterType.PowerUnit.ToString())
+                            else if (removeParam.ParameterType == ParameterType.PU.ToString())
                             {
                                 monitorParameterTypeValue = PowerUnitParameterList.FirstOrDefault(x => x.Name == removeParam.Name);
                             }

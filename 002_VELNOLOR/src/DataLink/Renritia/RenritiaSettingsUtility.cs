@@ -8,7 +8,7 @@ namespace VELNOLOR.DataLink.Renritia
 {
     /// <summary>
     /// Turns parameter values into the bytes of a settings-file data chunk. Values are stored
-    /// little-endian: a float setting as its 4 IEEE bytes, a byte setting as one byte, and a setting
+    /// little-endian: a float parameter as its 4 IEEE bytes, any other as one byte, and a setting
     /// with a bit length in the whole bytes that hold those bits.
     /// </summary>
     internal static class RenritiaSettingsUtility
@@ -24,8 +24,8 @@ namespace VELNOLOR.DataLink.Renritia
         }
 
         /// <summary>
-        /// Bytes of one setting. Its width comes from the setting table (bitLength, else the value
-        /// type); a value that is not a number is written as the default.
+        /// Bytes of one setting, as wide as its bit length, else its parameter's data type; a value
+        /// that is not a number is written as the default.
         /// </summary>
         public static byte[] FillElementValue(Parameter parameter, int bitLength, object defaultValue)
         {
@@ -34,9 +34,7 @@ namespace VELNOLOR.DataLink.Renritia
                 value = Convert.ToDouble(defaultValue);
             if (bitLength > 0)
                 return GetBytes((ulong)(long)Math.Round(value), bitLength);
-            IntellisetElementInfo elementInfo;
-            Type valueType = SystemConfigData.INSTANCE.SetFileParameters.TryGetValue(parameter.IntellisetId, out elementInfo) ? elementInfo.ValueType : parameter.DataType;
-            if (valueType == typeof(float))
+            if (parameter.DataType == typeof(float))
                 return BitConverter.GetBytes((float)value);
             return new byte[] { Convert.ToByte(value) };
         }
