@@ -177,7 +177,7 @@ namespace VELNOLOR.ViewModels
             ModelInfoViewModel.IsSaveButtonVisible = false;
             ModelInfoViewModel.IsRefeshButtonVisible = false;
             ModelInfoViewModel.IsResetButtonVisible = false;
-            ModelInfoViewModel.AppSettingsFolderPath = "Save to \"C:\\Contoso\\AppData\\VELNOLOR\\Settings\".";
+            ModelInfoViewModel.AppSettingsFolderPath = "Save to \"" + Path.Combine(Members.AppDataFolder, "Settings") + "\".";
 
             ModelInfoViewModel.IsWriteToUSBVisible = true;
             ModelInfoViewModel.SaveToAppFolder = true;
@@ -600,7 +600,7 @@ namespace VELNOLOR.ViewModels
 
             // Both targets are then copied to the device from this path.
             if (ModelInfoViewModel.SaveToAppFolder)
-                fileToWrite = Path.Combine("C:\\Contoso\\AppData\\VELNOLOR\\Settings", fileName);
+                fileToWrite = Path.Combine(Members.AppDataFolder, "Settings", fileName);
             else
                 fileToWrite = Path.Combine(Path.GetTempPath(), fileName);
 

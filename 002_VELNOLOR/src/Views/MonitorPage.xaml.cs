@@ -3,7 +3,6 @@ using Microsoft.Extensions.Hosting;
 using System.Windows;
 using System.Windows.Controls;
 using VELNOLOR.ViewModels;
-using VELNOLOR.Charts;
 using VELNOLOR.Core;
 using VELNOLOR.Views.Controls;
 
@@ -22,6 +21,17 @@ namespace VELNOLOR.Views
             InitializeComponent();
             this.DataContext = viewModel;
         }
+
+        // The view model's TabSelectionChangedCommand/UnloadedCommand run with the tab control's
+        // own SelectionChanged (not the grids' inside it) and the page's Unloaded.
+        private void OnTabSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource == sender)
+                (DataContext as MonitorViewModel)?.TabSelectionChangedCommand.Execute(null);
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+            => (DataContext as MonitorViewModel)?.UnloadedCommand.Execute(null);
 
       
 
