@@ -4,7 +4,6 @@ using VELNOLOR.Helpers;
 using VELNOLOR.Models;
 using VELNOLOR.SimpleChildWindow;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Win32;
 using Syncfusion.Data.Extensions;
 using Syncfusion.UI.Xaml.Charts;
@@ -23,7 +22,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Renritia.CANManager;
-using Renritia.CANManager.Devices;
 using Renritia.Common;
 using Application = System.Windows.Application;
 using Color = System.Windows.Media.Color;
@@ -822,7 +820,7 @@ namespace VELNOLOR.ViewModels
                     {
                         // Skips a refresh while a CSV row is being written.
                         if (!mIsRecordingParamsInProgress) { UpdateParameterData(); }
-                    }, Helpers.DefaultVELNOLORConstants.Screen_Refresh_Rate, cancellationTokenSource.Token).AsAsyncAction();
+                    }, Helpers.DefaultVELNOLORConstants.Screen_Refresh_Rate, cancellationTokenSource.Token);
                 });
             }
             catch (Exception) { }
