@@ -153,6 +153,14 @@ namespace VELNOLOR.ViewModels
             }
         }
 
+        public ICommand CancelCommand
+        {
+            get
+            {
+                return new RelayCommand(OnCancelTrigger);
+            }
+        }
+
         public ICommand RefreshCommand
         {
             get
@@ -352,6 +360,15 @@ namespace VELNOLOR.ViewModels
                     shell.IsHamburgerItemsEnable = isEnable;
                 }
             });
+        }
+
+        /// <summary>
+        /// Asks the driver to stop the running extraction; a stop seen before the transfer starts
+        /// comes back as "Extraction cancelled" in DownloadCompleteCallback.
+        /// </summary>
+        private void OnCancelTrigger()
+        {
+            canDriver.CancelDownload();
         }
 
         private void OnOpenReportTrigger()

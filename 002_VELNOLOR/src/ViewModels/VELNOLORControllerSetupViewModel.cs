@@ -663,7 +663,7 @@ namespace VELNOLOR.ViewModels
                     canDriver = CANDriver.GetInstance(currentCANBusDevice);
                 }
 
-                if (canDriver.CheckBEXStructure(SelectedFolderPath, ref currentSelectedversion, ref velnolorIOVersion, ref ccuIOVersion))
+                if (canDriver.CheckBEXStructure(SelectedFolderPath, out currentSelectedversion, out velnolorIOVersion, out ccuIOVersion))
                 {
                     string strVersion = currentSelectedversion.ToString();
                     string strAPUIOSW = velnolorIOVersion.ToString();

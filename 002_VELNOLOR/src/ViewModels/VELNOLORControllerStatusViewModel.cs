@@ -622,9 +622,8 @@ namespace VELNOLOR.ViewModels
 
         private void LoadAlarmData()
         {
-            // The read status is discarded. Both lists are cleared and refilled each time, so they
-            // always mirror the latest read.
-            _ = canDriver.ReadMonitorAlarms(out List<AlarmInfo> active, out List<AlarmInfo> inactive, false);
+            // Both lists are cleared and refilled each time, so they always mirror the latest read.
+            canDriver.ReadMonitorAlarms(out List<AlarmInfo> active, out List<AlarmInfo> inactive, false);
 
             ActiveAlarms.Clear();
             InActiveAlarms.Clear();

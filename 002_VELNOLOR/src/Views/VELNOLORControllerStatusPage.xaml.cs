@@ -20,5 +20,9 @@ namespace VELNOLOR.Views
             ReadonlySetpoint.Visibility = System.Windows.Visibility.Hidden;
             EditableSetpoint.Visibility = System.Windows.Visibility.Visible;
         }
+
+        // The view model's UnloadCommand ends its polling loop when the page unloads.
+        private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
+            => (DataContext as VELNOLORControllerStatusViewModel)?.UnloadCommand.Execute(null);
     }
 }
