@@ -11,14 +11,12 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using VELNOLOR.Contracts.ViewModels;
-using VELNOLOR.Controls;
 using VELNOLOR.Core.Contracts.Services;
 using VELNOLOR.Helpers;
 using VELNOLOR.Properties;
 using VELNOLOR.SimpleChildWindow;
 
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 
 using Syncfusion.Windows.Shared;
 
