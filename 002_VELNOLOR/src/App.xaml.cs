@@ -5,7 +5,6 @@ using System.Windows;
 
 using VELNOLOR.Contracts.Services;
 using VELNOLOR.Contracts.Views;
-using VELNOLOR.Controllers;
 using VELNOLOR.Core.Contracts.Services;
 using VELNOLOR.Core.Services;
 using VELNOLOR.Models;
@@ -23,7 +22,6 @@ using Syncfusion.Licensing;
 using System.Text;
 using System.Windows.Threading;
 using Renritia.Common;
-using VELNOLOR.Core.Logger;
 
 namespace VELNOLOR
 {

@@ -1,5 +1,5 @@
+using System;
 using System.IO;
-using Renritia.Common;
 
 namespace VELNOLOR.Helpers
 {
@@ -26,9 +26,9 @@ namespace VELNOLOR.Helpers
         public const string Monitor_File_FILTER_TYPE = "Monitor Preferences (*.json)|*.json";
 
         /// <summary>
-        /// Folder of the demo-mode samples, under the program's data folder.
+        /// Folder of the demo-mode samples, shipped beside the program.
         /// </summary>
-        public static string DemoSettings_FolderName => Path.Combine(Members.AppDataFolder, "Demo");
+        public static string DemoSettings_FolderName => Path.Combine(AppContext.BaseDirectory, "Demo");
         public const string DemoSettings_StatusFileName = "DemoStatusSettings.json";
 
         /// <summary>
