@@ -207,6 +207,24 @@ public class CanStackTests
     }
 
     [Fact]
+    public void Download_cancelled_mid_transfer_tells_the_unit_and_reports_cancelled()
+    {
+        for (int i = 0; i < 100; i++)
+            unit.RecordData(17, T0.AddMinutes(i));
+        driver.NotifyUpgradeProgress = (bytes, text) => driver.CancelDownload();
+        try
+        {
+            var done = Download(m => m != "Extraction Started.");
+
+            Assert.Equal((false, "Extraction cancelled"), (done.Last().Ok, done.Last().Message));
+        }
+        finally
+        {
+            driver.NotifyUpgradeProgress = null;
+        }
+    }
+
+    [Fact]
     public void Bex_folder_with_wrong_structure_is_refused()
     {
         string noPackage = Directory.CreateDirectory(Path.Combine(Members.AppDataFolder, "Program", "FIRMWARE")).FullName;

@@ -363,8 +363,8 @@ namespace VELNOLOR.ViewModels
         }
 
         /// <summary>
-        /// Asks the driver to stop the running extraction; a stop seen before the transfer starts
-        /// comes back as "Extraction cancelled" in DownloadCompleteCallback.
+        /// Asks the driver to stop the running extraction; the stop comes back as
+        /// "Extraction cancelled" in DownloadCompleteCallback.
         /// </summary>
         private void OnCancelTrigger()
         {

@@ -379,6 +379,12 @@ namespace Renritia.CANManager
 								}
 							}
 						} //-- end of while.
+						if (_continue)
+						{
+							// A local cancel ended the loop: the unit is told to stop and the caller that the run ended.
+							SendCancelRequest();
+							CANDriver.GetCurrentInstance().NotifyUpgradeComplete?.Invoke(false, false, "Extraction cancelled", string.Empty);
+						}
 					}//-- using created file.
 
 				}//-- end for cancelled else.
@@ -482,6 +488,12 @@ namespace Renritia.CANManager
 					}
 					//-- Message Received
 				} //-- end of while.
+				if (_continue)
+				{
+					// A local cancel ended the loop: the unit is told to stop and the caller that the run ended.
+					SendCancelRequest();
+					CANDriver.GetCurrentInstance().NotifyUpgradeComplete?.Invoke(false, false, "Extraction cancelled", string.Empty);
+				}
 			}//-- using file created
 			return result;
 		}
