@@ -15,11 +15,12 @@ using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
 using Syncfusion.UI.Xaml.Grid.Cells;
+using Syncfusion.Windows.Shared;
 
 namespace Syncfusion.UI.Xaml.Grid
 {
     [ContentProperty(nameof(Columns))]
-    public class SfDataGrid : FrameworkElement
+    public class SfDataGrid : PanelHost
     {
         internal const string StackedHeaderRendererName = "StackedHeader";
 
@@ -44,8 +45,7 @@ namespace Syncfusion.UI.Xaml.Grid
             DockPanel.SetDock(_stackedHeaders, Dock.Top);
             _root.Children.Add(_stackedHeaders);
             _root.Children.Add(_grid);
-            AddVisualChild(_root);
-            AddLogicalChild(_root);
+            Host(_root);
             _grid.AutoGeneratingColumn += OnAutoGeneratingColumn;
             _grid.Columns.CollectionChanged += (s, e) => BuildStackedHeaders();
             CellRenderers.Add(StackedHeaderRendererName, new GridStackedHeaderCellRenderer());
@@ -70,24 +70,6 @@ namespace Syncfusion.UI.Xaml.Grid
 
         /// <summary>Renderers by cell kind; "StackedHeader" makes up the stacked header cells.</summary>
         public Dictionary<string, GridCellRendererBase> CellRenderers { get; } = new Dictionary<string, GridCellRendererBase>();
-
-        protected override int VisualChildrenCount => 1;
-
-        protected override Visual GetVisualChild(int index) => _root;
-
-        protected override System.Collections.IEnumerator LogicalChildren => new[] { _root }.GetEnumerator();
-
-        protected override Size MeasureOverride(Size availableSize)
-        {
-            _root.Measure(availableSize);
-            return _root.DesiredSize;
-        }
-
-        protected override Size ArrangeOverride(Size finalSize)
-        {
-            _root.Arrange(new Rect(finalSize));
-            return finalSize;
-        }
 
         /// <summary>The shown columns in display order, as (header text, mapping name).</summary>
         internal IReadOnlyList<(string Header, string MappingName)> ExportColumns

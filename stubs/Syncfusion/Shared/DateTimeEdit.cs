@@ -11,7 +11,7 @@ using System.Windows.Media;
 
 namespace Syncfusion.Windows.Shared
 {
-    public class DateTimeEdit : FrameworkElement
+    public class DateTimeEdit : PanelHost
     {
         public static readonly DependencyProperty DateTimeProperty = DependencyProperty.Register(nameof(DateTime), typeof(DateTime?), typeof(DateTimeEdit),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DateTimeEdit)d).ShowDateTime()));
@@ -33,8 +33,7 @@ namespace Syncfusion.Windows.Shared
             _root.Children.Add(dropDown);
             _root.Children.Add(popup);
             _root.Children.Add(_text);
-            AddVisualChild(_root);
-            AddLogicalChild(_root);
+            Host(_root);
 
             _calendar.SelectedDatesChanged += (s, e) =>
             {
@@ -60,24 +59,6 @@ namespace Syncfusion.Windows.Shared
 
         /// <summary>The drop-down calendar (a System.Windows.Controls.Calendar).</summary>
         public Calendar DateTimeCalender => _calendar;
-
-        protected override int VisualChildrenCount => 1;
-
-        protected override Visual GetVisualChild(int index) => _root;
-
-        protected override System.Collections.IEnumerator LogicalChildren => new[] { _root }.GetEnumerator();
-
-        protected override Size MeasureOverride(Size availableSize)
-        {
-            _root.Measure(availableSize);
-            return _root.DesiredSize;
-        }
-
-        protected override Size ArrangeOverride(Size finalSize)
-        {
-            _root.Arrange(new Rect(finalSize));
-            return finalSize;
-        }
 
         private void ShowDateTime()
         {

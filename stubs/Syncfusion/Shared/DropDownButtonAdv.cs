@@ -7,11 +7,12 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
+using Syncfusion.Windows.Shared;
 
 namespace Syncfusion.Windows.Tools.Controls
 {
     [ContentProperty(nameof(Content))]
-    public class DropDownButtonAdv : FrameworkElement
+    public class DropDownButtonAdv : PanelHost
     {
         public static readonly DependencyProperty LabelProperty = DependencyProperty.Register(nameof(Label), typeof(string), typeof(DropDownButtonAdv),
             new PropertyMetadata(null, (d, e) => ((DropDownButtonAdv)d)._button.Content = e.NewValue));
@@ -31,8 +32,7 @@ namespace Syncfusion.Windows.Tools.Controls
             _button.SetBinding(ToggleButton.IsCheckedProperty, new Binding(nameof(IsDropDownOpen)) { Source = this, Mode = BindingMode.TwoWay });
             _root.Children.Add(_button);
             _root.Children.Add(popup);
-            AddVisualChild(_root);
-            AddLogicalChild(_root);
+            Host(_root);
         }
 
         public event PropertyChangedCallback IsDropDownOpenChanged;
@@ -41,22 +41,5 @@ namespace Syncfusion.Windows.Tools.Controls
         public bool IsDropDownOpen { get => (bool)GetValue(IsDropDownOpenProperty); set => SetValue(IsDropDownOpenProperty, value); }
         public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
 
-        protected override int VisualChildrenCount => 1;
-
-        protected override Visual GetVisualChild(int index) => _root;
-
-        protected override System.Collections.IEnumerator LogicalChildren => new[] { _root }.GetEnumerator();
-
-        protected override Size MeasureOverride(Size availableSize)
-        {
-            _root.Measure(availableSize);
-            return _root.DesiredSize;
-        }
-
-        protected override Size ArrangeOverride(Size finalSize)
-        {
-            _root.Arrange(new Rect(finalSize));
-            return finalSize;
-        }
     }
 }
