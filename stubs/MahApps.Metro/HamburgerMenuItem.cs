@@ -1,7 +1,9 @@
 // Stand-in for MahApps.Metro.Controls.HamburgerMenuItem, HamburgerMenuGlyphItem and
-// HamburgerMenuImageItem (MahApps.Metro): the menu entries VELNOLOR builds in code.
+// HamburgerMenuImageItem (MahApps.Metro): the menu entries VELNOLOR builds in code, and the
+// image item's Thumbnail that the shell's image template shows.
 using System;
 using System.Windows;
+using System.Windows.Media;
 
 namespace MahApps.Metro.Controls
 {
@@ -63,5 +65,14 @@ namespace MahApps.Metro.Controls
 
     public class HamburgerMenuImageItem : HamburgerMenuItem
     {
+        public static readonly DependencyProperty ThumbnailProperty = DependencyProperty.Register(
+            nameof(Thumbnail), typeof(ImageSource), typeof(HamburgerMenuImageItem));
+
+        /// <summary>The item's icon image.</summary>
+        public ImageSource Thumbnail
+        {
+            get => (ImageSource)GetValue(ThumbnailProperty);
+            set => SetValue(ThumbnailProperty, value);
+        }
     }
 }
