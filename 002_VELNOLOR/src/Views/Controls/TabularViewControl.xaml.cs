@@ -18,12 +18,13 @@ namespace VELNOLOR.Views.Controls
             // first to free the key for the custom one.
             this.AAXDataGrid.CellRenderers.Remove("StackedHeader");
             this.AAXDataGrid.CellRenderers.Add("StackedHeader", new GridCustomStackedRenderer());
+            this.DataContextChanged += (sender, e) => UserControl_Loaded(sender, null);
         }
         
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // The grid is handed over only after the control has loaded, and only when the
-            // DataContext is a TabularReportViewModel. Any other DataContext gets nothing.
+            // The grid is handed over when the control loads or its DataContext changes, and only
+            // when the DataContext is a TabularReportViewModel. Any other DataContext gets nothing.
             if (DataContext is TabularReportViewModel)
                 (DataContext as TabularReportViewModel).sfDataGrid = this.AAXDataGrid;
         }
