@@ -69,6 +69,11 @@ namespace Syncfusion.Windows.Shared
                 _calendar.SelectedDate = day.Date;
                 _calendar.DisplayDate = day.Date;
             }
+            else
+            {
+                // No day of an earlier range stays picked (a blackout over a picked day throws).
+                _calendar.SelectedDate = null;
+            }
         }
 
         /// <summary>Takes a typed date inside MinDateTime..MaxDateTime; anything else puts the shown value back.</summary>
