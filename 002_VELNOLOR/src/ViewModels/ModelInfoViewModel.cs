@@ -268,7 +268,13 @@ namespace VELNOLOR.ViewModels
 			set { Set(ref mIsWriteToUSBVisible, value); }
 		}
 
-		public ICommand WriteToUSBCommand { get; set; }
+		// Assigned after the page is bound (ConfigurationsViewModel.OnNavigatedTo), so it notifies.
+		ICommand mWriteToUSBCommand;
+		public ICommand WriteToUSBCommand
+		{
+			get { return mWriteToUSBCommand; }
+			set { Set(ref mWriteToUSBCommand, value); }
+		}
 
 		string mAppSettingsFolderPath;
 		public string AppSettingsFolderPath
