@@ -426,8 +426,9 @@ namespace VELNOLOR.ViewModels
                 mRecordDateTime = DateTime.Now;
                 recordTimer.Start();
                 //create file here itself
-                FileStream fs = new FileStream(RecordFilenamePath, FileMode.CreateNew);
-                StreamWriter sw = new StreamWriter(fs);
+                // (a file the dialog agreed to overwrite is replaced; begun in the UTF-16 RecordParams appends in)
+                FileStream fs = new FileStream(RecordFilenamePath, FileMode.Create);
+                StreamWriter sw = new StreamWriter(fs, UnicodeEncoding.Unicode);
                 sw.WriteLine("");
                 sw.Close();
                 fs.Close();
