@@ -66,6 +66,6 @@ namespace Renritia.Common
         Hour = Hours, HOURS = Hours,
         Hertz = Frequency, HZ = Frequency,
         Power = Watt, KiloWatt = Watt, WATT = Watt,
-        Minute = Time
+        Minute = Hours // the hour meters, which the setup page edits as hours and minutes and sends as minutes
     }
 }

@@ -83,6 +83,8 @@ public class ControllerServiceTests
     public void Hour_meters_read_back_in_hours_and_minutes()
     {
         var meters = Service.ReadHourMeters();
+        // The setup page folds edited hours and minutes back into Value only for Minute meters.
+        Assert.All(meters, m => Assert.Equal(ParameterUnitType.Minute, m.UnitType));
         meters.Single(m => m.Name == "ENGINE_HOURS").Value = "1501";
         meters.Single(m => m.Name == "COMPRESSOR_HOURS").Value = "90";
 
