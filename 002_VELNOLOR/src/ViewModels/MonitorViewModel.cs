@@ -426,7 +426,7 @@ namespace VELNOLOR.ViewModels
                 mRecordDateTime = DateTime.Now;
                 recordTimer.Start();
                 //create file here itself
-                // (a file the dialog agreed to overwrite is replaced; begun in the UTF-16 RecordParams appends in)
+                // Replaces a file the user agreed to overwrite; written in UTF-16, as RecordParams appends its rows.
                 FileStream fs = new FileStream(RecordFilenamePath, FileMode.Create);
                 StreamWriter sw = new StreamWriter(fs, UnicodeEncoding.Unicode);
                 sw.WriteLine("");
