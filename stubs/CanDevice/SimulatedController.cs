@@ -476,6 +476,9 @@ namespace CanDevice
                 bytes.Add(0x25);
             }
             var message = CANMessage.GetInstance();
+            // The size of the extraction comes first, at bytes 4-7 (little-endian).
+            _toHost.Enqueue(Tuple.Create(message.CreateCANID(CAN_COMMAND_TYPE.CAN_CMD_EXTRACTION_BYTES_TO_RECORD, (uint)CAN_NODE_ID_TYPE.CAN_NODE_HOST, CAN_MESAGE_TYPE.CAN_MSG_TYPE_GRR, (uint)CAN_NODE_ID_TYPE.CAN_NODE_MAIN),
+                new byte[] { (byte)recorder, 0, 0, 0 }.Concat(BitConverter.GetBytes(bytes.Count)).ToArray()));
             for (int offset = 0; offset < bytes.Count; offset += 8)
             {
                 _toHost.Enqueue(Tuple.Create(message.CreateCANID(CAN_COMMAND_TYPE.CAN_CMD_RECORDER_DATA_SEGMENT, (uint)CAN_NODE_ID_TYPE.CAN_NODE_HOST, CAN_MESAGE_TYPE.CAN_MSG_TYPE_GRR, (uint)CAN_NODE_ID_TYPE.CAN_NODE_MAIN),

@@ -73,8 +73,14 @@ public class CanStackTests
         unit.RecordData(17, T0);
         unit.RecordData(72, T0.AddMinutes(2), 0x0B, 0x00, 0x01, 0x02);
         unit.RecordAlarm(72, T0.AddMinutes(3), 0x0C, 0x00, 0x01, 0x03);
+        var sizes = new ConcurrentQueue<int>();
+        driver.NotifySize = sizes.Enqueue;
 
         var done = Download(m => m == "Extraction Completed" && ++extractionsCompleted == 2);
+        driver.NotifySize = null;
+
+        // The progress bar's maximum: the recorders' sizes (12 + 16 bytes of data, 16 of alarms).
+        Assert.Equal(new[] { 28, 16 }, sizes);
 
         string adx = done.First(m => m.Message == "Extraction Completed").Path;
         Assert.Equal(Path.Combine(Members.AppDataFolder, "Download"), Path.GetDirectoryName(adx));

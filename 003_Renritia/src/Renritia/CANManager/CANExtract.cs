@@ -375,6 +375,7 @@ namespace Renritia.CANManager
 
 									case (long)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_EXTRACTION_BYTES_TO_RECORD:
 										int bytesToRecord = Utility.BytesToInteger(canMsg.Data, 4, 4);
+										CANDriver.GetCurrentInstance().NotifySize?.Invoke(bytesToRecord);
 										break;
 								}
 							}
@@ -479,6 +480,7 @@ namespace Renritia.CANManager
 
 								case (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_EXTRACTION_BYTES_TO_RECORD:
 									int bytesToRecord = Utility.BytesToInteger(msg.Data, 4, 4);
+									CANDriver.GetCurrentInstance().NotifySize?.Invoke(bytesToRecord);
 									break;
 
 								default:
