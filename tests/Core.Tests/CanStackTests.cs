@@ -68,7 +68,7 @@ public class CanStackTests
     private int extractionsCompleted;
 
     [Fact]
-    public void Download_all_data_gives_adx_and_aax_records_as_the_recorders_held_them()
+    public void DownloadAllDataGivesAdxAndAaxRecordsAsTheRecordersHeldThem()
     {
         unit.RecordData(17, T0);
         unit.RecordData(72, T0.AddMinutes(2), 0x0B, 0x00, 0x01, 0x02);
@@ -99,7 +99,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Alarms_read_with_times_and_reset_clears_them()
+    public void AlarmsReadWithTimesAndResetClearsThem()
     {
         unit.Clock = T0.AddHours(1);
         unit.Alarms.Add(new SimulatedController.Alarm { Number = 11, ActiveTime = T0 });
@@ -121,7 +121,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Clock_written_reads_back_from_the_controller()
+    public void ClockWrittenReadsBackFromTheController()
     {
         var time = new DateTime(2025, 1, 2, 3, 4, 5);
 
@@ -132,7 +132,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Power_status_follows_the_run_stop_switch()
+    public void PowerStatusFollowsTheRunStopSwitch()
     {
         unit.RunStopSwitchOn = true;
         Assert.True(driver.IsUnitPowerOn(out bool received) && received);
@@ -165,7 +165,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Software_upgrade_from_bex_folder_installs_the_new_version()
+    public void SoftwareUpgradeFromBexFolderInstallsTheNewVersion()
     {
         string package = WriteSoftwarePackage("SW110000");
         var messages = new BlockingCollection<string>();
@@ -185,7 +185,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Silent_controller_gives_no_reply_results_and_download_times_out()
+    public void SilentControllerGivesNoReplyResultsAndDownloadTimesOut()
     {
         unit.Online = false;
 
@@ -197,7 +197,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Download_cancelled_at_start_reports_cancelled_and_writes_no_file()
+    public void DownloadCancelledAtStartReportsCancelledAndWritesNoFile()
     {
         unit.RecordData(17, T0);
 
@@ -213,7 +213,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Download_cancelled_mid_transfer_tells_the_unit_and_reports_cancelled()
+    public void DownloadCancelledMidTransferTellsTheUnitAndReportsCancelled()
     {
         for (int i = 0; i < 100; i++)
             unit.RecordData(17, T0.AddMinutes(i));
@@ -231,7 +231,7 @@ public class CanStackTests
     }
 
     [Fact]
-    public void Bex_folder_with_wrong_structure_is_refused()
+    public void BexFolderWithWrongStructureIsRefused()
     {
         string noPackage = Directory.CreateDirectory(Path.Combine(Members.AppDataFolder, "Program", "FIRMWARE")).FullName;
         string emptyPackage = Directory.CreateDirectory(Path.Combine(Members.AppDataFolder, "Program", "SW110000")).FullName;

@@ -21,7 +21,7 @@ public class ControllerServiceTests
     private static List<Parameter> Named(params string[] names) => names.Select(n => new Parameter { Name = n }).ToList();
 
     [Fact]
-    public void Model_info_reads_back_what_setup_sent()
+    public void ModelInfoReadsBackWhatSetupSent()
     {
         unit.Main.Version = new byte[] { 12, 3, 4 };
         unit.CcuIo.Version = new byte[] { 5, 6, 7 };
@@ -41,7 +41,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Status_values_come_from_the_controller()
+    public void StatusValuesComeFromTheController()
     {
         unit.CabinTemperature = 21.4f;
         unit.OrderedFanSpeed = 3;
@@ -57,7 +57,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Setpoint_written_reads_back()
+    public void SetpointWrittenReadsBack()
     {
         Assert.Equal(0, Service.WriteSetpoint(21.5));
 
@@ -65,7 +65,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Configuration_parameters_fill_in_what_was_sent()
+    public void ConfigurationParametersFillInWhatWasSent()
     {
         Service.SetConfig_FunctionalParamValuesToController(new Dictionary<string, string>
         {
@@ -80,7 +80,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Hour_meters_read_back_in_hours_and_minutes()
+    public void HourMetersReadBackInHoursAndMinutes()
     {
         var meters = Service.ReadHourMeters();
         // The setup page folds edited hours and minutes back into Value only for Minute meters.
@@ -96,7 +96,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Ffh_and_engine_block_flags_are_written_separately()
+    public void FfhAndEngineBlockFlagsAreWrittenSeparately()
     {
         Service.WriteFFHInstalled(true);
         Service.WriteTractorEngineBlockInstalled(true);
@@ -107,7 +107,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Analog_digital_values_are_filled_in_each_from_its_own_frame()
+    public void AnalogDigitalValuesAreFilledInEachFromItsOwnFrame()
     {
         unit.SetParameter(0, 0x02, 0x0A, 13.8f);
         unit.SetParameter(0, 0x01, 0x07, (byte)1);
@@ -124,7 +124,7 @@ public class ControllerServiceTests
     }
 
     [Fact]
-    public void Offline_controller_is_not_connected_and_has_no_model_info()
+    public void OfflineControllerIsNotConnectedAndHasNoModelInfo()
     {
         unit.Online = false;
 

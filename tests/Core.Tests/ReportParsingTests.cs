@@ -23,7 +23,7 @@ public class ReportParsingTests
     private static readonly byte[] Alarm11 = Frame(72, T0 + 120, 0, 0x0B, 0x00, 0x01, 0x02);
 
     [Fact]
-    public void Adx_file_gives_header_rows_and_filter_sources()
+    public void AdxFileGivesHeaderRowsAndFilterSources()
     {
         var sensors = Frame(254, T0 + 60, 0, 0x00, 0x40, 0x02, 0x0A, 0x80, 0x01);
         var rows = ParseAdx(out var handler, MainPowerOn, sensors, Alarm11);
@@ -54,7 +54,7 @@ public class ReportParsingTests
     }
 
     [Fact]
-    public void Aax_file_gives_io_dump_and_alarm_rows()
+    public void AaxFileGivesIoDumpAndAlarmRows()
     {
         var dump = new List<byte> { 0x01, 0x00, 0x1B, 0x07, 0xFF, 0xFF, 0xFF };
         for (int i = 0; i < 27; i++)
@@ -87,14 +87,14 @@ public class ReportParsingTests
 
     [Theory]
     [MemberData(nameof(Framing))]
-    public void Parser_resyncs_past_bad_candidates(byte[][] frames)
+    public void ParserResyncsPastBadCandidates(byte[][] frames)
     {
         ParseAdx(out var handler, frames);
         Assert.Equal(new byte[] { 17, 72 }, handler.EnabledEventIds.OrderBy(x => x));
     }
 
     [Fact]
-    public void Event_decoders_give_their_rows()
+    public void EventDecodersGiveTheirRows()
     {
         var functionsChanged = Frame(3, T0, 0, 0x10, 0x00, 0x00, 0x04, 0x01);
         var softwareApplied = Frame(5, T0, 0x0E, 0x01, 0x30, 0x00);
@@ -114,7 +114,7 @@ public class ReportParsingTests
     }
 
     [Fact]
-    public void Fahrenheit_and_psi_convert_each_value_once()
+    public void FahrenheitAndPsiConvertEachValueOnce()
     {
         var saved = (Members.TemperatureUnit, Members.PressureUnit);
         Members.TemperatureUnit = Enumerations.Temperature.Fahrenheit;

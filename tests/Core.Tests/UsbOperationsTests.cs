@@ -53,7 +53,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Config_file_from_the_settings_folder_is_written_and_old_stick_content_archived()
+    public void ConfigFileFromTheSettingsFolderIsWrittenAndOldStickContentArchived()
     {
         WriteFile(OnStick("CONFIG", "Old.cfg"), "old");
         WriteFile(OnStick("PROGRAM", "SW010203", "CCU_MAIN", "APP", "CM010203.bex"), "bex");
@@ -73,7 +73,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Program_folder_is_written_and_the_stick_shows_its_version()
+    public void ProgramFolderIsWrittenAndTheStickShowsItsVersion()
     {
         WriteFile(OnStick("PROGRAM", "SW010203", "CCU_MAIN", "APP", "CM010203.bex"), "old");
         string package = Path.Combine(CANDriver.ProgramFolderPath, "Release 2.1");
@@ -93,7 +93,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Program_archived_twice_keeps_both_copies()
+    public void ProgramArchivedTwiceKeepsBothCopies()
     {
         WriteFile(OnStick("PROGRAM", "SW010203", "a.bex"), "first");
         var stick = mUsb.CreateDeviceInfo(mDrive);
@@ -110,7 +110,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Turning_a_stick_into_an_extraction_stick_archives_its_content_and_makes_the_download_folder()
+    public void TurningAStickIntoAnExtractionStickArchivesItsContentAndMakesTheDownloadFolder()
     {
         WriteFile(OnStick("CONFIG", "Unit7.cfg"), "cfg");
         WriteFile(OnStick("PROGRAM", "SW010203", "a.bex"), "bex");
@@ -131,7 +131,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Checked_downloads_are_copied_to_the_download_folder_without_overwriting()
+    public void CheckedDownloadsAreCopiedToTheDownloadFolderWithoutOverwriting()
     {
         WriteFile(OnStick("DOWNLOAD", "2024_03_05_14-30-00.ADX"), "first");
         WriteFile(OnStick("DOWNLOAD", "2024_03_06_08-00-00.ADX"), "other");
@@ -155,7 +155,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Checked_downloads_are_moved_to_the_stick_archive()
+    public void CheckedDownloadsAreMovedToTheStickArchive()
     {
         WriteFile(OnStick("DOWNLOAD", "2024_03_05_14-30-00.ADX"), "first");
         WriteFile(OnStick("DOWNLOAD", "2024_03_06_08-00-00.ADX"), "other");
@@ -171,7 +171,7 @@ public class UsbOperationsTests : IDisposable
     }
 
     [Fact]
-    public void Stick_without_valid_security_files_is_refused()
+    public void StickWithoutValidSecurityFilesIsRefused()
     {
         WriteFile(OnStick("CONFIG", "Unit7.cfg"), "cfg");
 
