@@ -8,11 +8,11 @@ namespace Renritia.Common
         private const double PsiPerBar = 14.5038;
 
         /// <summary>
-        /// Celsius to the given unit.
+        /// To the given unit: Fahrenheit takes a Celsius value, Celsius a Fahrenheit one.
         /// </summary>
-        public static double ConvertTemperatureTo(double celsius, Enumerations.Temperature unit)
+        public static double ConvertTemperatureTo(double value, Enumerations.Temperature unit)
         {
-            return unit == Enumerations.Temperature.FAHRENHEIT ? celsius * 9.0 / 5.0 + 32.0 : celsius;
+            return unit == Enumerations.Temperature.FAHRENHEIT ? value * 9.0 / 5.0 + 32.0 : (value - 32.0) * 5.0 / 9.0;
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace Renritia.Common
         /// </summary>
         public static double ConvertTemperature(double celsius)
         {
-            return ConvertTemperatureTo(celsius, Members.TemperatureUnit);
+            return Members.TemperatureUnit == Enumerations.Temperature.FAHRENHEIT ? ConvertTemperatureTo(celsius, Members.TemperatureUnit) : celsius;
         }
 
         /// <summary>

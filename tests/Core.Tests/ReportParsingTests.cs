@@ -136,4 +136,23 @@ public class ReportParsingTests
             (Members.TemperatureUnit, Members.PressureUnit) = saved;
         }
     }
+
+    [Fact]
+    public void TemperatureConvertsBothWaysAndToTheSelectedUnit()
+    {
+        var saved = Members.TemperatureUnit;
+        try
+        {
+            Assert.Equal(20, UnitsValueConverter.ConvertTemperatureTo(68, Enumerations.Temperature.Celsius), 6);
+            Assert.Equal(68, UnitsValueConverter.ConvertTemperatureTo(20, Enumerations.Temperature.Fahrenheit), 6);
+            Members.TemperatureUnit = Enumerations.Temperature.Celsius;
+            Assert.Equal(20, UnitsValueConverter.ConvertTemperature(20), 6);
+            Members.TemperatureUnit = Enumerations.Temperature.Fahrenheit;
+            Assert.Equal(68, UnitsValueConverter.ConvertTemperature(20), 6);
+        }
+        finally
+        {
+            Members.TemperatureUnit = saved;
+        }
+    }
 }
