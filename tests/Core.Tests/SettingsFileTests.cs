@@ -74,6 +74,8 @@ namespace Core.Tests
         [InlineData("text")]
         [InlineData("short")]
         [InlineData("maintenance tag")]
+        [InlineData("all 0xFF")]
+        [InlineData("offsets past the end")]
         public async Task FileThatIsNotASettingsFileIsRefused(string fault)
         {
             string path = Path.Combine(folder, "bad.cfg");
@@ -81,11 +83,17 @@ namespace Core.Tests
                 File.WriteAllText(path, string.Concat(Enumerable.Repeat("This is a plain text file, not settings. ", 20)));
             else if (fault == "short")
                 File.WriteAllBytes(path, new byte[20]);
+            else if (fault == "all 0xFF")
+                File.WriteAllBytes(path, Enumerable.Repeat((byte)0xFF, 256).ToArray());
             else
             {
                 byte[] bytes = File.ReadAllBytes(WriteFile("unit.cfg", await Definitions(1)));
                 int maintenanceOffset = BitConverter.ToInt32(bytes, 46);
-                bytes[maintenanceOffset] ^= 0xFF;
+                if (fault == "maintenance tag")
+                    bytes[maintenanceOffset] ^= 0xFF;
+                else
+                    foreach (int field in new[] { 38, 46, 54 })
+                        BitConverter.GetBytes(int.MaxValue).CopyTo(bytes, field);
                 File.WriteAllBytes(path, bytes);
             }
 

@@ -37,6 +37,10 @@ namespace VELNOLOR.DataLink
             byte[] buffer = File.ReadAllBytes(fileName);
             RenritiaSettingsFile file = new RenritiaSettingsFile(buffer, new ModelInfo { UnitModelNumber = modelNumber });
             RenritiaConfigurationFileHeader header = file.ReadConfigFileHeader();
+            // Each segment the header describes must lie inside the file.
+            foreach ((int segmentOffset, int segmentSize) in new[] { (header.nDotSetOffset1, (int)header.nDotSetSize), (header.nMaintOffset1, header.nMaintSize), (header.nIntellOffset1, header.nIntellSize) })
+                if (segmentOffset < 0 || (long)segmentOffset + segmentSize > buffer.Length)
+                    throw new InvalidSettingsFile("Invalid Settings File");
 
             int offset = header.nDotSetOffset1;
             offset += file.dotSetSegment.ReadDotSetHeader(buffer, offset);

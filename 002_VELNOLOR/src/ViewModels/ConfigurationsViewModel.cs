@@ -539,29 +539,7 @@ namespace VELNOLOR.ViewModels
                 FileInfo fileInfo;
                 if (!HandlingSaveDialog(savefiledialog, out fileInfo))
                     return;
-                List<Parameter> parametersToWrite;
-                // Save converts copies, so the grid keeps showing °F while the file receives
-                // Celsius. A value of 68 on screen is written as 20.
-                if (Members.TemperatureUnit == Temperature.Fahrenheit)
-                {
-                    parametersToWrite = modifiedParams.ToList().ConvertAll(x => x.GetCopy());
-                    foreach (var p in parametersToWrite)
-                    {
-                        if (p.UnitType == ParameterUnitType.Temperature)
-                        {
-                            p.Value = UnitsValueConverter.ConvertTemperatureTo(Convert.ToDouble(p.Value), Temperature.Celsius).ToString();
-                        }
-                    }
-                }
-                else
-                    parametersToWrite = modifiedParams.ToList();
-                // The lockout values are derived from the parameters being written and are stored
-                // in the same file.
-                var funcLockVals = AddFuncParamLockoutBytes(FunctionalExtensions.ToObservableCollection(parametersToWrite));
-                foreach (var lockFunc in funcLockVals)
-                {
-                    parametersToWrite.Add(lockFunc);
-                }
+                List<Parameter> parametersToWrite = GetParametersToWrite(modifiedParams);
 
                 SettingsAdapter settingsAdapter = new SettingsAdapter
                 {
@@ -569,6 +547,37 @@ namespace VELNOLOR.ViewModels
                 };
                 MessageBox.Show(settingsAdapter.Setup.WriteSetup(savefiledialog.FileName, selectedModel.UnitModelNumber, ModelMappingID, parametersToWrite) ? MessageResource.SaveSuccesfullMessage + Environment.NewLine + "Path: " + savefiledialog.FileName : "File not saved. Try again", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Information);
             }
+        }
+
+        /// <summary>
+        /// What a settings file holds for the screen's parameters (Save and Write to USB).
+        /// </summary>
+        private List<Parameter> GetParametersToWrite(IEnumerable<Parameter> modifiedParams)
+        {
+            List<Parameter> parametersToWrite;
+            // Save converts copies, so the grid keeps showing °F while the file receives
+            // Celsius. A value of 68 on screen is written as 20.
+            if (Members.TemperatureUnit == Temperature.Fahrenheit)
+            {
+                parametersToWrite = modifiedParams.ToList().ConvertAll(x => x.GetCopy());
+                foreach (var p in parametersToWrite)
+                {
+                    if (p.UnitType == ParameterUnitType.Temperature)
+                    {
+                        p.Value = UnitsValueConverter.ConvertTemperatureTo(Convert.ToDouble(p.Value), Temperature.Celsius).ToString();
+                    }
+                }
+            }
+            else
+                parametersToWrite = modifiedParams.ToList();
+            // The lockout values are derived from the parameters being written and are stored
+            // in the same file.
+            var funcLockVals = AddFuncParamLockoutBytes(FunctionalExtensions.ToObservableCollection(parametersToWrite));
+            foreach (var lockFunc in funcLockVals)
+            {
+                parametersToWrite.Add(lockFunc);
+            }
+            return parametersToWrite;
         }
 
         /// <summary>
@@ -627,7 +636,7 @@ namespace VELNOLOR.ViewModels
                                  .Concat(FunctionalStartStopSettingsParameterList)
                                  .Concat(FunctionalOtherSettingsParameterList));
 
-            var validation = settingsAdapter.Setup.WriteSetup(fileToWrite, selectedModel.UnitModelNumber, ModelMappingID, modifiedParams.ToList());
+            var validation = settingsAdapter.Setup.WriteSetup(fileToWrite, selectedModel.UnitModelNumber, ModelMappingID, GetParametersToWrite(modifiedParams));
 
             // The device copy is made only in USB mode and only after the local write succeeded.
             // The message and the navigation depend on the local write alone.
