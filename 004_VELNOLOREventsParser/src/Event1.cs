@@ -156,6 +156,9 @@ namespace VELNOLOR.EventsParser
                 }
             }
 
+            // The rows after the heading are its items.
+            for (int item = 1; item < models.Count; item++)
+                models[item].RecordCategory = DataTypeEnum.USBInfo;
             return models;
         }
     }

@@ -163,6 +163,9 @@ namespace VELNOLOR.EventsParser
                     } 
                 }
             }
+            // The rows after the heading are its items.
+            for (int item = 1; item < dataCollector.Count; item++)
+                dataCollector[item].RecordCategory = DataTypeEnum.USBInfo;
             return dataCollector;
 
         }

@@ -178,6 +178,9 @@ namespace VELNOLOR.EventsParser
             // reported.
             if (dataCollector.Count == 1)
                 dataCollector.Clear();
+            // The rows after the heading are its items.
+            for (int item = 1; item < dataCollector.Count; item++)
+                dataCollector[item].RecordCategory = DataTypeEnum.USBInfo;
             return dataCollector;
         }
     }

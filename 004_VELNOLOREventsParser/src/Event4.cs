@@ -136,6 +136,9 @@ namespace VELNOLOR.EventsParser
                 }
             }
 
+            // The rows after the heading are its items.
+            for (int item = 1; item < lstParsedData.Count; item++)
+                lstParsedData[item].RecordCategory = DataTypeEnum.USBInfo;
             return lstParsedData;
         }
     }

@@ -524,6 +524,9 @@ namespace VELNOLOR.EventsParser
                 }
             }
 
+            // The rows after the heading are its items.
+            for (int item = 1; item < reportDataModels.Count; item++)
+                reportDataModels[item].RecordCategory = DataTypeEnum.USBInfo;
             return reportDataModels;
         }
 

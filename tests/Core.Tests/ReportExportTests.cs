@@ -44,13 +44,15 @@ public class ReportExportTests : IDisposable
     }
 
     /// <summary>
-    /// Two days: main power on, an alarm and sensor readings (cabin 18.0 °C, battery 12.0 V).
+    /// Two days: main power on, controller information (set point 18.0 °C), an alarm and sensor
+    /// readings (cabin 18.0 °C, battery 12.0 V).
     /// </summary>
     private static string WriteAdx()
     {
         uint t0 = RecorderFiles.T0;
         return RecorderFiles.Write(".ADX", RecorderFiles.AdxHeader(),
             RecorderFiles.Frame(17, t0, 0x01),
+            RecorderFiles.ControllerInformation(t0),
             RecorderFiles.Frame(72, t0, 0x01, 0x0B, 0x00, 0x01, 0x02),
             RecorderFiles.Frame(254, t0 + 60, 0x01, 0x00, 0x40, 0x02, 0x0A, 0x80, 0x01),
             RecorderFiles.Frame(254, t0 + 86400, 0x01, 0x00, 0x60, 0x02));
@@ -134,11 +136,13 @@ public class ReportExportTests : IDisposable
         {
             var records = DayRecords(handler, day);
             var rows = new object[records.Count, 6];
+            // An item of events 76 and 1 to 4 has no time, its name and value one column in.
             for (int i = 0; i < records.Count; i++)
             {
-                rows[i, 0] = records[i].TimeStampAsString;
-                rows[i, 1] = records[i].DataContent;
-                rows[i, 2] = records[i].ValueContent + records[i].UnitContent;
+                int column = records[i].RecordCategory == DataTypeEnum.USBInfo ? 2 : 1;
+                rows[i, 0] = column == 1 ? records[i].TimeStampAsString : null;
+                rows[i, column] = records[i].DataContent;
+                rows[i, column + 1] = records[i].ValueContent + records[i].UnitContent;
             }
             daySheets.Add(day.ToString("dd-MM-yyyy"), rows);
         }
@@ -160,6 +164,7 @@ public class ReportExportTests : IDisposable
                     Assert.Equal(sheet.Value[r, c]?.ToString() ?? "", worksheet.Cell(r + 1, c + 1).GetString());
         }
         Assert.Contains(workbook.Worksheet("05-03-2024").RowsUsed(), r => r.Cell(2).GetString() == "Cabin Air Temperature" && r.Cell(3).GetString() == "18.0 °C");
+        Assert.Contains(workbook.Worksheet("05-03-2024").RowsUsed(), r => r.Cell(3).GetString() == "Set Point" && r.Cell(4).GetString() == "18.0 °C");
     }
 
     [Fact]
@@ -195,7 +200,7 @@ public class ReportExportTests : IDisposable
 
         // A cleared event or sensor drops out of the exported day.
         var records = DayRecords(Parse(WriteAdx()), RecorderFiles.Time(RecorderFiles.T0).Date);
-        Assert.DoesNotContain(records, r => r.ID == 17 || r.DataContent == "Cabin Air Temperature");
+        Assert.DoesNotContain(records, r => r.ID == 17 || (r.RecordCategory == DataTypeEnum.Sensor && r.DataContent == "Cabin Air Temperature"));
         Assert.Contains(records, r => r.DataContent == "Battery Voltage");
     }
 }

@@ -99,9 +99,7 @@ public class ReportParsingTests
         var functionsChanged = Frame(3, T0, 0, 0x10, 0x00, 0x00, 0x04, 0x01);
         var softwareApplied = Frame(5, T0, 0x0E, 0x01, 0x30, 0x00);
         var controlMode = Frame(16, T0, 0, 0x01, 0x01);
-        var controllerInfo = Frame(76, T0, 0, new byte[] { 0x40, 0x02 }
-            .Concat("TRK-0001\0\0"u8.ToArray()).Concat("USN12345678"u8.ToArray()).Concat("A-STA\0\0\0\0\0\0\0\0"u8.ToArray())
-            .Concat(new byte[] { 0xFF, 0xFF, 0x04, 0x02, 0x02, 0x55, 0xAA, 0x00, 0x00 }).ToArray());
+        var controllerInfo = ControllerInformation(T0);
         var rows = ParseAdx(out _, functionsChanged, softwareApplied, controlMode, controllerInfo);
 
         string Value(string label) => rows.First(r => r.DataContent == label).ValueContent;
@@ -111,6 +109,13 @@ public class ReportParsingTests
         Assert.Equal("SV4 Loaded", Value("Control Mode Special Information"));
         Assert.Equal(("TRK-0001", "USN12345678", "A-STA"), (Value("Tractor Id"), Value("Unit Serial Number"), Value("Unit Model Number")));
         Assert.Equal("Snapshot Logging", Value("Return Air Temperature"));
+
+        // Event 76 (as 1 to 4): its heading row, then its items; other events keep their category.
+        var controllerRows = rows.Where(r => r.ID == 76).ToList();
+        Assert.Equal(("Controller Information General", DataTypeEnum.Event), (controllerRows[0].DataContent, controllerRows[0].RecordCategory));
+        Assert.All(controllerRows.Skip(1), r => Assert.Equal(DataTypeEnum.USBInfo, r.RecordCategory));
+        Assert.Equal("18.0", Value("Set Point"));
+        Assert.Equal(DataTypeEnum.Event, applied.RecordCategory);
     }
 
     [Fact]
