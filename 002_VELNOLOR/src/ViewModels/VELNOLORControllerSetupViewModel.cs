@@ -542,8 +542,9 @@ namespace VELNOLOR.ViewModels
                 }
 
                 // When not connected, the folder must also pass the version rule. That rule may
-                // query the controller if no installed version is cached yet.
-                if (IsUpgradeButtonEnabled == false)
+                // query the controller if no installed version is cached yet. It can only judge a
+                // folder that passed the check.
+                if (IsUpgradeButtonEnabled == false && isFolderLooksOK)
                 {
                     string outMsg;
                     if(IsSWUPgradeRequired(out outMsg))
