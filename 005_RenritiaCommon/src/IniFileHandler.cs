@@ -19,13 +19,18 @@ namespace Renritia.Common
         private const string NormalMode = "Normal";
 
         /// <summary>
+        /// The custom setting that keeps Utilities.blnIsEngineeringMode.
+        /// </summary>
+        public const string EngineeringMode = "EngineeringMode";
+
+        /// <summary>
         /// The settings file in the program's data folder.
         /// </summary>
         public static string IniFilePath => Path.Combine(Members.AppDataFolder, IniFileName);
 
         /// <summary>
         /// Reads the settings file (filePath, or IniFilePath when null) and puts the saved units,
-        /// date format and mode into Members and Utilities. A missing file or an unknown value
+        /// date format, mode and engineering mode into Members and Utilities. A missing file or an unknown value
         /// leaves the current value. Returns the file's entries for Utilities.glIniFileObj.
         /// </summary>
         public static object LoadIniFile(string filePath = null)
@@ -62,6 +67,10 @@ namespace Renritia.Common
             if (entries.TryGetValue(ApplicationSettings.AppMode.ToString(), out string mode))
             {
                 Utilities.glblnAppInDemoMode = string.Equals(mode, DemoMode, StringComparison.OrdinalIgnoreCase);
+            }
+            if (entries.TryGetValue(EngineeringMode, out string engineering) && bool.TryParse(engineering, out bool isEngineeringMode))
+            {
+                Utilities.blnIsEngineeringMode = isEngineeringMode;
             }
 
             return entries;

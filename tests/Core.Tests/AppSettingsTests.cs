@@ -25,6 +25,7 @@ namespace Core.Tests
         {
             SetSettings(Temperature.CELSIUS, Pressure.PSIG, Date.MMDDYYYY, false);
             Utilities.glIniFileObj = null;
+            Utilities.blnIsEngineeringMode = false;
             Members.AppDataFolder = _savedFolder;
             if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
         }
@@ -54,12 +55,18 @@ namespace Core.Tests
             Assert.Equal(Date.DDMMYYYY, Members.DateUnit);
             Assert.True(Utilities.glblnAppInDemoMode);
 
-            // Switching demo mode off is saved too.
+            // Engineering mode switched on (six clicks on the About header) is saved as it is.
+            Utilities.blnIsEngineeringMode = true;
+            IniFileHandler.SaveIniFile(Utilities.glIniFileObj, false, new[] { IniFileHandler.EngineeringMode }, new[] { bool.TrueString }, null);
+
+            // Switching demo mode off is saved too, and that Settings save keeps engineering mode.
             Utilities.glblnAppInDemoMode = false;
             IniFileHandler.SaveIniFile(Utilities.glIniFileObj, true, new string[0], null, null);
             Utilities.glblnAppInDemoMode = true;
+            Utilities.blnIsEngineeringMode = false;
             IniFileHandler.LoadIniFile();
             Assert.False(Utilities.glblnAppInDemoMode);
+            Assert.True(Utilities.blnIsEngineeringMode);
         }
 
         [Fact]

@@ -2569,9 +2569,6 @@ namespace VELNOLOR.ViewModels
         /// </summary>
         public void OnNavigatedTo(object parameter)
         {
-            // The Open AAX button follows an engineering mode switched since the page was built.
-            OnPropertyChanged(nameof(ISEngineering));
-
             if (parameter != null)
             {
                 if (parameter is string parameterString && !string.IsNullOrWhiteSpace(parameterString) && File.Exists(parameterString))
