@@ -153,14 +153,6 @@ namespace VELNOLOR.ViewModels
             }
         }
 
-        public ICommand CancelCommand
-        {
-            get
-            {
-                return new RelayCommand(OnCancelTrigger);
-            }
-        }
-
         public ICommand RefreshCommand
         {
             get
@@ -360,15 +352,6 @@ namespace VELNOLOR.ViewModels
                     shell.IsHamburgerItemsEnable = isEnable;
                 }
             });
-        }
-
-        /// <summary>
-        /// Asks the driver to stop the running extraction; the stop comes back as
-        /// "Extraction cancelled" in DownloadCompleteCallback.
-        /// </summary>
-        private void OnCancelTrigger()
-        {
-            canDriver.CancelDownload();
         }
 
         private void OnOpenReportTrigger()

@@ -55,7 +55,7 @@ namespace VELNOLOR.ViewModels
         public bool IsHamburgerItemsEnable
         {
             get { return _isHamburgerItemsEnable; }
-            set { Set(ref _isHamburgerItemsEnable, value); }
+            set { Set(ref _isHamburgerItemsEnable, value); GoBackCommand.OnCanExecuteChanged(); }
         }
 
         /// <summary>
@@ -122,9 +122,12 @@ namespace VELNOLOR.ViewModels
             
         }
 
+        /// <summary>
+        /// Back is refused while the menu is: during a download and during a software upgrade.
+        /// </summary>
         private bool CanGoBack()
         {
-            return _navigationService.CanGoBack;
+            return _navigationService.CanGoBack && IsHamburgerItemsEnable && CanExecuteNavigateComand();
         }
 
         private void OnGoBack()
