@@ -229,7 +229,8 @@ namespace VELNOLOR.ViewModels
 
         private void StartpreTripCommandInvoked()
         {
-            MessageBox.Show("Do you want start Pre-Trip?", ((Window)ShellWindow).Title, MessageBoxButton.YesNo, MessageBoxImage.Warning);
+            if (MessageBox.Show("Do you want start Pre-Trip?", ((Window)ShellWindow).Title, MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+                ChildWindowManager.ShowChildWindowAsync<bool>(ShellWindow, new VELNOLOR.Views.Controls.PreTripControl(new PreTripViewModel()) { IsModal = true });
         }
 
         private void OnSetpointChanged(object param)
