@@ -84,7 +84,7 @@ namespace Renritia.VELNOLOR.Core.Reports
         public int ReadByteFromStream(int ByteOffset, int NumOfBytes, ref byte[] ByteArray)
         {
             long position = mMemoryStream.Position;
-            if (mMemoryStream.Length >= position + NumOfBytes)
+            if (mMemoryStream.Length >= position + ByteOffset + NumOfBytes)
             {
                 mMemoryStream.Seek(ByteOffset, SeekOrigin.Current);
                 if (mMemoryStream.Read(ByteArray, 0, NumOfBytes) == 0 && NumOfBytes != 0)
