@@ -44,7 +44,7 @@ namespace VELNOLOR.Core.Models
           float x;
           // TryParse uses the current culture, and both bounds are inclusive. The text is compared
           // with the displayed bounds, so it must already be in the displayed unit.
-          if (float.TryParse(this.Value.ToString(), out x) && x >= this.GetMinValue && x <= this.GetMaxValue)
+          if (float.TryParse(this.Value, out x) && x >= this.GetMinValue && x <= this.GetMaxValue)
           {
             _error = string.Empty;
           }
