@@ -293,6 +293,7 @@ namespace VELNOLOR.DataLink.Renritia
                                 // list, and lockout parameters from their lockout entry. All
                                 // others are built from this parameter alone, using its bit length
                                 // and default.
+                                mappedValue = null;
                                 if (intellisetElementInfo.HasPacketParams)
                                 {
                                     if (mIntellisetModelInfo.PacketStructureSSIDCollection != null && mIntellisetModelInfo.PacketStructureSSIDCollection.ContainsKey(intellisetElementInfo.IntellisetId))
@@ -347,6 +348,7 @@ namespace VELNOLOR.DataLink.Renritia
             catch (Exception ex)
             {
                 CANLogger.WriteLog(string.Format("RenritiaChunkPair LoadDataChunk Message: {0} \n StackTrace {1}", ex.Message, ex.StackTrace));
+                throw;
             }
 
             return dataLength;
