@@ -324,8 +324,8 @@ namespace VELNOLOR.DataLink.Renritia
             int index = 0;
 
             byte[] intellisetChunkPair;
-            RenritiaChunkPair renritiaChunkPair = new RenritiaChunkPair(mModelInfo);
-            intellisetChunkPair = this.intellisetChunkPair.WriteChunk();
+            RenritiaChunkPair renritiaChunkPair = this.intellisetChunkPair ?? new RenritiaChunkPair(mModelInfo);
+            intellisetChunkPair = renritiaChunkPair.WriteChunk();
             Buffer.BlockCopy(intellisetChunkPair, 0, collection, index, intellisetChunkPair.Length);
             index = index + intellisetChunkPair.Length;
 
