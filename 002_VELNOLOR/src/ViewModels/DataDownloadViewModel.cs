@@ -320,9 +320,9 @@ namespace VELNOLOR.ViewModels
                 }
                 else
                 {
-                    // Once a non-empty path is stored, later paths are ignored, so the text and
-                    // Open Report keep using that first file.
-                    if(mDownloadedFilePath == string.Empty)
+                    // Each non-empty path replaces the stored one, so the text and Open Report
+                    // use the latest file.
+                    if(string.IsNullOrEmpty(path) == false)
                     {
                         mDownloadedFilePath = path;
                     }
