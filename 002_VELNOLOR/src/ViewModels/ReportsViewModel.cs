@@ -1164,7 +1164,8 @@ namespace VELNOLOR.ViewModels
         /// Derives the default Y-axis ranges from the parsed DATA records. Temperature values feed
         /// the left axis, and pressure and voltage values feed the right axis. Readings at or
         /// beyond ±1024 are left out, which is the same bound used elsewhere as the unscaled axis
-        /// span. If no record matches a filter, Min or Max throws InvalidOperationException. During
+        /// span. A right axis with no matching record gets 0 for both limits. If no temperature
+        /// record matches, Min or Max throws InvalidOperationException. During
         /// ParsingTask that lands in its catch and the report is marked not opened.
         /// </summary>
         private void SetYScaleMinMax()
@@ -1188,7 +1189,7 @@ namespace VELNOLOR.ViewModels
                     }
                 }
                 return false;
-            }).Select((ReportDataModel y) => Math.Round(y.SensorValue, 2)).Min();
+            }).Select((ReportDataModel y) => Math.Round(y.SensorValue, 2)).DefaultIfEmpty().Min();
             this.rightYMax = this.reportHandler.ParsedADXRecords.Where((ReportDataModel x) =>
             {
                 if (x.RecordCategory == DataTypeEnum.DATA)
@@ -1204,7 +1205,7 @@ namespace VELNOLOR.ViewModels
                     }
                 }
                 return false;
-            }).Select((ReportDataModel y) => Math.Round(y.SensorValue, 2)).Max();
+            }).Select((ReportDataModel y) => Math.Round(y.SensorValue, 2)).DefaultIfEmpty().Max();
             // The cast relies on SelectedTabIndex being a valid tab, which ParsingTask ensures by
             // forcing negative indexes to 0 first. Values are rounded to whole numbers for the
             // text boxes: a left minimum of 18.76 becomes "19". Convert.ToInt32 rounds halves to
