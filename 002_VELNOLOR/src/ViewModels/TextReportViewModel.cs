@@ -335,9 +335,9 @@ namespace VELNOLOR.ViewModels
                     else
                     {
                         // Relative search works from the current selection. When the selection is
-                        // itself a match, the next match is taken. Otherwise the loop leaves
-                        // searchIndex at the last match that sits before the selection in the
-                        // shown collection, or at -1 when none does. Positions come from IndexOf
+                        // itself a match, the next match is taken. Otherwise the loop finds the
+                        // last match that sits before the selection in the shown collection, or
+                        // -1 when none does, and the match after it is taken. Positions come from IndexOf
                         // on the shown collection, which finds the same instances because
                         // filteredData was built from that collection.
                         if (currentObject != null)
@@ -356,6 +356,7 @@ namespace VELNOLOR.ViewModels
 
                                     searchIndex = i;
                                 }
+                                searchIndex++;
                             }
                             else
                             { 
