@@ -515,6 +515,10 @@ namespace VELNOLOR.ViewModels
             }
             else
             {
+                selectedUSBDeviceInfo = null;
+                SelectedUSB = string.Empty;
+                AvailableUsbList = new ObservableCollection<string>();
+                AvailableUSBCount = 0;
                 SelectedUsbType = USBManager.WelveViaUSBType.None.ToString();
                 IsNoUSBFound = true;
             }
@@ -551,10 +555,10 @@ namespace VELNOLOR.ViewModels
                 }
                 PCFoldersProgramList = new ObservableCollection<string>(directoryNames);
             }
-            // Writing needs a non-empty list together with a selection from that list, for either
-            // kind.
-            IsWriteToUSBEnabled = (PCFoldersProgramList?.Count > 0 && SelectedProgamDirectory != null)
-                || (PCFoldersSettingFilesList?.Count > 0 && SelectedConfigFile != null);
+            // Writing needs a non-empty list together with a selection from that list, for the
+            // kind that matches the stick type.
+            IsWriteToUSBEnabled = (SelectedUsbType == USBManager.WelveViaUSBType.Program.ToString() && PCFoldersProgramList?.Count > 0 && SelectedProgamDirectory != null)
+                || (SelectedUsbType == USBManager.WelveViaUSBType.Config.ToString() && PCFoldersSettingFilesList?.Count > 0 && SelectedConfigFile != null);
         }
 
         /// <summary>
