@@ -293,7 +293,7 @@ namespace VELNOLOR.ViewModels
                 }
 
                 // Reached for every non-null parameter except an out-of-range Ok. A new polling
-                // task is started because the old loop ended when editing began.
+                // task is started, and any older loop still in its delay ends on its next check.
                 ControllerStatus = true;
                 _ = Task.Factory.StartNew(StatusView);
             }
@@ -536,12 +536,16 @@ namespace VELNOLOR.ViewModels
 
         private bool ControllerStatus { get; set; }
 
+        private int _pollGeneration;
+
         /// <summary>
         /// ControllerStatus is checked only between iterations, so stopping can take up to one full
         /// delay. In demo mode each sample stays on screen for 10 seconds.
         /// </summary>
         private void StatusView()
         {
+            int generation = System.Threading.Interlocked.Increment(ref _pollGeneration);
+
             VerifyCANChannel();
 
             Init_ControllerInfo(false);
@@ -551,7 +555,7 @@ namespace VELNOLOR.ViewModels
             {
                 delay = 10000;
             }
-            while (ControllerStatus)
+            while (ControllerStatus && generation == System.Threading.Volatile.Read(ref _pollGeneration))
             {
                 // UpdateStatusView has no real await, so its whole body runs before the delay
                 // begins. Wait then holds this thread until the delay ends, which means polls
@@ -570,51 +574,58 @@ namespace VELNOLOR.ViewModels
 
         private async void UpdateStatusView()
         {
-            UpdateHamburgerMenuItems();
-            if (IsDemoMode)
+            try
             {
-                GetDemoControllerStatusInfo();
-            }
-            else
-            {
-                ModelInfoViewModel.IsControllerConnetced = ControllerServiceInstance.IsConnectedToController();
-
-                if (!ModelInfoViewModel.IsControllerConnetced)
+                UpdateHamburgerMenuItems();
+                if (IsDemoMode)
                 {
-                    VerifyCANChannel();
+                    GetDemoControllerStatusInfo();
                 }
-
-                // Controller info is reloaded when the controller is disconnected or the model
-                // number still contains "xxx".
-                if (!ModelInfoViewModel.IsControllerConnetced || ModelInfoViewModel.UnitModelNumber.Contains("xxx"))
+                else
                 {
-                    Init_ControllerInfo(false);
-                }
+                    ModelInfoViewModel.IsControllerConnetced = ControllerServiceInstance.IsConnectedToController();
 
-                IsControllerOnline = ModelInfoViewModel.IsControllerConnetced;
-                // Controller is connected
-
-                if (ModelInfoViewModel.IsControllerConnetced)
-                {
-                    GetControllerStatusInfo(out double setpoint, out double cabAmbient, out string fanSpeed, out string ctlmode);
-                    SetPoint = setpoint;
-                    CabAmbient = cabAmbient;
-                    FanSpeed = fanSpeed;
-
-                    // A fan speed of "0" from the combined status read is replaced by a direct fan
-                    // speed read.
-                    if (fanSpeed == "0")
+                    if (!ModelInfoViewModel.IsControllerConnetced)
                     {
-                        FanSpeed = ControllerServiceInstance.ReadFanSpeed();
+                        VerifyCANChannel();
                     }
-                    ControlMode = ctlmode;
-                    EngineHours = ControllerServiceInstance.ReadEngineHours();
-                    RunMode runMode = ControllerServiceInstance.ReadRunMode();
-                    RunMode = Utilities.GetRunModeDesc(runMode);
-                    RunModeText = RunMode;
 
-                    LoadAlarmData();
+                    // Controller info is reloaded when the controller is disconnected or the model
+                    // number still contains "xxx".
+                    if (!ModelInfoViewModel.IsControllerConnetced || ModelInfoViewModel.UnitModelNumber.Contains("xxx"))
+                    {
+                        Init_ControllerInfo(false);
+                    }
+
+                    IsControllerOnline = ModelInfoViewModel.IsControllerConnetced;
+                    // Controller is connected
+
+                    if (ModelInfoViewModel.IsControllerConnetced)
+                    {
+                        GetControllerStatusInfo(out double setpoint, out double cabAmbient, out string fanSpeed, out string ctlmode);
+                        SetPoint = setpoint;
+                        CabAmbient = cabAmbient;
+                        FanSpeed = fanSpeed;
+
+                        // A fan speed of "0" from the combined status read is replaced by a direct fan
+                        // speed read.
+                        if (fanSpeed == "0")
+                        {
+                            FanSpeed = ControllerServiceInstance.ReadFanSpeed();
+                        }
+                        ControlMode = ctlmode;
+                        EngineHours = ControllerServiceInstance.ReadEngineHours();
+                        RunMode runMode = ControllerServiceInstance.ReadRunMode();
+                        RunMode = Utilities.GetRunModeDesc(runMode);
+                        RunModeText = RunMode;
+
+                        LoadAlarmData();
+                    }
                 }
+            }
+            catch (Exception)
+            {
+                // A failed poll is skipped; the next iteration polls again.
             }
             await Task.CompletedTask;
         }
@@ -624,22 +635,25 @@ namespace VELNOLOR.ViewModels
             // Both lists are cleared and refilled each time, so they always mirror the latest read.
             canDriver.ReadMonitorAlarms(out List<AlarmInfo> active, out List<AlarmInfo> inactive, false);
 
-            ActiveAlarms.Clear();
-            InActiveAlarms.Clear();
-
-            if (active.Count > 0)
+            lock (_lock)
             {
-                foreach (AlarmInfo item in active)
+                ActiveAlarms.Clear();
+                InActiveAlarms.Clear();
+
+                if (active.Count > 0)
                 {
-                    ActiveAlarms.Add(item);
+                    foreach (AlarmInfo item in active)
+                    {
+                        ActiveAlarms.Add(item);
+                    }
                 }
-            }
 
-            if (inactive.Count > 0)
-            {
-                foreach (AlarmInfo item in inactive)
+                if (inactive.Count > 0)
                 {
-                    InActiveAlarms.Add(item);
+                    foreach (AlarmInfo item in inactive)
+                    {
+                        InActiveAlarms.Add(item);
+                    }
                 }
             }
         }
@@ -659,6 +673,7 @@ namespace VELNOLOR.ViewModels
             FanSpeed = dss.FanSpeed.ToString();
             ControlMode = dss.ControlMode;
 
+            lock (_lock)
             {
                 // In demo mode the last pre-trip date is always shown as one day before now.
                 DateTime dt = DateTime.Now;
