@@ -376,7 +376,14 @@ namespace Renritia.CANManager
                             responseCount++;
                             if ((int)oCANFloatParam.ParamEnumID == oRecievingCANMsg.Data[2])
                             {
-                                oCANFloatParam.ParamValue = BitConverter.ToSingle(oRecievingCANMsg.Data, 4);
+                                if (oCANFloatParam.ParamValueType == CANEnums.RENRITIA_PARAM_VALUE_TYPE.FUNCTIONAL_FLOAT_LONG)
+                                {
+                                    oCANFloatParam.ParamValue = BitConverter.ToUInt32(oRecievingCANMsg.Data, 4);
+                                }
+                                else
+                                {
+                                    oCANFloatParam.ParamValue = BitConverter.ToSingle(oRecievingCANMsg.Data, 4);
+                                }
                             }
                         }
                         Thread.Sleep(50);
@@ -392,7 +399,14 @@ namespace Renritia.CANManager
                             {
                                 if ((int)oCANFloatParam.ParamEnumID == oRecievingCANMsg.Data[2])
                                 {
-                                    oCANFloatParam.ParamValue = BitConverter.ToSingle(oRecievingCANMsg.Data, 4);
+                                    if (oCANFloatParam.ParamValueType == CANEnums.RENRITIA_PARAM_VALUE_TYPE.FUNCTIONAL_FLOAT_LONG)
+                                    {
+                                        oCANFloatParam.ParamValue = BitConverter.ToUInt32(oRecievingCANMsg.Data, 4);
+                                    }
+                                    else
+                                    {
+                                        oCANFloatParam.ParamValue = BitConverter.ToSingle(oRecievingCANMsg.Data, 4);
+                                    }
                                     break;
                                 }
                             }
