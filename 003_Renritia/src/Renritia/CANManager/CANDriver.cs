@@ -240,9 +240,11 @@ namespace Renritia.CANManager
             }
             catch(Exception exc)
             {
-                // Exceptions are logged and not passed on, so resultMessage stays empty on
-                // failure.
+                // Exceptions are logged and not passed on; the caller gets the error text and
+                // the completion callback marked as cancelled.
                 CANLogger.WriteLog(exc.ToString());
+                resultMessage = exc.Message;
+                NotifyUpgradeComplete?.Invoke(false, false, CANConstants.MSG_EXTRACTION_CANCELLED, string.Empty);
             }
         }
 
@@ -392,11 +394,14 @@ namespace Renritia.CANManager
         {
             try
             {
-                // If the helper already exists, programDirectory is ignored and the directory from
-                // the earlier call stays in use.
+                // If the helper already exists, its directory is updated to programDirectory.
                 if(_oCANUpgrade == null)
                 {
                     _oCANUpgrade    = new CANSWUpgrade(programDirectory, _oUNICAN);
+                }
+                else
+                {
+                    _oCANUpgrade.ProgramDirectory = programDirectory;
                 }
                 _oCANUpgrade.CANMessageLogginEnabled = logCANMessages;
                 _oCANUpgrade.UpgradeSoftware();
