@@ -122,11 +122,9 @@ namespace Renritia.CANManager
         {
             get
             {
-                // The mask is done in long because 0xE0000000 does not fit in int. If bit 31 of
-                // Temp is set, the masked long exceeds int.MaxValue and Convert.ToInt32 throws
-                // OverflowException.
-                _unused = Convert.ToInt32(((long)_temp) & unchecked((long)0xE0000000));
-                _unused = (_unused >> 29);
+                // The mask is done in long because 0xE0000000 does not fit in int. The masked long
+                // is shifted down before Convert.ToInt32, so it stays within int range.
+                _unused = Convert.ToInt32((((long)_temp) & unchecked((long)0xE0000000)) >> 29);
                 return _unused;
             }
             set
