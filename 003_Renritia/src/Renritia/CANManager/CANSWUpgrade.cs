@@ -362,6 +362,9 @@ namespace Renritia.CANManager
             if (strVersion != null) {
                 // Expects a "MM.mm.tt" style string: each version part is two digits, with one
                 // separator character between them.
+                if (verAvailable == null) {
+                    verAvailable = new VersionNumber();
+                }
                 verAvailable.Major = Convert.ToByte(strVersion.Substring(0, 2));
                 verAvailable.Minor = Convert.ToByte(strVersion.Substring(3, 2));
                 verAvailable.Test = Convert.ToByte(strVersion.Substring(6, 2));
@@ -532,7 +535,8 @@ namespace Renritia.CANManager
         private void bgWorker_RunWorkerCompleted (object sender, RunWorkerCompletedEventArgs e) {
             isUpgradingSoftware = false;
             if (e.Error != null) {
-                throw e.Error;
+                CANLogger.WriteLog(e.Error.ToString());
+                return;
             }
             if (e.Cancelled) {
                 CANDriver.GetCurrentInstance().NotifyOutputMessage?.Invoke("Extraction Cancelled.");
@@ -865,7 +869,7 @@ namespace Renritia.CANManager
                     else {
                         CANDriver.GetCurrentInstance().NotifyUpgradeProgress?.Invoke(0, string.Empty);
                         PrintOutput("Software Matches - NO UPDATE REQUIRED.");
-                        CANDriver.GetCurrentInstance().NotifyUpgradeComplete?.Invoke(true, true, "Software Matches - NO UPDATE REQUIRED.", string.Empty);
+                        responseStatus = "Software Matches - NO UPDATE REQUIRED.";
                         IsUpgradeInProgress = false;
                         return;
                     }
@@ -1142,8 +1146,8 @@ namespace Renritia.CANManager
             Node swList = null;
             try {
                 for (int i = 0; i < NUM_TARGETS; i++) {
-                    swList = AvailableSoftwares[i];
-                    if (swList != null && target == swList.TargetNode) {
+                    if (AvailableSoftwares[i] != null && target == AvailableSoftwares[i].TargetNode) {
+                        swList = AvailableSoftwares[i];
                         break;
                     }
                 }
@@ -1408,9 +1412,9 @@ namespace Renritia.CANManager
                         if ((swInfo.SystemBoardID == SystemBoardIDType.FIRST_TARGET) ||
                              (swInfo.SystemBoardID == SystemBoardIDType.CCU_MAIN_ALT)) {
                             bGotData = true;
-                            // An app type byte above 0xFB, as opposed to the app IDs 8-11, is
+                            // An app type byte of 0xFB or above, as opposed to the app IDs 8-11, is
                             // taken to mean the main micro is running its bootloader.
-                            bBootLoadMode = (swInfo.AppTypeByte > 0xFB) ? true : false;
+                            bBootLoadMode = (swInfo.AppTypeByte >= 0xFB) ? true : false;
                             break;
                         }
                     }
@@ -1850,7 +1854,9 @@ namespace Renritia.CANManager
                             // standard identifier is the 3 byte version #
                         if (!m_DetectDelta || ( 
                                         (InstalledVersionInfo.ApplicationID != swInfo.AppID) ||
-                                        (InstalledVersionInfo.Version.BigVersionNumber != targetSWVersion.Version.BigVersionNumber) 
+                                        (InstalledVersionInfo.Version.Major != swType.SWVersion.Major) ||
+                                        (InstalledVersionInfo.Version.Minor != swType.SWVersion.Minor) ||
+                                        (InstalledVersionInfo.Version.Test != swType.SWVersion.Test) 
                             )) {
                                 InstalledSWRecord[SWTypeIndx] = InstalledVersionInfo;
                                 BoardToNode node = GetNodeFromBoard((SystemBoardIDType)SWTypeIndx);
