@@ -33,6 +33,7 @@ namespace Kvaser.CanLib
         public const int canHWTYPE_VIRTUAL = 1;
         public const int canOPEN_ACCEPT_VIRTUAL = 0x20;
         public const int canIOCTL_FLUSH_TX_BUFFER = 1;
+        public const int canIOCTL_GET_RX_BUFFER_LEVEL = 2;
         public const int canMSG_EXT = 0x4;
 
         /// <summary>Hardware type of the one (USB) adapter channel.</summary>
@@ -98,9 +99,14 @@ namespace Kvaser.CanLib
             }
         }
 
+        /// <summary>The receive-level query answers how many frames wait for the program.</summary>
         public static canStatus canIoCtl(int handle, int function, ref object buffer)
         {
-            return Find(handle) == null ? canStatus.canERR_INVHANDLE : canStatus.canOK;
+            if (Find(handle) == null)
+                return canStatus.canERR_INVHANDLE;
+            if (function == canIOCTL_GET_RX_BUFFER_LEVEL)
+                buffer = SimulatedController.Instance.WaitingToHost;
+            return canStatus.canOK;
         }
 
         public static canStatus canSetBusParams(int handle, int freq, int tseg1, int tseg2, int sjw, int noSamp, int syncmode)
@@ -158,12 +164,6 @@ namespace Kvaser.CanLib
         {
             text = err.ToString();
             return canStatus.canOK;
-        }
-
-        public static canStatus canRequestBusStatistics(int handle)
-        {
-            Channel channel = Find(handle);
-            return channel != null && channel.BusOn ? canStatus.canOK : canStatus.canERR_INVHANDLE;
         }
 
         private static canStatus SetBus(int handle, bool on)

@@ -123,6 +123,9 @@ namespace CanDevice
             }
         }
 
+        /// <summary>How many replies are queued for the program.</summary>
+        internal int WaitingToHost { get { lock (_lock) { return _toHost.Count; } } }
+
         /// <summary>The next frame for the program: a queued reply, else a broadcast when one is due.</summary>
         internal bool ToHost(out int id, out byte[] data)
         {

@@ -249,8 +249,9 @@ namespace Renritia.CANManager
             bool isMsgWaiting = false;
             try
             {
-                Canlib.canStatus stat = Canlib.canRequestBusStatistics(channelHandle);
-                isMsgWaiting = (stat == Canlib.canStatus.canOK) ? true : false;
+                object buffer = null;
+                Canlib.canStatus stat = Canlib.canIoCtl(channelHandle, Canlib.canIOCTL_GET_RX_BUFFER_LEVEL, ref buffer);
+                isMsgWaiting = (stat == Canlib.canStatus.canOK && buffer != null && Convert.ToInt64(buffer) > 0) ? true : false;
             }
             catch (Exception ex)
             {
