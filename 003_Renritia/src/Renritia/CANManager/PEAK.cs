@@ -165,7 +165,7 @@ namespace Renritia.CANManager
                 TPCANTimestamp machineTime;
                 TPCANMsg canFrame;
                 TPCANStatus pcanStatus = PCANBasic.Read((byte)channelHandle, out canFrame, out machineTime);
-                if (pcanStatus == TPCANStatus.PCAN_ERROR_OK || pcanStatus == TPCANStatus.PCAN_ERROR_QRCVEMPTY)
+                if (pcanStatus == TPCANStatus.PCAN_ERROR_OK)
                 {
                     canMsg.ID = (int)canFrame.ID;
                     canMsg.Length = canFrame.LEN;
@@ -188,7 +188,7 @@ namespace Renritia.CANManager
             bool isMsgWaiting = false;
             try
             {
-                isMsgWaiting = ((PCANBasic.GetStatus(Convert.ToByte(channelHandle)) & TPCANStatus.PCAN_ERROR_QRCVEMPTY) != 0);
+                isMsgWaiting = ((PCANBasic.GetStatus(Convert.ToByte(channelHandle)) & TPCANStatus.PCAN_ERROR_QRCVEMPTY) == 0);
             }
             catch (Exception ex)
             {
