@@ -503,7 +503,7 @@ namespace Renritia.CANManager
                 // tagged 1 each carry five characters in bytes 3-7. The frame tagged 0x82 carries
                 // two characters in bytes 3-4. The result is at most 12 characters.
                 List<byte[]> frames = GetResponseWithCompleteFrame(_oUNICAN, 0x0331F7F4, 0x02BDC7F4, canData, null, 3, 5);
-                foreach (var frame in frames)
+                foreach (var frame in frames ?? new List<byte[]>())
                 {
                     if (frame != null)
                     {
@@ -578,7 +578,7 @@ namespace Renritia.CANManager
                 // Same layout and retry rules as the VELNOLOR module serial, sent to a different
                 // request/response ID pair.
                 List<byte[]> frames = GetResponseWithCompleteFrame(_oUNICAN, 0x0308F7F4, 0x02BD23F4, canData, null, 3, 5);
-                foreach (var frame in frames)
+                foreach (var frame in frames ?? new List<byte[]>())
                 {
                     if (frame != null)
                     {
@@ -739,7 +739,7 @@ namespace Renritia.CANManager
                 // The request itself is passed as the start frame for matching. Responses are told
                 // apart by byte 2 (1, 2, 3), mirroring the layout used by WriteUnitSerialNumber.
                 List<byte[]> frames = GetResponseWithCompleteFrame(_oUNICAN, 0x1F204150, 0x1E108150, canData, canData, 3, 8);
-                foreach (var frame in frames)
+                foreach (var frame in frames ?? new List<byte[]>())
                 {
                     if (frame != null)
                     {
@@ -813,7 +813,7 @@ namespace Renritia.CANManager
                 // Only two frames (characters 0-9) are requested, matching the two frames
                 // WriteTractorSerialNumber sends.
                 List<byte[]> frames = GetResponseWithCompleteFrame(_oUNICAN, 0x1F204150, 0x1E108150, canData, canData, 2, 8);
-                foreach (var frame in frames)
+                foreach (var frame in frames ?? new List<byte[]>())
                 {
                     if (frame != null && frame.Length >= 8)
                     {
@@ -936,7 +936,7 @@ namespace Renritia.CANManager
                 {
                     ccu_io_version = GetVersion(frameData[2], frameData[3], frameData[4]);
                     // Byte 6 of the CCU IO reply set to 2 marks the newer CCU board.
-                    if (frameData[6] == 2)
+                    if (frameData.Length >= 7 && frameData[6] == 2)
                         isNewCCUBoard = true;
                     else
                         isNewCCUBoard = false;
