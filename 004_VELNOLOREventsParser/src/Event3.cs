@@ -40,6 +40,11 @@ namespace VELNOLOR.EventsParser
                     return dataCollector;
                 }
                 byte totalBytes = ADXUtilities.GetTotalBitMapBytes((byte)bitCount);
+                if (rawDataRecord.RecordData.Length < parsedCount + totalBytes)
+                {
+                    dataCollector.Clear();
+                    return dataCollector;
+                }
                 byte[] bitMapBytes = new byte[totalBytes];
                 Array.Copy(rawDataRecord.RecordData, parsedCount, bitMapBytes, 0, totalBytes);
                 // The bitmap is reversed before use. BitArray numbers bit 0 as the low bit of the
