@@ -78,7 +78,7 @@ namespace VELNOLOR.EventsParser
                     }
                     //check if the param size expected is less than the data present - bounds checking
                     if (rawDataRecord.RecordData.Length > offset + param.Size - 1
-                       && param.ParamBitEnumValue >= 0 &&
+                       && param.ParamBitEnumValue >= 0 && param.ParamBitEnumValue < bitsArray.Length &&
                        bitsArray.Get(param.ParamBitEnumValue))
                     {
                         // A parameter whose bit is clear consumes no bytes, because absent values
