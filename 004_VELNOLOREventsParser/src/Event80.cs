@@ -48,9 +48,9 @@ namespace VELNOLOR.EventsParser
 	
 	                    byte[] data = new byte[12];
 	
-	                    // The serial must be followed by at least one more byte. Otherwise the row
+	                    // The serial must fit within the remaining data. Otherwise the row
 	                    // is dropped and the index is not advanced.
-	                    if (rawDataRecord.RecordData.Length > byteIndex + 12)
+	                    if (rawDataRecord.RecordData.Length >= byteIndex + 12)
 	                    {
 	                        Array.Copy(rawDataRecord.RecordData, byteIndex, data, 0, 12);
 	                        byteIndex = byteIndex + 12;

@@ -100,7 +100,8 @@ public class ReportParsingTests
         var softwareApplied = Frame(5, T0, 0x0E, 0x01, 0x30, 0x00);
         var controlMode = Frame(16, T0, 0, 0x01, 0x01);
         var controllerInfo = ControllerInformation(T0);
-        var rows = ParseAdx(out _, functionsChanged, softwareApplied, controlMode, controllerInfo);
+        var moduleSerial = Frame(80, T0, 0, new byte[] { 0x01, 0x20 }.Concat(System.Text.Encoding.ASCII.GetBytes("CCU000000001")).ToArray());
+        var rows = ParseAdx(out _, functionsChanged, softwareApplied, controlMode, controllerInfo, moduleSerial);
 
         string Value(string label) => rows.First(r => r.DataContent == label).ValueContent;
         Assert.Equal("Metric", Value("Pressure Units"));
@@ -109,6 +110,7 @@ public class ReportParsingTests
         Assert.Equal("SV4 Loaded", Value("Control Mode Special Information"));
         Assert.Equal(("TRK-0001", "USN12345678", "A-STA"), (Value("Tractor Id"), Value("Unit Serial Number"), Value("Unit Model Number")));
         Assert.Equal("Snapshot Logging", Value("Return Air Temperature"));
+        Assert.Equal("CCU000000001", Value("CCU Main Serial Number"));
 
         // Event 76 (as 1 to 4): its heading row, then its items; other events keep their category.
         var controllerRows = rows.Where(r => r.ID == 76).ToList();
