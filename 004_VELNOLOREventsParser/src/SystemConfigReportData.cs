@@ -75,7 +75,7 @@ namespace VELNOLOR.EventsParser
 
             mFunctionalLockoutData.Add(10, "Temp Start Enabled,Auto Temp Start Trigger,Auto Temp Start Duration,Auto Battery Monitor Enabled,Battery Monitor Trigger,Hour Format,Auto Start Timer 1 Activate Time,Auto Start Timer 1 Duration");
 
-            mFunctionalLockoutData.Add(11, "Auto Start Timer 1 Setpoint,Auto Start Timer 2 Activate,Auto Start Timer 2 Duration,Auto Start Timer 2 Setpoint,Comfort Monitor Max Duration");
+            mFunctionalLockoutData.Add(11, "Auto Start Timer 1 Setpoint,Auto Start Timer 2 Activate Time,Auto Start Timer 2 Duration,Auto Start Timer 2 Setpoint,Comfort Monitor Max Duration");
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace VELNOLOR.EventsParser
                     UnitType : Renritia.Common.ParameterUnitType.Voltage, displayOrder : 18),
                 new RecordDataParam(37, "Engine Coolant Restart Value for Start Stop", 60, 4, ParamValueType.Float,
                     UnitType : Renritia.Common.ParameterUnitType.Temperature, displayOrder : 19),
-                new RecordDataParam(38, "Outlet Max Run Hour ", 61, 1, ParamValueType.Byte, displayOrder : 20),
+                new RecordDataParam(38, "Outlet Max Run Hour ", 64, 1, ParamValueType.Byte, displayOrder : 20),
             };
         }
         #endregion
