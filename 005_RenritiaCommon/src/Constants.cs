@@ -119,7 +119,7 @@ namespace Renritia.Common
         public const string INTELLISET = "by INTELLISET";
         public const string MANUFACTURING = "by MANUFACTURING";
         public const string REMOTEPANEL1 = "by DISPLAY Remote Panel 1";
-        public const string REMOTEPANEL2 = "by DISPLAY Remote Panel 1";
+        public const string REMOTEPANEL2 = "by DISPLAY Remote Panel 2";
         public const string COMMDEVICE = "by COMM Device";
         public const string RESTOREPREV = "by Restore Previous";
         #endregion
