@@ -409,7 +409,7 @@ namespace Renritia.Common.Data
                     IntellisetId=(int)ParameterIntellisetId.AUTO_TEMP_START_CONFIGURED_ID,
                     ParameterName=AUTO_TEMP_START_CONFIGURED,
                     ParameterType=ParameterUnitType.Switch,
-                    ValueType=typeof(float),
+                    ValueType=typeof(byte),
                     IsMaintenance=true,
                     DefaultValue=(byte)0
                 }
@@ -468,7 +468,7 @@ namespace Renritia.Common.Data
                 {
                     IntellisetId=(int)ParameterIntellisetId.MINIMUM_SETPOINT_ID,
                     ParameterName=MINIMUM_SETPOINT,
-                    ParameterType=ParameterUnitType.Switch,
+                    ParameterType=ParameterUnitType.Float_Temp,
                     ValueType=typeof(float),
                     IsMaintenance=true,
                     MinValue=18.0f,
