@@ -18,7 +18,6 @@ using VELNOLOR.Core.Models;
 using VELNOLOR.Helpers;
 using VELNOLOR.Properties;
 
-using UNECAN = Renritia.CANManager.UNICAN;
 
 namespace VELNOLOR.ViewModels
 {
@@ -441,7 +440,7 @@ namespace VELNOLOR.ViewModels
             // guard.
             if (canDriver == null)
             {
-                UNECAN.DeviceType currentCANBusDevice = Utility.GetSelectedDevice(Members.CANChannel);
+                UNICAN.DeviceType currentCANBusDevice = Utility.GetSelectedDevice(Members.CANChannel);
                 canDriver = CANDriver.GetInstance(currentCANBusDevice);
             }
 
@@ -582,7 +581,7 @@ namespace VELNOLOR.ViewModels
 
             if (canDriver == null)
             {
-                UNECAN.DeviceType currentCANBusDevice = Utility.GetSelectedDevice(Members.CANChannel);
+                UNICAN.DeviceType currentCANBusDevice = Utility.GetSelectedDevice(Members.CANChannel);
                 canDriver = CANDriver.GetInstance(currentCANBusDevice);
             }
 
@@ -660,7 +659,7 @@ namespace VELNOLOR.ViewModels
 
                 if (canDriver == null)
                 {
-                    UNECAN.DeviceType currentCANBusDevice = Utility.GetSelectedDevice(Members.CANChannel);
+                    UNICAN.DeviceType currentCANBusDevice = Utility.GetSelectedDevice(Members.CANChannel);
                     canDriver = CANDriver.GetInstance(currentCANBusDevice);
                 }
 
