@@ -35,7 +35,7 @@ namespace Renritia.Common
         public const string BLANKMODEL_NUMBER = "            ";
         public const int MAX_SET_FILES_ALLOWED = 25;
 
-        public const string CAN_KAVSER = "KVASER";
+        public const string CAN_KVASER = "KVASER";
         public const string CAN_PCAN = "PCAN_USB";
         public const string NO_CAN_DEVICE_FOUND = "No CAN Device Found";
         /// <summary>

@@ -374,7 +374,7 @@ namespace Renritia.Common
         /// <summary>
         /// Service component operation result.
         /// </summary>
-        public enum OpreationResult : byte
+        public enum OperationResult : byte
         {
             /// <summary>
             /// Failure is 0, so an unset result reads as Failure.

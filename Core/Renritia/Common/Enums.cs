@@ -24,7 +24,7 @@ namespace Renritia.Common
         ANALOG_DIGITAL,
         DEFAULTS,
 
-        // The same groups under the names 002 and the model defaults use.
+        // The same groups under the other names that the code and the model defaults use.
         Config = Configuration, OTHER = Configuration,
         PU = PowerUnit, FUNCTIONAL_LOCKOUT = Functional
     }

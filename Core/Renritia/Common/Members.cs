@@ -22,9 +22,9 @@ namespace Renritia.Common
         public static Enumerations.Date DateUnit { get; set; } = Enumerations.Date.MMDDYYYY;
 
         /// <summary>
-        /// The CAN adapter in use: Constants.CAN_KAVSER ("KVASER") or Constants.CAN_PCAN ("PCAN_USB").
+        /// The CAN adapter in use: Constants.CAN_KVASER ("KVASER") or Constants.CAN_PCAN ("PCAN_USB").
         /// </summary>
-        public static string CANChannel { get; set; } = Constants.CAN_KAVSER;
+        public static string CANChannel { get; set; } = Constants.CAN_KVASER;
 
         /// <summary>
         /// True when the driver API of the named adapter ("KVASER" or "PCAN_USB") is loaded in the
@@ -32,7 +32,7 @@ namespace Renritia.Common
         /// </summary>
         public static bool IsCANDriverDllFound(string canChannel)
         {
-            string driverType = canChannel == Constants.CAN_KAVSER ? "Kvaser.CanLib.Canlib"
+            string driverType = canChannel == Constants.CAN_KVASER ? "Kvaser.CanLib.Canlib"
                 : canChannel == Constants.CAN_PCAN ? "Peak.Can.Basic.PCANBasic" : null;
             if (driverType == null)
             {

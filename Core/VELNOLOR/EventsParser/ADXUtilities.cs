@@ -114,13 +114,13 @@ namespace VELNOLOR.EventsParser
         /// </summary>
         public static char[] ByteToStringConversion(byte[] validbits)
         {
-            string num1Value = string.Empty;
+            string bitString = string.Empty;
             for (int i = 0; i < validbits.Length; i++)
             {
-                num1Value += Convert.ToString(validbits[i], 2).PadLeft(8, '0');
+                bitString += Convert.ToString(validbits[i], 2).PadLeft(8, '0');
             }
 
-            return num1Value.ToCharArray();
+            return bitString.ToCharArray();
         }
 
         /// <summary>

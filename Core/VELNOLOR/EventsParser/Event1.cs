@@ -35,7 +35,7 @@ namespace VELNOLOR.EventsParser
                         // silently.
                         if (rawDataRecord.RecordData.Length > index)
                         {
-                            currentValue = (byte)rawDataRecord.RecordData[index++];
+                            currentValue = rawDataRecord.RecordData[index++];
                             if (!recordDataParam.SkipParam)
                             {
                                 // Bit-enum values 8..11 are lockout bitmaps. Bit n of the byte

@@ -29,7 +29,7 @@ namespace VELNOLOR.EventsParser
             Array.Copy(rawDataRecord.RecordData, 0, parsedBytes, 0, 4);
             // BitConverter reads the bytes in the host's byte order, so on little-endian hosts
             // bytes 0..3 are taken least significant first.
-            uint minutesSince2000 = BitConverter.ToUInt32(parsedBytes, 0);
+            uint secondsSince2009 = BitConverter.ToUInt32(parsedBytes, 0);
 
 
             string eventOutput = "Recorder Date/Time Changed";
@@ -39,12 +39,12 @@ namespace VELNOLOR.EventsParser
             {
                 commSourceString = " " + SharedReportData.GetCommSources()[rawDataRecord.CommSource];
             }
-            string culturalDateString = CultureInfo.CurrentCulture.DateTimeFormat.UniversalSortableDateTimePattern;
+            string dateTimePattern = CultureInfo.CurrentCulture.DateTimeFormat.UniversalSortableDateTimePattern;
             // If the conversion or formatting throws, the " from ..." part is dropped and the row
             // still reads "Recorder Date/Time Changed" plus the source.
             try
             {
-                eventOutput2 = " from " + ADXUtilities.ManagedDateTimeConvertor(minutesSince2000).ToString(culturalDateString);
+                eventOutput2 = " from " + ADXUtilities.ManagedDateTimeConvertor(secondsSince2009).ToString(dateTimePattern);
             }
             catch (Exception)
             {

@@ -11,7 +11,7 @@ namespace VELNOLOR.EventsParser
             List<ReportDataModel> dataCollector = new List<ReportDataModel>();
 
             // Byte 0 selects the diagnostic mode, from 0 to 4. Any other value produces no row.
-            Dictionary<byte, string> mode2Options = new Dictionary<byte, string>()
+            Dictionary<byte, string> diagnosticModes = new Dictionary<byte, string>()
                 {
                     {0,"Cool - High Speed Unloaded"},
                     {1,"Heat - High Speed Unloaded"},
@@ -19,11 +19,11 @@ namespace VELNOLOR.EventsParser
                     {3,"Pulsed Cool - Low Speed Unloaded"},
                     {4,"Pulsed Heat - Low Speed Unloaded"}
                 };
-            if (mode2Options.ContainsKey(rawDataRecord.RecordData[0]))
+            if (diagnosticModes.ContainsKey(rawDataRecord.RecordData[0]))
             {
                 ReportDataModel dataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, ParameterUnitType.None);
                 dataModel.RecordCategory = DataTypeEnum.EventsData;
-                dataModel.DataContent = "Diagnostic Mode : " + mode2Options[rawDataRecord.RecordData[0]];
+                dataModel.DataContent = "Diagnostic Mode : " + diagnosticModes[rawDataRecord.RecordData[0]];
                 dataCollector.Add(dataModel);
             }
             return dataCollector;

@@ -36,35 +36,35 @@ namespace VELNOLOR.EventsParser
             if (rawDataRecord.RecordData.Length > offset + 2)
             {
                 //Decode the offsets of the configuration data from the bit maps
-                byte[] bitMapBytes = new byte[] { rawDataRecord.RecordData[0], rawDataRecord.RecordData[1] };
+                byte[] validBitCountBytes = new byte[] { rawDataRecord.RecordData[0], rawDataRecord.RecordData[1] };
                 // From here on, offset is the read cursor into RecordData and must advance by
                 // exactly the bytes each field occupies.
                 offset += 2;
 
                 // Little-endian on common platforms, so bytes 0x10,0x00 give 16 valid bits.
-                uint validBytes = BitConverter.ToUInt16(bitMapBytes, 0);
+                uint validBitCount = BitConverter.ToUInt16(validBitCountBytes, 0);
 
                 // The count is narrowed to a byte for the bitmap size call below, so anything
                 // above 255 drops the whole record, header included.
-                if(validBytes > 255)
+                if(validBitCount > 255)
                 {
                     lstParsedData.Clear();
                     return lstParsedData;
                 }
                 //Total bytes are calculated using the bitwise operation mentioned in the ADXUtilities
-                byte totalBitMapbytes = ADXUtilities.GetTotalBitMapBytes((byte)validBytes);
-                byte[] validBits = new byte[totalBitMapbytes];
+                byte totalBitMapbytes = ADXUtilities.GetTotalBitMapBytes((byte)validBitCount);
+                byte[] bitMapBytes = new byte[totalBitMapbytes];
 
                 //fetch the bit maps
-                Array.Copy(rawDataRecord.RecordData, offset, validBits, 0, totalBitMapbytes);
+                Array.Copy(rawDataRecord.RecordData, offset, bitMapBytes, 0, totalBitMapbytes);
 
                 // Reversing lets BitArray, which numbers bits from the least significant bit of
                 // byte 0, index the bitmap by the parameter's bit number.
-                Array.Reverse(validBits);
+                Array.Reverse(bitMapBytes);
                 offset += totalBitMapbytes;
 
                 //convert the byte[] to bitarray
-                BitArray bitsArray = new BitArray(validBits);
+                BitArray bitsArray = new BitArray(bitMapBytes);
 
                 //now iterate over the config records for decoding
                 foreach (RecordDataParam param in bitEnumParams)

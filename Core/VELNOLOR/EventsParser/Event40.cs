@@ -38,11 +38,7 @@ namespace VELNOLOR.EventsParser
             }
 
             // Without a terminator the error text is kept as the reported value.
-            if (!zeroFound)
-            {
-                reportContent = reportContent;
-            }
-            else
+            if (zeroFound)
             {
                 // A leading zero gives zeroIndex 0, so the name becomes an empty string.
                 byte[] rawData = new byte[zeroIndex];

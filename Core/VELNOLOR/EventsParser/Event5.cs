@@ -24,18 +24,18 @@ namespace VELNOLOR.EventsParser
             // return an empty list.
             if (ADXUtilities.GetBitFromByte(rawDataRecord.RecordData[0], 0, 1) == 1)
             {
-                string logo = string.Empty;
-                // Source 0 and unknown sources leave logo empty, so the description is reported
+                string commSource = string.Empty;
+                // Source 0 and unknown sources leave commSource empty, so the description is reported
                 // without the "by ..." suffix.
                 if (rawDataRecord.CommSource > 0 && SharedReportData.GetCommSources().ContainsKey(rawDataRecord.CommSource))
-                    logo = SharedReportData.GetCommSources()[rawDataRecord.CommSource];
+                    commSource = SharedReportData.GetCommSources()[rawDataRecord.CommSource];
 
 
                 ReportDataModel reportDataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, ParameterUnitType.Undef);
                 reportDataModel.RecordCategory = DataTypeEnum.TextData;
 
-                if (!string.IsNullOrWhiteSpace(logo))
-                    reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[5] + " " + logo;
+                if (!string.IsNullOrWhiteSpace(commSource))
+                    reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[5] + " " + commSource;
                 else
                     reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[5];
 

@@ -22,19 +22,19 @@ namespace VELNOLOR.EventsParser
             // and the data bytes are never read.
             if (rawDataRecord.RecordData.Length != 0)
             {
-                string logo = string.Empty;
+                string commSource = string.Empty;
                 if (rawDataRecord.CommSource > 0 && SharedReportData.GetCommSources().ContainsKey(rawDataRecord.CommSource))
                 {
-                     logo = SharedReportData.GetCommSources()[rawDataRecord.CommSource];
+                     commSource = SharedReportData.GetCommSources()[rawDataRecord.CommSource];
                 }
                       
 
-                // An unknown or zero CommSource leaves logo empty, so no entry is produced at all.
-                if (logo != string.Empty)
+                // An unknown or zero CommSource leaves commSource empty, so no entry is produced at all.
+                if (commSource != string.Empty)
                 {
                     ReportDataModel reportDataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, ParameterUnitType.Undef);
                     reportDataModel.RecordCategory = DataTypeEnum.TextData;
-                    reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[6] + " " + logo;
+                    reportDataModel.DataContent = ReportEvents.GetVELNOLOREventsList[6] + " " + commSource;
                     lstParsedData.Add(reportDataModel);
                 }
             }

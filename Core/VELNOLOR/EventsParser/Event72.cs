@@ -40,14 +40,14 @@ namespace VELNOLOR.EventsParser
 
                 // The code is read as unsigned and cast to short for the lookup, so values above
                 // 32767 become negative.
-                ushort shortValue = BitConverter.ToUInt16(bArray, 0);
+                ushort alarmCode = BitConverter.ToUInt16(bArray, 0);
                 AlarmInfo alarmInfo;
-                alarmInfo = WelveViaAlarms.INSTANCE.GetAlarmDetails((short)shortValue);
-                byte byteValue = rawDataRecord.RecordData[byteIndex];
+                alarmInfo = WelveViaAlarms.INSTANCE.GetAlarmDetails((short)alarmCode);
+                byte alarmStatus = rawDataRecord.RecordData[byteIndex];
                 byteIndex++;
 
                 // Any non-zero status byte counts as active.
-                string status = byteValue == 0 ? "Inactive" : "Active";
+                string status = alarmStatus == 0 ? "Inactive" : "Active";
                 if (alarmInfo != null)
                 {
                     reportDataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, ParameterUnitType.Undefined);

@@ -18,7 +18,7 @@ namespace VELNOLOR.EventsParser
         /// The cache is built only once, and also rebuilt if it is empty. The node-id dictionary is
         /// shared by entries 10 and 11.
         /// </summary>
-        private static void InitilizeRecordDataParams()
+        private static void InitializeRecordDataParams()
         {
             if (recordDataParams != null && recordDataParams.Count > 0)
             {
@@ -61,7 +61,7 @@ namespace VELNOLOR.EventsParser
 
         public static Dictionary<byte, string> GetSensorLoggingData()
         {
-            var loggingIntervals = new Dictionary<byte, string>()
+            var sensorLoggingStates = new Dictionary<byte, string>()
             {
                 { 0,"Logging Disabled" },
                 { 1,"Average Logging" },
@@ -69,7 +69,7 @@ namespace VELNOLOR.EventsParser
                 { 3,"Sensor Not Defined" },
             };
 
-            return loggingIntervals;
+            return sensorLoggingStates;
         }
 
 
@@ -85,7 +85,7 @@ namespace VELNOLOR.EventsParser
             reportDataModel.RecordCategory = DataTypeEnum.Events;
             reportDataModels.Add(reportDataModel);
 
-            InitilizeRecordDataParams();
+            InitializeRecordDataParams();
             int byteIndex = 0;
 
 
@@ -355,7 +355,7 @@ namespace VELNOLOR.EventsParser
                         {
                             // Data Corder Configuration
 
-                            Dictionary<byte, string> loggingIntervals = GetSensorLoggingData();
+                            Dictionary<byte, string> sensorLoggingStates = GetSensorLoggingData();
 
                             reportDataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, param.ParameterUnitType);
                             reportDataModel.DataContent = "Data Corder Config Size";
@@ -445,9 +445,9 @@ namespace VELNOLOR.EventsParser
                                         key = ADXUtilities.GetBitFromByte(tempByte, lastShift, shiftBy);
                                         // lastShift starts at bit 0 for each byte.
                                         lastShift = (byte)(lastShift + shiftBy);
-                                        if (loggingIntervals.ContainsKey(key))
+                                        if (sensorLoggingStates.ContainsKey(key))
                                         {
-                                            reportDataModel.ValueContent = loggingIntervals[key];
+                                            reportDataModel.ValueContent = sensorLoggingStates[key];
                                         }
                                         reportDataModels.Add(reportDataModel);
                                     }

@@ -208,8 +208,8 @@ namespace Renritia.VELNOLOR.Core.Reports
                         {
                             // Length counts the payload plus the checksum and the tailer, so these
                             // two bytes sit at the end of the buffer that was read.
-                            adxDataRecordInfo.TailerTag = (byte)adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 1)];
-                            adxDataRecordInfo.CheckSum = (byte)adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 2)];
+                            adxDataRecordInfo.TailerTag = adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 1)];
+                            adxDataRecordInfo.CheckSum = adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 2)];
                             // 0x25 is '%', the frame terminator.
                             if (adxDataRecordInfo.TailerTag != 0x25)
                             {
@@ -278,7 +278,7 @@ namespace Renritia.VELNOLOR.Core.Reports
                 return EOF;
             }
 
-            aaxHeader.FieldID = (byte)tenByteBuff[0];
+            aaxHeader.FieldID = tenByteBuff[0];
             if (mAdxStream.ReadByteFromStream(0, 7, ref tenByteBuff) == EOF)
             {
                 return EOF;
@@ -288,7 +288,7 @@ namespace Renritia.VELNOLOR.Core.Reports
             // platforms.
             uint uTime = BitConverter.ToUInt32(tenByteBuff, 0);
             aaxHeader.Time = ManagedDateTimeConvertor(uTime);
-            aaxHeader.CommSource = (byte)tenByteBuff[4];
+            aaxHeader.CommSource = tenByteBuff[4];
             byte[] tempLength = new byte[2];
             Array.Copy(tenByteBuff, 5, tempLength, 0, 2);
             aaxHeader.Length = BitConverter.ToUInt16(tempLength, 0); // lengthData 7,8 bytes from extended object
@@ -318,15 +318,15 @@ namespace Renritia.VELNOLOR.Core.Reports
             int result;
             do
             {
-                byte[] sinlgeByteBuff = new byte[1];
+                byte[] singleByteBuff = new byte[1];
                 byte[] singleByteNextBuff = new byte[1];
-                result = mAdxStream.ReadByteFromStream(0, 1, ref sinlgeByteBuff);
+                result = mAdxStream.ReadByteFromStream(0, 1, ref singleByteBuff);
                 if (result == EOF)
                 {
                     return EOF;
                 }
 
-                if (sinlgeByteBuff[0] == 0x23)
+                if (singleByteBuff[0] == 0x23)
                 {
                     result = mAdxStream.ReadByteFromStream(0, 1, ref singleByteNextBuff);
                     if (result == EOF)

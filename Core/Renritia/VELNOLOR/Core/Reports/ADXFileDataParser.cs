@@ -97,7 +97,7 @@ namespace Renritia.VELNOLOR.Core.Reports
             string microSoftVersion = string.Empty;
             string modelNumber = string.Empty;
             string logFileName = string.Empty;
-            string microSoftVersionNumber = string.Empty;
+            string microSerialNumber = string.Empty;
             string tractorId = string.Empty;
             string unitSerialNumber = string.Empty;
             String strHeaderInfo = string.Empty;
@@ -142,7 +142,7 @@ namespace Renritia.VELNOLOR.Core.Reports
                         }
                         else if (strTemp[0] == "Micro Serial Number")
                         {
-                            microSoftVersionNumber = strTemp[1];
+                            microSerialNumber = strTemp[1];
                         }
                         else if (strTemp[0] == "Tractor ID")
                         {
@@ -154,7 +154,7 @@ namespace Renritia.VELNOLOR.Core.Reports
                         }
                         else if (strTemp[0] == "Model Number")
                         {
-                            modelNumber = strTemp[1].ToString();
+                            modelNumber = strTemp[1];
                             break;
                         }
                     }
@@ -170,7 +170,7 @@ namespace Renritia.VELNOLOR.Core.Reports
             {
             }
 
-            return new ADXFileInfo(logFileName, extractionDateTime, extractionMethod, microSoftVersion, microSoftVersionNumber, tractorId, unitSerialNumber, modelNumber);
+            return new ADXFileInfo(logFileName, extractionDateTime, extractionMethod, microSoftVersion, microSerialNumber, tractorId, unitSerialNumber, modelNumber);
         }
 
         /// <summary>
@@ -369,8 +369,8 @@ namespace Renritia.VELNOLOR.Core.Reports
                         }
                         else
                         {
-                            adxDataRecordInfo.TailerTag = (byte)adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 1)];
-                            adxDataRecordInfo.CheckSum = (byte)adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 2)];
+                            adxDataRecordInfo.TailerTag = adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 1)];
+                            adxDataRecordInfo.CheckSum = adxDataRecordInfo.RecordData[(adxDataRecordInfo.Length - 2)];
                             if (adxDataRecordInfo.TailerTag != 0x25)
                             {
                                 isValidatedRecord = false;
@@ -410,15 +410,15 @@ namespace Renritia.VELNOLOR.Core.Reports
             int result;
             do
             {
-                byte[] sinlgeByteBuff = new byte[1];
+                byte[] singleByteBuff = new byte[1];
                 byte[] singleByteNextBuff = new byte[1];
-                result = mAdxStream.ReadByteFromStream(0, 1, ref sinlgeByteBuff);
+                result = mAdxStream.ReadByteFromStream(0, 1, ref singleByteBuff);
                 if (result == EOF)
                 {
                     return EOF;
                 }
 
-                if (sinlgeByteBuff[0] == 0x23)
+                if (singleByteBuff[0] == 0x23)
                 {
                     result = mAdxStream.ReadByteFromStream(0, 1, ref singleByteNextBuff);
                     if (result == EOF)
@@ -449,7 +449,7 @@ namespace Renritia.VELNOLOR.Core.Reports
                 return EOF;
             }
 
-            adxHeader.FieldID = (byte)tenByteBuff[0];
+            adxHeader.FieldID = tenByteBuff[0];
             if (mAdxStream.ReadByteFromStream(0, 7, ref tenByteBuff) == EOF)
             {
                 return EOF;
@@ -457,7 +457,7 @@ namespace Renritia.VELNOLOR.Core.Reports
 
             uint time = BitConverter.ToUInt32(tenByteBuff, 0);
             adxHeader.Time = ManagedDateTimeConvertor(time);
-            adxHeader.CommSource = (byte)tenByteBuff[4];
+            adxHeader.CommSource = tenByteBuff[4];
             byte[] tempLength = new byte[2];
             Array.Copy(tenByteBuff, 5, tempLength, 0, 2);
             // This is the byte count that follows the header: payload, checksum and '%'.
@@ -475,7 +475,7 @@ namespace Renritia.VELNOLOR.Core.Reports
             }
 
             // Add transferred checksum in header
-            checkSum += (byte)adxDataRecordInfo.CheckSum;
+            checkSum += adxDataRecordInfo.CheckSum;
 
             return checkSum;
         }
