@@ -26,30 +26,30 @@ namespace VELNOLOR.Core.Defaults
             {
                 DefaultModels = new List<ModelInfo>();
                 // The blank model uses mapping ID 255, outside the 0-3 range of the real models.
-                DefaultModels.Add(new ModelInfo { MappingID = 255, UnitModelNumber = "BLANKMODEL", CurrentFile = "BLANKMODEL_Defaults" });
-                DefaultModels.Add(new ModelInfo { MappingID = 0, UnitModelNumber = "A-INT", CurrentFile = "A_INT_Defaults" });
-                DefaultModels.Add(new ModelInfo { MappingID = 1, UnitModelNumber = "A-STA", CurrentFile = "A_STA_Defaults" });
-                DefaultModels.Add(new ModelInfo { MappingID = 2, UnitModelNumber = "A-SKY", CurrentFile = "A_SKY_Defaults" });
-                DefaultModels.Add(new ModelInfo { MappingID = 3, UnitModelNumber = "A-PWR", CurrentFile = "A_PWR_Defaults" });
+                DefaultModels.Add(new ModelInfo { MappingID = (int)SystemConfigData.ModelMappingId.BLANK_MODEL, UnitModelNumber = "BLANKMODEL", CurrentFile = "BLANKMODEL_Defaults" });
+                DefaultModels.Add(new ModelInfo { MappingID = (int)SystemConfigData.ModelMappingId.ASPEN_200INT_MAPPING_ID, UnitModelNumber = "A-INT", CurrentFile = "A_INT_Defaults" });
+                DefaultModels.Add(new ModelInfo { MappingID = (int)SystemConfigData.ModelMappingId.ASPEN_210STA_MAPPING_ID, UnitModelNumber = "A-STA", CurrentFile = "A_STA_Defaults" });
+                DefaultModels.Add(new ModelInfo { MappingID = (int)SystemConfigData.ModelMappingId.ASPEN_230SKY_MAPPING_ID, UnitModelNumber = "A-SKY", CurrentFile = "A_SKY_Defaults" });
+                DefaultModels.Add(new ModelInfo { MappingID = (int)SystemConfigData.ModelMappingId.ASPEN_220PWR_MAPPING_ID, UnitModelNumber = "A-PWR", CurrentFile = "A_PWR_Defaults" });
             }
             return DefaultModels;
         }
 
         /// <summary>
-        /// Despite the name, this returns the mapping ID again if a matching model exists,
-        /// otherwise -1; an ID outside the model list passes on as -1.
+        /// Returns the mapping ID again if a matching model exists, otherwise -1; an ID outside
+        /// the model list passes on as -1.
         /// </summary>
-        private static int GetUnitModelNumber(int modelMappingID)
+        private static int GetKnownModelMappingId(int modelMappingID)
         {
             var model = GetDefaultModels().Where(m => m.MappingID == modelMappingID).FirstOrDefault();
             if (model == null)
-                return -1; return model.MappingID;
+                return (int)SystemConfigData.ModelMappingId.NO_VALUE; return model.MappingID;
         }
 
         internal static IEnumerable<Parameter> GetAllAnalogDigitalParams(int modelMappingID, ParameterType parameterType = ParameterType.ANALOG_DIGITAL)
         {
             // All 4 models are equals
-            IEnumerable<Parameter> _aDParameters = new List<Parameter>(new VELNOLORModelParamterInfo(GetUnitModelNumber(modelMappingID)).AnalogDigitalParameters());
+            IEnumerable<Parameter> _aDParameters = new List<Parameter>(new VELNOLORModelParamterInfo(GetKnownModelMappingId(modelMappingID)).AnalogDigitalParameters());
             if (parameterType != ParameterType.ANALOG_DIGITAL)
             {
                 // This filter is deferred, so it runs each time the result is enumerated, not once
@@ -61,7 +61,7 @@ namespace VELNOLOR.Core.Defaults
 
         internal static List<Parameter> GetAllConfigFunctionalParams(int modelMappingID, ParameterType parameterType = ParameterType.DEFAULTS)
         {
-            List<Parameter> cfParameters = new List<Parameter>(new VELNOLORModelParamterInfo(GetUnitModelNumber(modelMappingID)).ConfigFunctionalParameters());
+            List<Parameter> cfParameters = new List<Parameter>(new VELNOLORModelParamterInfo(GetKnownModelMappingId(modelMappingID)).ConfigFunctionalParameters());
             if (parameterType != ParameterType.DEFAULTS)
             {
                 // Parameters are matched on the enum name as text, so ParameterType must hold
@@ -93,7 +93,7 @@ namespace VELNOLOR.Core.Defaults
                 DataType = typeof(byte),
                 ParameterType = ParameterType.FUNCTIONAL_LOCKOUT.ToString(),
                 FunctionalLockOut = 1,
-                IntellisetId = 38
+                IntellisetId = (int)SystemConfigData.ParameterIntellisetId.FUNC_PARAM_LOCKOUT1_ID
             };
             parameters.Add(parameter);
             parameter = new Parameter()
@@ -102,7 +102,7 @@ namespace VELNOLOR.Core.Defaults
                 DataType = typeof(byte),
                 ParameterType = ParameterType.FUNCTIONAL_LOCKOUT.ToString(),
                 FunctionalLockOut = 2,
-                IntellisetId = 39
+                IntellisetId = (int)SystemConfigData.ParameterIntellisetId.FUNC_PARAM_LOCKOUT2_ID
             };
             parameters.Add(parameter);
             parameter = new Parameter()
@@ -111,7 +111,7 @@ namespace VELNOLOR.Core.Defaults
                 DataType = typeof(byte),
                 ParameterType = ParameterType.FUNCTIONAL_LOCKOUT.ToString(),
                 FunctionalLockOut = 3,
-                IntellisetId = 40
+                IntellisetId = (int)SystemConfigData.ParameterIntellisetId.FUNC_PARAM_LOCKOUT3_ID
             };
             parameters.Add(parameter);
             parameter = new Parameter()
@@ -120,7 +120,7 @@ namespace VELNOLOR.Core.Defaults
                 DataType = typeof(byte),
                 ParameterType = ParameterType.FUNCTIONAL_LOCKOUT.ToString(),
                 FunctionalLockOut = 4,
-                IntellisetId = 41
+                IntellisetId = (int)SystemConfigData.ParameterIntellisetId.FUNC_PARAM_LOCKOUT4_ID
             };
             parameters.Add(parameter);
             return parameters;
@@ -195,13 +195,13 @@ namespace VELNOLOR.Core.Defaults
     /// </summary>
     internal class VELNOLORModelParamterInfo : BaseParamterInfo
     {
-        private SystemConfigData.ModelMappingId _unitModelNumber;
+        private SystemConfigData.ModelMappingId _modelMappingId;
 
-        internal VELNOLORModelParamterInfo(int unitModelNumber)
+        internal VELNOLORModelParamterInfo(int modelMappingId)
         {
             // The int is cast straight to the enum with no range check, so -1 or any unmapped ID
             // becomes an enum value that matches none of the model-specific branches below.
-            _unitModelNumber = (SystemConfigData.ModelMappingId)unitModelNumber;
+            _modelMappingId = (SystemConfigData.ModelMappingId)modelMappingId;
         }
 
 
@@ -220,7 +220,7 @@ namespace VELNOLOR.Core.Defaults
             {
                 List<Parameter> parameters = base.ConfigFunctionalParameters();
                 //Adding VELNOLOR model specific parameters
-                VELNOLORModelSpecificConfig_FunctionalParameters(_unitModelNumber, parameters);
+                VELNOLORModelSpecificConfig_FunctionalParameters(_modelMappingId, parameters);
                 return parameters;
             }
             catch (Exception)
@@ -234,7 +234,7 @@ namespace VELNOLOR.Core.Defaults
         /// LockOutBitOffset pairs place each setting's lock flag in a lockout byte and bit, so no
         /// two settings may share a pair.
         /// </summary>
-        private static void VELNOLORModelSpecificConfig_FunctionalParameters(SystemConfigData.ModelMappingId unitModelNumber, List<Parameter> parameters)
+        private static void VELNOLORModelSpecificConfig_FunctionalParameters(SystemConfigData.ModelMappingId modelMappingId, List<Parameter> parameters)
         {
             string category; Parameter parameter;
 
@@ -259,16 +259,16 @@ namespace VELNOLOR.Core.Defaults
             dayOfWeekForTimers.Add("6", "Friday");
             dayOfWeekForTimers.Add("7", "Saturday");
 
-            //Sprint27 - As per A_INT existing file 
-            if (unitModelNumber == SystemConfigData.ModelMappingId.MODEL_A_SKY)
+            //As per A_INT existing file 
+            if (modelMappingId == SystemConfigData.ModelMappingId.MODEL_A_SKY)
             {
                 // The value is overridden only when the base list holds this parameter; otherwise
                 // nothing happens.
                 Parameter dpfInstalled = parameters.Find(x => x.Name == "DPF_INSTALLED"); if (dpfInstalled != null)
                     dpfInstalled.Value = "1";
             }
-            //Sprint27 - As per A_INT existing file 
-            if (unitModelNumber == SystemConfigData.ModelMappingId.MODEL_A_STA)
+            //As per A_INT existing file 
+            if (modelMappingId == SystemConfigData.ModelMappingId.MODEL_A_STA)
             {
                 Parameter radFanInstalled = parameters.Find(x => x.Name == "RADIATOR_FAN_INSTALLED"); if (radFanInstalled != null)
                     radFanInstalled.Value = "1";
@@ -360,7 +360,7 @@ namespace VELNOLOR.Core.Defaults
             };
             parameter.Enumerations = OffOnMap;
             parameters.Add(parameter);
-            //Sprint25 - Slot reduced to add Activate Time
+            //Slot reduced to add Activate Time
             signalIRMap = dayOfWeekForTimers;
             // Timer 1 day is lock byte 2, bit 6, but its time and duration are in byte 3 and its
             // set point is in byte 4, so one timer's lock bits span several bytes.
@@ -378,7 +378,7 @@ namespace VELNOLOR.Core.Defaults
             };
             parameter.Enumerations = signalIRMap;
             parameters.Add(parameter);
-            //Sprint24 - Added schedule feature for VELNOLOR- 
+            //Added schedule feature for VELNOLOR- 
             parameter = new Parameter()
             {
                 Name = "AUTO_TIMER1_ACTIVATE_TIME",
@@ -433,7 +433,7 @@ namespace VELNOLOR.Core.Defaults
                 FunctionalLockOut = 3,
                 LockOutBitOffset = 7
             };
-            //Sprint25 - Duration now supports more hours
+            //Duration now supports more hours
             signalIRMap = new Dictionary<string, string>(24);
             // Only hours 0-9 are listed even though the maximum is 600 minutes, so 10 h 0 min can
             // be stored but cannot be chosen from the list.
@@ -450,7 +450,7 @@ namespace VELNOLOR.Core.Defaults
             }
             parameter.EnumerationsSub = signalIRMap2;
             parameters.Add(parameter);
-            //Sprint24 - Current cabin temperature shall be auto filled to auto timer 1 setpoint
+            //Current cabin temperature shall be auto filled to auto timer 1 setpoint
             parameter = new Parameter()
             {
                 Name = "AUTO_TIMER1_SETPOINT",
@@ -484,7 +484,7 @@ namespace VELNOLOR.Core.Defaults
             // Timer 2 reuses the same shared day map as timer 1.
             parameter.Enumerations = dayOfWeekForTimers;
             parameters.Add(parameter);
-            //Sprint25 - timer add
+            //timer add
             parameter = new Parameter()
             {
                 Name = "AUTO_TIMER2_ACTIVATE_TIME",
@@ -542,7 +542,7 @@ namespace VELNOLOR.Core.Defaults
                 LockOutBitOffset = 2
             };
 
-            //Sprint25 - Duration now supports more hours
+            //Duration now supports more hours
             signalIRMap = new Dictionary<string, string>(24);
             // The same 0-9 hour list is used as for timer 1, even though the maximum is 600
             // minutes.
@@ -653,7 +653,7 @@ namespace VELNOLOR.Core.Defaults
                 LockOutBitOffset = 3,
                 IsLockEnable = true
             };
-            //Sprint23 - Fix to add ENABLED in the existing map
+            //Fix to add ENABLED in the existing map
             parameter.Enumerations = OffOnMap;
             parameters.Add(parameter);
             parameter = new Parameter()
@@ -668,7 +668,7 @@ namespace VELNOLOR.Core.Defaults
                 FunctionalLockOut = 3,
                 LockOutBitOffset = 4
             };
-            //Sprint 30- Battery voltage enumarations
+            //Battery voltage enumarations
             signalIRMap = new Dictionary<string, string>();
             // The stored key is the battery voltage in tenths of a volt and the label is key/10
             // shown with one decimal, so 110 is "11.0V", 135 is "13.5V" and the default 118 reads

@@ -54,11 +54,11 @@ namespace VELNOLOR.Core.Services
         /// <summary>
         /// Its callers pass the folder to create (the Preferences or Settings folder).
         /// </summary>
-        public void CreateDirIfNotExists(string fileName)
+        public void CreateDirIfNotExists(string folderPath)
         {
-            if (!Directory.Exists(fileName))
+            if (!Directory.Exists(folderPath))
             {
-                Directory.CreateDirectory(fileName);
+                Directory.CreateDirectory(folderPath);
             }
         }
 

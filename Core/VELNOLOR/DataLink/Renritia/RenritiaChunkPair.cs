@@ -88,13 +88,13 @@ namespace VELNOLOR.DataLink.Renritia
             // IDs are two bytes each, so nSize bytes hold nSize / 2 IDs. The check runs before
             // each copy, so a short buffer throws InvalidSettingsFile rather than an argument
             // error.
-            for (int na = 0; na < mapChunkHeader.nSize; na += mapIDSize)
+            for (int idOffset = 0; idOffset < mapChunkHeader.nSize; idOffset += mapIDSize)
             {
-                if (fileBuffer.Length < (offset + chunkPairLength + na + 2))
+                if (fileBuffer.Length < (offset + chunkPairLength + idOffset + mapIDSize))
                 {
                     throw new InvalidSettingsFile("Invalid Settings File");
                 }
-                Buffer.BlockCopy(fileBuffer, ((offset + chunkPairLength) + na), mapNoByte, 0, mapIDSize);
+                Buffer.BlockCopy(fileBuffer, ((offset + chunkPairLength) + idOffset), mapNoByte, 0, mapIDSize);
                 int mapNo = GetSSId(mapNoByte);
                 mapCollection.Add(mapNo);
             }
@@ -144,7 +144,7 @@ namespace VELNOLOR.DataLink.Renritia
         {
             AuditHandler.Trace("Enter: RenritiaChunkPair.GetSSId");
             /* Swap the bytes and concatenate them to get the ID */
-            int id = ((((int)(idData[1])) << 8) + idData[0]);
+            int id = ((idData[1] << 8) + idData[0]);
             AuditHandler.Trace("Exit: RenritiaChunkPair.GetSSId");
             return id;
         }
@@ -161,19 +161,19 @@ namespace VELNOLOR.DataLink.Renritia
         private ChunkHeader ReadChunkHeader(Byte[] fileBuffer, int offset)
         {
             AuditHandler.Trace("Enter: RenritiaChunkPair.ReadChunkHeader");
-            ChunkHeader mapheader = new ChunkHeader();
+            ChunkHeader chunkHeader = new ChunkHeader();
 
-            byte[] tempBuffer = new byte[Members.GetSize(mapheader)];
+            byte[] tempBuffer = new byte[Members.GetSize(chunkHeader)];
 
-            if (fileBuffer.Length < (offset + Members.GetSize(mapheader)))
+            if (fileBuffer.Length < (offset + Members.GetSize(chunkHeader)))
             {
                 throw new InvalidSettingsFile("Invalid Settings File");
             }
-            Buffer.BlockCopy(fileBuffer, offset, tempBuffer, 0, Members.GetSize(mapheader));
+            Buffer.BlockCopy(fileBuffer, offset, tempBuffer, 0, Members.GetSize(chunkHeader));
 
-            mapheader = (ChunkHeader)Members.Pack(tempBuffer, mapheader.GetType());
+            chunkHeader = (ChunkHeader)Members.Pack(tempBuffer, chunkHeader.GetType());
             AuditHandler.Trace("Exit: RenritiaChunkPair.ReadChunkHeader");
-            return mapheader;
+            return chunkHeader;
         }
 
 
@@ -438,11 +438,11 @@ namespace VELNOLOR.DataLink.Renritia
             AuditHandler.Trace("Enter: RenritiaChunkPair.WriteMapID");
             int countLoop = 0;
             Byte[] IDBlocksByte = new byte[mapIDSize * mapCollection.Count];
-            Byte[] mapID = new Byte[mapIDSize];
+            Byte[] mapID;
 
             for (int i = 0; i <= (mapCollection.Count - 1); i++)
             {
-                mapID = Utilities.IntoByte(int.Parse(mapCollection[i].ToString()), mapIDSize);
+                mapID = Utilities.IntoByte(mapCollection[i], mapIDSize);
 
                 Buffer.BlockCopy(mapID, 0, IDBlocksByte, countLoop, mapID.Length);
 
@@ -466,8 +466,7 @@ namespace VELNOLOR.DataLink.Renritia
 
             byte[] dataHeaderByteArray = new byte[dataHeaderSize + dataChunkHeader.nSize];
 
-            byte[] structByte = new byte[dataHeaderSize];
-            structByte = Members.Unpack(dataChunkHeader);
+            byte[] structByte = Members.Unpack(dataChunkHeader);
 
             Buffer.BlockCopy(structByte, 0, dataHeaderByteArray, 0, structByte.Length);
 
@@ -523,10 +522,10 @@ namespace VELNOLOR.DataLink.Renritia
             // what WriteChunk writes.
             mapCollection = doteSetID;
 
-            dataLength += (mapCollection.Count) * 2;
+            dataLength += (mapCollection.Count) * mapIDSize;
 
             /* Load the map chunk header */
-            mapChunkHeader = LoadChunkHeader(mapCollection.Count * 2, 0x0001);
+            mapChunkHeader = LoadChunkHeader(mapCollection.Count * mapIDSize, 0x0001);
 
             dataLength += Members.GetSize(mapChunkHeader);
 

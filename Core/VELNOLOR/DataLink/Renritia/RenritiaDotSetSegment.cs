@@ -124,18 +124,18 @@ namespace VELNOLOR.DataLink.Renritia
             fileName = new System.IO.FileInfo(fileName).Name;
             fileName = fileName.Substring(0, fileName.IndexOf('.'));
 
-            Byte[] diaFileNamebytes = Utilities.StrToByteArray(fileName);
+            Byte[] fileNameBytes = Utilities.StrToByteArray(fileName);
 
             // The name field is fixed at 30 bytes. Longer names are cut to 30 and shorter ones are
             // zero-padded, which lets Read stop at the first zero. A name of 30 bytes or more has
             // no zero byte.
-            if (diaFileNamebytes.Length <= 30)
+            if (fileNameBytes.Length <= 30)
             {
-                Array.Copy(diaFileNamebytes, dotDataStream, diaFileNamebytes.Length);
+                Array.Copy(fileNameBytes, dotDataStream, fileNameBytes.Length);
             }
             else
             {
-                Array.Copy(diaFileNamebytes, dotDataStream, 30);
+                Array.Copy(fileNameBytes, dotDataStream, 30);
             }
             
             RenritiaChunkPair dataPair = new RenritiaChunkPair(mModelInfo);
@@ -148,7 +148,7 @@ namespace VELNOLOR.DataLink.Renritia
 
 
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand, Unrestricted = true)]
-        public int LoadDotSetHeader(int offset)
+        public int LoadDotSetHeader(int dotSetDataLength)
         {
             AuditHandler.Trace("Enter: ReadDotSetHeader.LoadDotSetHeader");
             int length = 0;
@@ -157,9 +157,9 @@ namespace VELNOLOR.DataLink.Renritia
 
             dotSetHeader.nDotSetHdr = Utilities.StrToByteArray(ConstantResource.DotSetFileType);
             dotSetHeader.nDotSetNum = 1;
-            // offset is stored as the size of the chunk pair data, so pass the length returned by
+            // Stored as the size of the chunk pair data, so pass the length returned by
             // LoadDotSetInformation. It is 16 bits and wraps above 65535.
-            dotSetHeader.nDotSetSize = (UInt16)offset;
+            dotSetHeader.nDotSetSize = (UInt16)dotSetDataLength;
             dotSetHeader.nDotSetVers = 1;
             dotSetHeader.nDotSetCksum = 0;
 

@@ -204,13 +204,11 @@ namespace VELNOLOR.DataLink.Renritia
         public int LoadIntellisets(List<Parameter> sysConfigParameters, bool isMaintenace, bool isOldVersion, ModelInfo modelInfo)
         {
             AuditHandler.Trace("Enter: RenritiaIntellisetSegment.LoadIntellisets");
-            int thisIndex = 0;
             int index = 0;
             // Uses the modelInfo argument, not the one given to the constructor. isOldVersion has
             // no effect here.
             intellisetChunkPair = new RenritiaChunkPair(modelInfo);
-            thisIndex = intellisetChunkPair.LoadChunk(sysConfigParameters, isMaintenace);
-            index = index + thisIndex;
+            index = index + intellisetChunkPair.LoadChunk(sysConfigParameters, isMaintenace);
 
             AuditHandler.Trace("Exit: RenritiaIntellisetSegment.LoadIntellisets");
             return index;
@@ -219,11 +217,11 @@ namespace VELNOLOR.DataLink.Renritia
         /// <summary>
         /// LoadIntellisetHeader
         /// </summary>
-        /// <param name="offset"></param>
+        /// <param name="intellisetDataLength"></param>
         /// <param name="isOldVersion"></param>
         /// <returns></returns>
         [SecurityPermission(SecurityAction.LinkDemand, Unrestricted = true)]
-        public int LoadIntellisetHeader(int offset, bool isOldVersion)
+        public int LoadIntellisetHeader(int intellisetDataLength, bool isOldVersion)
         {
             AuditHandler.Trace("Enter: RenritiaIntellisetSegment.LoadIntellisetHeader");
             int index = 0;
@@ -242,10 +240,10 @@ namespace VELNOLOR.DataLink.Renritia
             }
             // A built file always declares exactly one named set.
             intellisetHeaderPrefix.nSSNum = 1;
-            // offset is the size of the set data. Only its low 16 bits are kept, so 70000 becomes
-            // 4464. WriteIntellisetChunkPair sizes its buffer from this value, so it must be set
-            // before writing.
-            intellisetHeaderPrefix.nSSSize = (ushort)offset;
+            // Only the low 16 bits of the set data size are kept, so 70000 becomes 4464.
+            // WriteIntellisetChunkPair sizes its buffer from this value, so it must be set before
+            // writing.
+            intellisetHeaderPrefix.nSSSize = (ushort)intellisetDataLength;
             intellisetHeaderPrefix.nSSVers = 1;
 
             index = index + Members.GetSize(intellisetHeaderPrefix);
@@ -323,11 +321,11 @@ namespace VELNOLOR.DataLink.Renritia
             byte[] collection = new byte[this.intellisetHeaderPrefix.nSSSize];
             int index = 0;
 
-            byte[] intellisetChunkPair;
+            byte[] chunkPairBytes;
             RenritiaChunkPair renritiaChunkPair = this.intellisetChunkPair ?? new RenritiaChunkPair(mModelInfo);
-            intellisetChunkPair = renritiaChunkPair.WriteChunk();
-            Buffer.BlockCopy(intellisetChunkPair, 0, collection, index, intellisetChunkPair.Length);
-            index = index + intellisetChunkPair.Length;
+            chunkPairBytes = renritiaChunkPair.WriteChunk();
+            Buffer.BlockCopy(chunkPairBytes, 0, collection, index, chunkPairBytes.Length);
+            index = index + chunkPairBytes.Length;
 
             AuditHandler.Trace("Exit: RenritiaIntellisetSegment.WriteIntellisetRenritiaChunkPair");
             return collection;

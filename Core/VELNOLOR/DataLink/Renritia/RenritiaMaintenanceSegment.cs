@@ -93,14 +93,14 @@ namespace VELNOLOR.DataLink.Renritia
             maintenanceInformation = new RenritiaChunkPair[this.maintenanceHeader.nMTNum];
             for (int maintIndex = 0; maintIndex < this.maintenanceHeader.nMTNum; maintIndex++)
             {
-                RenritiaChunkPair mainenence = new RenritiaChunkPair(modelInfo);
+                RenritiaChunkPair chunkPair = new RenritiaChunkPair(modelInfo);
                 // Checked before each entry. Each Read returns the bytes it used, and the running
                 // total is returned relative to offset.
                 if (fileBuffer.Length < offset + index)
                     throw new InvalidSettingsFile("Invalid Settings File");
 
-                index = index + mainenence.Read(fileBuffer, offset + index);
-                this.maintenanceInformation[maintIndex] = mainenence;
+                index = index + chunkPair.Read(fileBuffer, offset + index);
+                this.maintenanceInformation[maintIndex] = chunkPair;
             }
             AuditHandler.Trace("Exit: RenritiaMaintenanceSegment.ReadMaintenenceParameters");
             return index;
@@ -120,8 +120,7 @@ namespace VELNOLOR.DataLink.Renritia
             // LoadMaintenanceHeader.
             this.maintenanceInformation = new RenritiaChunkPair[1];
             RenritiaChunkPair renritiaChunkPair = new RenritiaChunkPair(modelInfo);
-            int thisIndex = renritiaChunkPair.LoadChunk(sysConfigParams, isMaintenace);
-            index = index + thisIndex;
+            index = index + renritiaChunkPair.LoadChunk(sysConfigParams, isMaintenace);
             maintenanceInformation[0] = renritiaChunkPair;
             AuditHandler.Trace("Exit: RenritiaMaintenanceSegment.LoadMaintenenceParameters");
             return index;
@@ -130,10 +129,10 @@ namespace VELNOLOR.DataLink.Renritia
         /// <summary>
         /// LoadMaintenanceHeader
         /// </summary>
-        /// <param name="offset"></param>
+        /// <param name="maintenanceDataLength"></param>
         /// <returns></returns>
         [SecurityPermission(SecurityAction.Demand, Unrestricted = true)]
-        public int LoadMaintenanceHeader(int offset)
+        public int LoadMaintenanceHeader(int maintenanceDataLength)
         {
             AuditHandler.Trace("Enter: RenritiaMaintenanceSegment.LoadMaintenanceHeader");
             int index = 0;
@@ -144,9 +143,9 @@ namespace VELNOLOR.DataLink.Renritia
             
             maintenanceHeader.nMTHdr = BitConverter.ToUInt16(Utilities.StrToByteArray("MT"), 0);
             maintenanceHeader.nMTNum = 1;
-            // offset is the size of the maintenance data, and only its low 16 bits are kept.
+            // Only the low 16 bits of the maintenance data size are kept.
             // WriteMaintenanceChunkPair sizes its buffer from this value.
-            maintenanceHeader.nMTSize = (ushort)(offset);
+            maintenanceHeader.nMTSize = (ushort)(maintenanceDataLength);
             maintenanceHeader.nMTVers = 1;
             // The checksum is always written as zero.
             maintenanceHeader.nMTCksum = 0;

@@ -90,16 +90,16 @@ namespace VELNOLOR.DataLink.Renritia
         /// </summary>
         /// <param name="fileHeader"></param>
         /// <param name="intellisetOldHeader"></param>
-        /// <param name="intellesetheader"></param>
-        /// <param name="mainheader"></param>
-        /// <param name="dotsetheader"></param>
-        /// <param name="intellisetNewCount"></param>
-        /// <param name="maintenaceCount"></param>
-        /// <param name="dotsetHeadercount"></param>
+        /// <param name="intellisetOffset"></param>
+        /// <param name="maintenanceOffset"></param>
+        /// <param name="dotSetOffset"></param>
+        /// <param name="intellisetSize"></param>
+        /// <param name="maintenanceSize"></param>
+        /// <param name="dotSetSize"></param>
         /// <param name="filename"></param>
         /// <returns></returns>
         [SecurityPermission(SecurityAction.Demand, Unrestricted = true)]
-        public int LoadConfigFileHeader(ref RenritiaConfigurationFileHeader fileHeader, int intellisetOldHeader, int intellesetheader, int mainheader, int dotsetheader, int intellisetNewCount, int maintenaceCount, int dotsetHeadercount, string filename)
+        public int LoadConfigFileHeader(ref RenritiaConfigurationFileHeader fileHeader, int intellisetOldHeader, int intellisetOffset, int maintenanceOffset, int dotSetOffset, int intellisetSize, int maintenanceSize, int dotSetSize, string filename)
         {
             AuditHandler.Trace("Enter: RenritiaSettingsFile.LoadConfigFileHeader");
             int byteIndex = 0;
@@ -109,19 +109,19 @@ namespace VELNOLOR.DataLink.Renritia
             fileHeader = (RenritiaConfigurationFileHeader)Members.Pack(header, fileHeader.GetType());
 
             fileHeader.dotset = Utilities.StrToByteArray(ConstantResource.DotSetFileType);
-            fileHeader.nIntellOffset1 = intellesetheader;
+            fileHeader.nIntellOffset1 = intellisetOffset;
             // Offsets are stored as given, but each size keeps only its low 16 bits.
-            fileHeader.nIntellSize = (ushort)intellisetNewCount;
-            fileHeader.nMaintOffset1 = mainheader;
-            fileHeader.nMaintSize = (ushort)maintenaceCount;
-            fileHeader.nDotSetOffset1 = dotsetheader;
-            fileHeader.nDotSetSize = (ushort)dotsetHeadercount;
+            fileHeader.nIntellSize = (ushort)intellisetSize;
+            fileHeader.nMaintOffset1 = maintenanceOffset;
+            fileHeader.nMaintSize = (ushort)maintenanceSize;
+            fileHeader.nDotSetOffset1 = dotSetOffset;
+            fileHeader.nDotSetSize = (ushort)dotSetSize;
             // MappingID is turned into text and parsed again. It must lie in 0–255, or Byte.Parse
             // throws.
             fileHeader.UnitModelType = Byte.Parse(mModelInfo.MappingID.ToString());
 
             FileInfo actualFileInfo = new FileInfo(filename);
-            string fileName = "";
+            string padding = "";
             // Drops the last four characters of the file name, so "unit.cfg" becomes "unit". A
             // name shorter than four characters throws.
             string actFileName = actualFileInfo.Name.Substring(0, actualFileInfo.Name.Length - 4);
@@ -132,16 +132,15 @@ namespace VELNOLOR.DataLink.Renritia
             {
                 for (byteIndex = 0; byteIndex < 25 - len; byteIndex++)
                 {
-                    fileName += " ";
+                    padding += " ";
                 }
-                actFileName = actFileName + fileName;
+                actFileName = actFileName + padding;
             }
             fileHeader.FileName = Utilities.StrToByteArray(actFileName.Substring(0, 25));
             fileHeader.FileType = 0;
             fileHeader.DotSetFormatVersionBytes = 1;
             fileHeader.nMiscSize = 29;
 
-            Version version = Assembly.GetExecutingAssembly().GetName().Version;
             // WelveViaVersion needs at least four dot-separated parts, or array[3] throws. The
             // first three must be numbers from 0 to 255 for Convert.ToByte.
             string[] array = Utilities.WelveViaVersion.Split('.');

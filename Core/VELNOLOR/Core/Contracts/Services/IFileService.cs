@@ -23,8 +23,8 @@ namespace VELNOLOR.Core.Contracts.Services
         IList<MonitorPreferencesModel> Get_Monitor_Configurations(string fileName);
 
         /// <summary>
-        /// Despite its name, this method takes a file name as its argument.
+        /// Creates the folder unless it exists.
         /// </summary>
-        void CreateDirIfNotExists(string fileName);
+        void CreateDirIfNotExists(string folderPath);
     }
 }
