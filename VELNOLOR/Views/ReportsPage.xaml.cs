@@ -26,12 +26,12 @@ namespace VELNOLOR.Views
 
         private void SearchEvents_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox temp = sender as ComboBox;
-            if (temp != null)
+            ComboBox comboBox = sender as ComboBox;
+            if (comboBox != null)
             {
                 // Only a selection made through the open drop-down clears the search index.
                 // Selection changes made while it is closed leave the index unchanged.
-                if (temp.IsDropDownOpen)
+                if (comboBox.IsDropDownOpen)
                     mViewModel.TextReportViewModelObj.ClearSearchIndex();
             }
         }
@@ -52,15 +52,10 @@ namespace VELNOLOR.Views
 
         private void AutoScale_IsDropDownOpenChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var tempValue = e.NewValue;
-            if(tempValue is bool)
-            {
-                var tempResult = (bool)tempValue;
-                // Current auto-scale values are read only when the drop-down opens, not when it
-                // closes.
-                if (tempResult)
-                    mViewModel.GetCurrentValuesOfAutoScale();
-            }
+            // Current auto-scale values are read only when the drop-down opens, not when it
+            // closes.
+            if (e.NewValue is bool isOpen && isOpen)
+                mViewModel.GetCurrentValuesOfAutoScale();
         }
 
       

@@ -87,28 +87,28 @@ namespace VELNOLOR.Views.Controls
             // PointToValue expects a position relative to the plot area, so the series clip rect
             // offset and the chart margin are subtracted. For example, a click at X=130 with clip
             // left 50 and margin 10 gives 70.
-            var Point = e.GetPosition(sfPressureChart);
+            var clickPosition = e.GetPosition(sfPressureChart);
             var point = new Point
             {
-                X = Point.X - (this.sfPressureChart.SeriesClipRect.Left + this.sfPressureChart.Margin.Left),
-                Y = Point.Y - (this.sfPressureChart.SeriesClipRect.Top + this.sfPressureChart.Margin.Top)
+                X = clickPosition.X - (this.sfPressureChart.SeriesClipRect.Left + this.sfPressureChart.Margin.Left),
+                Y = clickPosition.Y - (this.sfPressureChart.SeriesClipRect.Top + this.sfPressureChart.Margin.Top)
             };
             // On a DateTimeAxis the value comes back as an OLE Automation date, hence FromOADate.
-            var timeStamp = DateTime.FromOADate(sfPressureChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfPressureChart.PrimaryAxis, point));
+            var timeStamp = DateTime.FromOADate(sfPressureChart.PointToValue(sfPressureChart.PrimaryAxis, point));
 
             this.viewModel?.SyncTextViewReport?.Invoke(timeStamp);
         }
 
         void VoltageChart_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            var Point = e.GetPosition(sfVoltageChart);
+            var clickPosition = e.GetPosition(sfVoltageChart);
             var point = new Point
             {
-                X = Point.X - (this.sfVoltageChart.SeriesClipRect.Left + this.sfVoltageChart.Margin.Left),
-                Y = Point.Y - (this.sfVoltageChart.SeriesClipRect.Top + this.sfVoltageChart.Margin.Top)
+                X = clickPosition.X - (this.sfVoltageChart.SeriesClipRect.Left + this.sfVoltageChart.Margin.Left),
+                Y = clickPosition.Y - (this.sfVoltageChart.SeriesClipRect.Top + this.sfVoltageChart.Margin.Top)
             };
-            var timeStamp = DateTime.FromOADate(sfVoltageChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfVoltageChart.PrimaryAxis, point));
-            var secondAxis = sfVoltageChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfVoltageChart.SecondaryAxis, point);
+            var timeStamp = DateTime.FromOADate(sfVoltageChart.PointToValue(sfVoltageChart.PrimaryAxis, point));
+            var secondAxis = sfVoltageChart.PointToValue(sfVoltageChart.SecondaryAxis, point);
             this.viewModel?.SyncTextViewReport?.Invoke(timeStamp);
         }
 
@@ -119,27 +119,27 @@ namespace VELNOLOR.Views.Controls
 
         void TemperatureChart_MouseDownHandler(object sender, MouseButtonEventArgs e)
         {
-            var Point = e.GetPosition(sfTemperatureChart);
+            var clickPosition = e.GetPosition(sfTemperatureChart);
             var point = new Point
             {
-                X = Point.X - (this.sfTemperatureChart.SeriesClipRect.Left + this.sfTemperatureChart.Margin.Left),
-                Y = Point.Y - (this.sfTemperatureChart.SeriesClipRect.Top + this.sfTemperatureChart.Margin.Top)
+                X = clickPosition.X - (this.sfTemperatureChart.SeriesClipRect.Left + this.sfTemperatureChart.Margin.Left),
+                Y = clickPosition.Y - (this.sfTemperatureChart.SeriesClipRect.Top + this.sfTemperatureChart.Margin.Top)
             };
-            var timeStamp = DateTime.FromOADate(sfTemperatureChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfTemperatureChart.PrimaryAxis, point));
-            var secondAxis = sfTemperatureChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfTemperatureChart.SecondaryAxis, point);
+            var timeStamp = DateTime.FromOADate(sfTemperatureChart.PointToValue(sfTemperatureChart.PrimaryAxis, point));
+            var secondAxis = sfTemperatureChart.PointToValue(sfTemperatureChart.SecondaryAxis, point);
             this.viewModel?.SyncTextViewReport?.Invoke(timeStamp);
         }
 
         void AllChart_MouseDownHandler(object sender, MouseButtonEventArgs e)
         {
-            var Point = e.GetPosition(sfAllChart);
+            var clickPosition = e.GetPosition(sfAllChart);
             var point = new Point
             {
-                X = Point.X - (this.sfAllChart.SeriesClipRect.Left + this.sfAllChart.Margin.Left),
-                Y = Point.Y - (this.sfAllChart.SeriesClipRect.Top + this.sfAllChart.Margin.Top)
+                X = clickPosition.X - (this.sfAllChart.SeriesClipRect.Left + this.sfAllChart.Margin.Left),
+                Y = clickPosition.Y - (this.sfAllChart.SeriesClipRect.Top + this.sfAllChart.Margin.Top)
             };
-            var timeStamp = DateTime.FromOADate(sfAllChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfAllChart.PrimaryAxis, point));
-            var secondAxis = sfAllChart.PointToValue((Syncfusion.UI.Xaml.Charts.ChartAxis)sfAllChart.SecondaryAxis, point);
+            var timeStamp = DateTime.FromOADate(sfAllChart.PointToValue(sfAllChart.PrimaryAxis, point));
+            var secondAxis = sfAllChart.PointToValue(sfAllChart.SecondaryAxis, point);
             this.viewModel?.SyncTextViewReport?.Invoke(timeStamp);
         }
 
@@ -267,7 +267,7 @@ namespace VELNOLOR.Views.Controls
         /// </summary>
         private void allChartVerticalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfAllChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfAllChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
+            double x1 = this.sfAllChart.ValueToPoint(this.sfAllChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
             // Cancelling keeps the line at least 10 px inside the plot area. For example, with a
             // clip width of 600, positions from 10 to 590 are allowed.
             if (x1 > this.sfAllChart.SeriesClipRect.Width - 10 || x1 < 10)
@@ -282,8 +282,8 @@ namespace VELNOLOR.Views.Controls
         /// </summary>
         private void allChartHorizontalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfAllChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfAllChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
-            if (x1 > this.sfAllChart.SeriesClipRect.Height - 10 || x1 < 10)
+            double y1 = this.sfAllChart.ValueToPoint(this.sfAllChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
+            if (y1 > this.sfAllChart.SeriesClipRect.Height - 10 || y1 < 10)
             {
                 e.Cancel = true;
             }
@@ -291,9 +291,9 @@ namespace VELNOLOR.Views.Controls
 
         private void tempChartHorizontalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfTemperatureChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfTemperatureChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
+            double y1 = this.sfTemperatureChart.ValueToPoint(this.sfTemperatureChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
 
-            if (x1 > this.sfTemperatureChart.SeriesClipRect.Height - 10 || x1 < 10)
+            if (y1 > this.sfTemperatureChart.SeriesClipRect.Height - 10 || y1 < 10)
             {
                 e.Cancel = true;
             }
@@ -301,7 +301,7 @@ namespace VELNOLOR.Views.Controls
 
         private void tempChartVerticalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfTemperatureChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfTemperatureChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
+            double x1 = this.sfTemperatureChart.ValueToPoint(this.sfTemperatureChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
 
             if (x1 > this.sfTemperatureChart.SeriesClipRect.Width - 10 || x1 < 10)
             {
@@ -311,9 +311,9 @@ namespace VELNOLOR.Views.Controls
 
         private void volChartHorizontalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfVoltageChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfVoltageChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
+            double y1 = this.sfVoltageChart.ValueToPoint(this.sfVoltageChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
 
-            if (x1 > this.sfVoltageChart.SeriesClipRect.Height - 10 || x1 < 10)
+            if (y1 > this.sfVoltageChart.SeriesClipRect.Height - 10 || y1 < 10)
             {
                 e.Cancel = true;
             }
@@ -321,7 +321,7 @@ namespace VELNOLOR.Views.Controls
 
         private void volChartVerticalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfVoltageChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfVoltageChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
+            double x1 = this.sfVoltageChart.ValueToPoint(this.sfVoltageChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
 
             if (x1 > this.sfVoltageChart.SeriesClipRect.Width - 10 || x1 < 10)
             {
@@ -331,8 +331,8 @@ namespace VELNOLOR.Views.Controls
 
         private void pressChartHorizontalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfPressureChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfPressureChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
-            if (x1 > this.sfPressureChart.SeriesClipRect.Height - 10 || x1 < 10)
+            double y1 = this.sfPressureChart.ValueToPoint(this.sfPressureChart.SecondaryAxis, Convert.ToDouble(e.NewValue.Y2));
+            if (y1 > this.sfPressureChart.SeriesClipRect.Height - 10 || y1 < 10)
             {
                 e.Cancel = true;
             }
@@ -340,7 +340,7 @@ namespace VELNOLOR.Views.Controls
 
         private void pressChartVerticalLine_DragDelta(object sender, AnnotationDragDeltaEventArgs e)
         {
-            double x1 = this.sfPressureChart.ValueToPoint((Syncfusion.UI.Xaml.Charts.ChartAxis)this.sfPressureChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
+            double x1 = this.sfPressureChart.ValueToPoint(this.sfPressureChart.PrimaryAxis, ((DateTime)e.NewValue.X2).ToOADate());
             if (x1 > this.sfPressureChart.SeriesClipRect.Width - 10 || x1 < 10)
             {
                 e.Cancel = true;

@@ -39,14 +39,14 @@ namespace VELNOLOR.Views.Controls
         /// </summary>
         private void ScrollToView(DateTime dateTime)
         {
-            if (this.TextViewReportTypeTab.SelectedIndex == 0)
+            if (this.TextViewReportTypeTab.SelectedIndex == (int)TextViewTabsEnum.SensorsAndEvents)
             {
-                var itemsString = SensorAndEventsListView.ItemsSource as System.Collections.ObjectModel.ObservableCollection<TextViewData>;
-                if (null != itemsString && itemsString.Count > 0)
+                var items = SensorAndEventsListView.ItemsSource as System.Collections.ObjectModel.ObservableCollection<TextViewData>;
+                if (null != items && items.Count > 0)
                 {
                     // CompareTo matches on exact ticks, so a time that falls between two records
                     // selects nothing. When several records share a time, the first one wins.
-                    var selectedItem = itemsString.ToList().FirstOrDefault(x => x.RecordDateTime.CompareTo(dateTime) == 0);
+                    var selectedItem = items.ToList().FirstOrDefault(x => x.RecordDateTime.CompareTo(dateTime) == 0);
                     if (null != selectedItem)
                     {
                         SensorAndEventsListView.ScrollIntoView(selectedItem);
@@ -54,12 +54,12 @@ namespace VELNOLOR.Views.Controls
                     }
                 }
             }
-            else if (this.TextViewReportTypeTab.SelectedIndex == 1)
+            else if (this.TextViewReportTypeTab.SelectedIndex == (int)TextViewTabsEnum.EventsData)
             {
-                var itemsString = this.EventsListView.ItemsSource as System.Collections.ObjectModel.ObservableCollection<TextViewData>;
-                if (null != itemsString && itemsString.Count > 0)
+                var items = this.EventsListView.ItemsSource as System.Collections.ObjectModel.ObservableCollection<TextViewData>;
+                if (null != items && items.Count > 0)
                 {
-                    var selectedItem = itemsString.ToList().FirstOrDefault(x => x.RecordDateTime.CompareTo(dateTime) == 0);
+                    var selectedItem = items.ToList().FirstOrDefault(x => x.RecordDateTime.CompareTo(dateTime) == 0);
                     if (null != selectedItem)
                     {
                         this.EventsListView.ScrollIntoView(selectedItem);
@@ -67,12 +67,12 @@ namespace VELNOLOR.Views.Controls
                     }
                 }
             }
-            else if (this.TextViewReportTypeTab.SelectedIndex == 2)
+            else if (this.TextViewReportTypeTab.SelectedIndex == (int)TextViewTabsEnum.SensorsData)
             {
-                var itemsString = this.SensorListView.ItemsSource as System.Collections.ObjectModel.ObservableCollection<TextViewData>;
-                if (null != itemsString && itemsString.Count > 0)
+                var items = this.SensorListView.ItemsSource as System.Collections.ObjectModel.ObservableCollection<TextViewData>;
+                if (null != items && items.Count > 0)
                 {
-                    var selectedItem = itemsString.ToList().FirstOrDefault(x => x.RecordDateTime.CompareTo(dateTime) == 0);
+                    var selectedItem = items.ToList().FirstOrDefault(x => x.RecordDateTime.CompareTo(dateTime) == 0);
                     if (null != selectedItem)
                     {
                         this.SensorListView.ScrollIntoView(selectedItem);
@@ -93,7 +93,7 @@ namespace VELNOLOR.Views.Controls
 
             if (localListview != null && localListview.SelectedItem != null)
             {
-                ((ListBox)localListview).ScrollIntoView(localListview.SelectedItem);
+                localListview.ScrollIntoView(localListview.SelectedItem);
             }
 
             // Marked handled so this selection change does not bubble up to the enclosing tab
@@ -144,15 +144,15 @@ namespace VELNOLOR.Views.Controls
         {
             // Only the list on the active tab is brought back to its selected item. A list with no
             // selection keeps its scroll position.
-            if (this.TextViewReportTypeTab.SelectedIndex == 0 && SensorAndEventsListView.SelectedItem != null)
+            if (this.TextViewReportTypeTab.SelectedIndex == (int)TextViewTabsEnum.SensorsAndEvents && SensorAndEventsListView.SelectedItem != null)
             {
                 SensorAndEventsListView.ScrollIntoView(SensorAndEventsListView.SelectedItem);
             }
-            else if (this.TextViewReportTypeTab.SelectedIndex == 1 && EventsListView.SelectedItem != null)
+            else if (this.TextViewReportTypeTab.SelectedIndex == (int)TextViewTabsEnum.EventsData && EventsListView.SelectedItem != null)
             {
                 EventsListView.ScrollIntoView(EventsListView.SelectedItem);
             }
-            else if (this.TextViewReportTypeTab.SelectedIndex == 2 && SensorListView.SelectedItem != null)
+            else if (this.TextViewReportTypeTab.SelectedIndex == (int)TextViewTabsEnum.SensorsData && SensorListView.SelectedItem != null)
             {
                 SensorListView.ScrollIntoView(SensorListView.SelectedItem);
             }
