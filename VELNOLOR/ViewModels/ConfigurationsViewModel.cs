@@ -601,8 +601,8 @@ namespace VELNOLOR.ViewModels
             var fileName = string.Empty;
             if (usbFileInfo != null)
             {
-                var duplicateStrigs = usbFileInfo.FullName.Split('\\');
-                fileName = duplicateStrigs[duplicateStrigs.Length - 1];
+                var pathParts = usbFileInfo.FullName.Split('\\');
+                fileName = pathParts[pathParts.Length - 1];
             }
             if (string.IsNullOrWhiteSpace(fileName))
                 fileName = selectedModel.CurrentFile + ".cfg";
@@ -649,8 +649,8 @@ namespace VELNOLOR.ViewModels
                     // The first path segment is the drive, "E:" in the example above. This needs
                     // usbFileInfo, which OnNavigatedTo sets before the Write to USB button is
                     // offered.
-                    var duplicateStrigs = usbFileInfo.FullName.Split("\\");
-                    deviceInfo.USBDriveName = duplicateStrigs[0];
+                    var pathParts = usbFileInfo.FullName.Split("\\");
+                    deviceInfo.USBDriveName = pathParts[0];
                     usbManager.WriteConfigFileToDevice(deviceInfo, fileToWrite);
                 }
             }
@@ -670,9 +670,7 @@ namespace VELNOLOR.ViewModels
         private bool HandlingSaveDialog(SaveFileDialog savefile, out FileInfo fiTemp)
         {
             bool isValidFile = true;
-            string filename;
-            filename = savefile.FileName;
-            fiTemp = new FileInfo(filename);
+            fiTemp = new FileInfo(savefile.FileName);
 
             if (fiTemp.Name.Replace(fiTemp.Extension, string.Empty).Length > 25)
             {

@@ -222,7 +222,7 @@ namespace VELNOLOR.ViewModels
                 IsDownloadEnabled = false;
                 IsPageEnabled = false;
 
-                EnableDisableHambergerMenus(false);
+                EnableDisableHamburgerMenus(false);
 
                 CurrentProgress = 0;
                 UpgradeDesc = string.Empty;
@@ -270,7 +270,7 @@ namespace VELNOLOR.ViewModels
         {
             // int.MinValue is taken to mean finished and fills the bar. For example, with a
             // maximum of 500, int.MinValue shows 500.
-            CurrentProgress = current != int.MinValue ? current : (int)mMaximumProgress;
+            CurrentProgress = current != int.MinValue ? current : mMaximumProgress;
             UpgradeDesc = desc;
         }
 
@@ -302,7 +302,7 @@ namespace VELNOLOR.ViewModels
                     IsPageEnabled = true;
                     IsDownloadEnabled = true;
 
-                    EnableDisableHambergerMenus(true);
+                    EnableDisableHamburgerMenus(true);
                 }
                 else if (isUpdated == false && message == "MSG_EXTRACTION_NO_DATA")
                 {
@@ -316,7 +316,7 @@ namespace VELNOLOR.ViewModels
                     IsPageEnabled = true;
                     IsDownloadEnabled = true;
 
-                    EnableDisableHambergerMenus(true);
+                    EnableDisableHamburgerMenus(true);
                 }
                 else
                 {
@@ -333,7 +333,7 @@ namespace VELNOLOR.ViewModels
                     UpgradeDesc = message + Environment.NewLine + "Path: " + mDownloadedFilePath;
                     IsOpenReportEnable = true;
 
-                    EnableDisableHambergerMenus(true);
+                    EnableDisableHamburgerMenus(true);
                 }
             }
         }
@@ -342,7 +342,7 @@ namespace VELNOLOR.ViewModels
         /// Dispatcher.Invoke runs the change on the UI thread and waits, so this can be called from
         /// the driver callbacks as well as from commands.
         /// </summary>
-        private void EnableDisableHambergerMenus(bool isEnable)
+        private void EnableDisableHamburgerMenus(bool isEnable)
         {
             Application.Current.Dispatcher.Invoke(() =>
             {

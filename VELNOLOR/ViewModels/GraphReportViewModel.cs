@@ -1119,13 +1119,13 @@ namespace VELNOLOR.ViewModels
         {
             DateTime returnDateTime = currentDateTime;
 
-            var dtsContent = mReportHandler.AllDateTimesList.FindAll(x => x.Date == currentDateTime.Date).OrderBy(y => y);
-            if (dtsContent != null)
+            var sameDayTimes = mReportHandler.AllDateTimesList.FindAll(x => x.Date == currentDateTime.Date).OrderBy(y => y);
+            if (sameDayTimes != null)
             {
-                List<DateTime> datetmorelistcont = dtsContent.ToList();
-                if (datetmorelistcont.Count > 0)
+                List<DateTime> sameDayTimesList = sameDayTimes.ToList();
+                if (sameDayTimesList.Count > 0)
                 {
-                    return datetmorelistcont[datetmorelistcont.Count - 1];
+                    return sameDayTimesList[sameDayTimesList.Count - 1];
                 }
                 else
                 {
@@ -1162,7 +1162,7 @@ namespace VELNOLOR.ViewModels
                                                     (dataItem.ActualDateTime >= dateFilter.FromDate && dataItem.ActualDateTime <= dateFilter.ToDate)
                                      select new { dataItem, sensorItem })
                                    .ToList()
-                                   .ConvertAll(x => new GraphViewData { Id = x.dataItem.ID, Time = x.dataItem.ActualDateTime, TempValue = Math.Round((double)x.dataItem.SensorValue, 2), Acronym = x.sensorItem.Acronym, ParameterUnitType = x.dataItem.ParameterUnitValueType });
+                                   .ConvertAll(x => new GraphViewData { Id = x.dataItem.ID, Time = x.dataItem.ActualDateTime, TempValue = Math.Round(x.dataItem.SensorValue, 2), Acronym = x.sensorItem.Acronym, ParameterUnitType = x.dataItem.ParameterUnitValueType });
             }
             else
             {
@@ -1177,7 +1177,7 @@ namespace VELNOLOR.ViewModels
                                                    (dataItem.ActualDateTime >= dateFilter.FromDate && dataItem.ActualDateTime <= dateFilter.ToDate)
                                      select new { dataItem, sensorItem })
                                    .ToList()
-                                   .ConvertAll(x => new GraphViewData { Id = x.dataItem.ID, Time = x.dataItem.ActualDateTime, TempValue = Math.Round((double)x.dataItem.SensorValue, 2), Acronym = x.sensorItem.Acronym, ParameterUnitType = x.dataItem.ParameterUnitValueType });
+                                   .ConvertAll(x => new GraphViewData { Id = x.dataItem.ID, Time = x.dataItem.ActualDateTime, TempValue = Math.Round(x.dataItem.SensorValue, 2), Acronym = x.sensorItem.Acronym, ParameterUnitType = x.dataItem.ParameterUnitValueType });
             }
 
             return graphViewDataList;
@@ -1229,14 +1229,14 @@ namespace VELNOLOR.ViewModels
         private DataTemplate GetEventSeriesDataTemplate()
         {
             DataTemplate dataTemplate = new DataTemplate();
-            FrameworkElementFactory firstGrid = new FrameworkElementFactory(typeof(TextBlock));
-            firstGrid.SetValue(TextBlock.BackgroundProperty, new SolidColorBrush(Colors.Black));
-            firstGrid.SetValue(TextBlock.ForegroundProperty, new SolidColorBrush(Colors.White));
+            FrameworkElementFactory textBlockFactory = new FrameworkElementFactory(typeof(TextBlock));
+            textBlockFactory.SetValue(TextBlock.BackgroundProperty, new SolidColorBrush(Colors.Black));
+            textBlockFactory.SetValue(TextBlock.ForegroundProperty, new SolidColorBrush(Colors.White));
             // The text binds through Item to the point's EventInfo, which GetEventsSeries fills
             // in.
             Binding eventBinding = new Binding { Path = new PropertyPath("Item.EventInfo") };
-            firstGrid.SetValue(TextBlock.TextProperty, eventBinding);
-            dataTemplate.VisualTree = firstGrid;
+            textBlockFactory.SetValue(TextBlock.TextProperty, eventBinding);
+            dataTemplate.VisualTree = textBlockFactory;
             return dataTemplate;
         }
 
@@ -1248,16 +1248,16 @@ namespace VELNOLOR.ViewModels
         {
 
             DataTemplate dataTemplate = new DataTemplate();
-            FrameworkElementFactory firstGrid = new FrameworkElementFactory(typeof(TextBlock));
-            firstGrid.SetValue(TextBlock.BackgroundProperty, new SolidColorBrush(Colors.White));
-            firstGrid.SetValue(TextBlock.ForegroundProperty, new SolidColorBrush(seriesColor));
+            FrameworkElementFactory textBlockFactory = new FrameworkElementFactory(typeof(TextBlock));
+            textBlockFactory.SetValue(TextBlock.BackgroundProperty, new SolidColorBrush(Colors.White));
+            textBlockFactory.SetValue(TextBlock.ForegroundProperty, new SolidColorBrush(seriesColor));
             // The text binds through Item to the GraphViewData point, so that type must expose
             // TrackBallInfo.
-            Binding eventBinding = new Binding { Path = new PropertyPath("Item.TrackBallInfo") };
-            firstGrid.SetValue(TextBlock.PaddingProperty, new Thickness(2));
-            firstGrid.SetValue(TextBlock.MarginProperty, new Thickness(2));
-            firstGrid.SetValue(TextBlock.TextProperty, eventBinding);
-            dataTemplate.VisualTree = firstGrid;
+            Binding trackBallBinding = new Binding { Path = new PropertyPath("Item.TrackBallInfo") };
+            textBlockFactory.SetValue(TextBlock.PaddingProperty, new Thickness(2));
+            textBlockFactory.SetValue(TextBlock.MarginProperty, new Thickness(2));
+            textBlockFactory.SetValue(TextBlock.TextProperty, trackBallBinding);
+            dataTemplate.VisualTree = textBlockFactory;
             return dataTemplate;
         }
 

@@ -444,14 +444,14 @@ namespace VELNOLOR.ViewModels
         {
             string elapsed = string.Empty;
             DateTime dtNow = DateTime.Now;
-            var ts_tot = dtNow.Subtract(mRecordDateTime);
+            var elapsedTime = dtNow.Subtract(mRecordDateTime);
 
-            if(ts_tot.Hours > 0)
+            if(elapsedTime.Hours > 0)
             {
-                elapsed = ts_tot.Hours.ToString() + ":";
+                elapsed = elapsedTime.Hours.ToString() + ":";
             }
 
-            elapsed += ts_tot.Minutes.ToString() + ":" + ts_tot.Seconds.ToString();
+            elapsed += elapsedTime.Minutes.ToString() + ":" + elapsedTime.Seconds.ToString();
 
             this.ModelInfoViewModel.ElapsedTime = elapsed;
         }
@@ -810,7 +810,7 @@ namespace VELNOLOR.ViewModels
         /// Starts the periodic refresh on the dispatcher's thread with a fresh token. After unload
         /// the dispatcher is null and this does nothing.
         /// </summary>
-        private void StartLiveDataDrawGraph(object a)
+        private void StartLiveDataDrawGraph(object state)
         {
             try
             {
@@ -1029,7 +1029,7 @@ namespace VELNOLOR.ViewModels
 
         private DateTimeAxis dateTimeAxis;
         private NumericalAxis pressureAxis;
-        private NumericalAxis voltageAxis;
+        private NumericalAxis digitalAxis;
         private NumericalAxis temperatureAxis;
         private NumericalAxis wattAxis;
 
@@ -1463,11 +1463,11 @@ namespace VELNOLOR.ViewModels
                         }
                         else if (param.Value.ToUpper() != "ON" && param.Value.ToUpper() != "OFF")
                         {
-                            int cnvrt;
-                            if (int.TryParse(param.Value, out cnvrt))
+                            int switchValue;
+                            if (int.TryParse(param.Value, out switchValue))
                             {
-                                param.Value = cnvrt == 1 ? "On" : "Off";
-                                if (targetParam != null) { targetParam.Value = cnvrt == 1 ? "On" : "Off"; }
+                                param.Value = switchValue == 1 ? "On" : "Off";
+                                if (targetParam != null) { targetParam.Value = switchValue == 1 ? "On" : "Off"; }
                             }
                             else
                             {
@@ -1571,7 +1571,7 @@ namespace VELNOLOR.ViewModels
 
             // Booleans and any unit not handled above plot on this fixed -1 to 1 axis with two
             // intervals.
-            voltageAxis = new NumericalAxis()
+            digitalAxis = new NumericalAxis()
             {
                 Header = "Digital I/O",
                 Minimum = -1,
@@ -1647,7 +1647,7 @@ namespace VELNOLOR.ViewModels
                 {
                     FastLineBitmapSeries booleanSeries = new FastLineBitmapSeries();
                     booleanSeries.XAxis = dateTimeAxis;
-                    booleanSeries.YAxis = voltageAxis;
+                    booleanSeries.YAxis = digitalAxis;
                     booleanSeries.XBindingPath = "Date";
                     booleanSeries.YBindingPath = "ParamValue";
                     booleanSeries.Palette = ChartColorPalette.Custom;

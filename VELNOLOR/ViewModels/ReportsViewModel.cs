@@ -157,7 +157,7 @@ namespace VELNOLOR.ViewModels
 
         private bool mIsDateNavigationAvailable = true;
 
-        private bool _isSensorFilterSelected;
+        private bool _isEventFilterSelected;
 
         private bool _isEventSensorFiltered;
 
@@ -484,8 +484,8 @@ namespace VELNOLOR.ViewModels
 
         public bool IsEventFilterSelected
         {
-            get { return _isSensorFilterSelected; }
-            set { Set(ref _isSensorFilterSelected, value); }
+            get { return _isEventFilterSelected; }
+            set { Set(ref _isEventFilterSelected, value); }
         }
 
         public ObservableCollection<FilterItemInfo> FilterEventsList
@@ -911,9 +911,8 @@ namespace VELNOLOR.ViewModels
 
             openFileDialog.Filter = ADX_FILTER_TYPE;
 
-            string initPath = Renritia.CANManager.CANDriver.DownloadedFolderPath;
 
-            openFileDialog.InitialDirectory = initPath;
+            openFileDialog.InitialDirectory = Renritia.CANManager.CANDriver.DownloadedFolderPath;
             openFileDialog.RestoreDirectory = true;
 
             if (openFileDialog.ShowDialog() == true)
@@ -954,9 +953,8 @@ namespace VELNOLOR.ViewModels
 
             openFileDialog.Filter = AAX_FILTER_TYPE;
 
-            string initPath = Renritia.CANManager.CANDriver.DownloadedFolderPath;
 
-            openFileDialog.InitialDirectory = initPath;
+            openFileDialog.InitialDirectory = Renritia.CANManager.CANDriver.DownloadedFolderPath;
             openFileDialog.RestoreDirectory = true;
 
             if (openFileDialog.ShowDialog() == true)
@@ -1122,7 +1120,7 @@ namespace VELNOLOR.ViewModels
 
                 SyncGraphViewModelObj.IsCrossBehaviorOn = IsCrossBehaviourOn;
 
-                IsRightYAxisExist = (GraphReportViewModelObj.SelectedTabIndex == 0);
+                IsRightYAxisExist = (GraphReportViewModelObj.SelectedTabIndex == (int)GraphViewTabsEnum.All);
 
                 ReportTabSelectionChangedCommand.OnCanExecuteChanged();
 
@@ -1282,7 +1280,7 @@ namespace VELNOLOR.ViewModels
                 {
                     // Compared by day, so both the start and end days are included whatever time
                     // of day was picked.
-                    DataDateTimeList = new ObservableCollection<DateTime>(reportHandler.AllDateTimesList.Select((DateTime x) => x.Date).Distinct().Where((DateTime y) => { bool res = y.Date >= StartDateSelected.Date && y.Date <= EndDateSelected.Date; return res; }).OrderBy((DateTime x) => x.Date));
+                    DataDateTimeList = new ObservableCollection<DateTime>(reportHandler.AllDateTimesList.Select((DateTime x) => x.Date).Distinct().Where((DateTime y) => y.Date >= StartDateSelected.Date && y.Date <= EndDateSelected.Date).OrderBy((DateTime x) => x.Date));
                 }
 
                 if (DataDateTimeList.Count > 0)
@@ -1332,7 +1330,7 @@ namespace VELNOLOR.ViewModels
                             {
                                 DateTimeIntervalType intervalType;
                                 int interval = 1;
-                                double displayAllValuesInHours;
+                                double scrollRangeLength;
                                 double daysFromAutoScale = GetDaysFromAutoScale();
 
                                 // Index 5 is the user-entered hours window. Together with the 12-
@@ -1345,7 +1343,7 @@ namespace VELNOLOR.ViewModels
                                     // Total range length in hours; the day branch stores days in
                                     // the same variable. The cast below truncates, so 36.7 hours
                                     // gives a scroll range of 36.
-                                    displayAllValuesInHours = EndDateSelected.Subtract(StartDateSelected).TotalHours;
+                                    scrollRangeLength = EndDateSelected.Subtract(StartDateSelected).TotalHours;
                                     if (GraphReportViewModelObj.GraphScrollBarValue > 0)
                                     {
                                         // The scroll bar value is an offset from the selected
@@ -1358,7 +1356,7 @@ namespace VELNOLOR.ViewModels
                                 {
                                     intervalType = DateTimeIntervalType.Days;
                                     interval = 1;
-                                    displayAllValuesInHours = EndDateSelected.Subtract(StartDateSelected).TotalDays;
+                                    scrollRangeLength = EndDateSelected.Subtract(StartDateSelected).TotalDays;
                                     if (GraphReportViewModelObj.GraphScrollBarValue > 0)
                                     {
                                         graphStartDateTime = graphStartDateTime.AddDays(GraphReportViewModelObj.GraphScrollBarValue);
@@ -1369,7 +1367,7 @@ namespace VELNOLOR.ViewModels
                                 // custom 6 hours gives 6/24 = 0.25 days.
                                 graphEndDateTime = graphStartDateTime.AddDays(daysFromAutoScale);
 
-                                GraphReportViewModelObj.InitializeGrpahViewScroll((int)displayAllValuesInHours, interval, intervalType);
+                                GraphReportViewModelObj.InitializeGrpahViewScroll((int)scrollRangeLength, interval, intervalType);
                             }
                             else
                             {
@@ -1400,7 +1398,7 @@ namespace VELNOLOR.ViewModels
 
                         // The right Y axis exists only on the combined tab (index 0), the only tab
                         // where SetYScaleMinMax fills both the left and the right ranges.
-                        IsRightYAxisExist = (GraphReportViewModelObj.SelectedTabIndex == 0);
+                        IsRightYAxisExist = (GraphReportViewModelObj.SelectedTabIndex == (int)GraphViewTabsEnum.All);
 
                     }
                     else if (SelectedReportTabIndex == 2)
@@ -2291,11 +2289,11 @@ namespace VELNOLOR.ViewModels
             {
 
                 // Prev on the first day keeps this value, which is the current day.
-                DateTime updatedList = DataDateTimeList[0];
+                DateTime targetDate = DataDateTimeList[0];
                 switch (navigateVal)
                 {
                     case NavigateEnum.First:
-                        updatedList = DataDateTimeList[0];
+                        targetDate = DataDateTimeList[0];
                         IsEnableFirstButton = false;
                         IsEnablePrevButton = false;
                         IsEnableNextButton = true;
@@ -2309,7 +2307,7 @@ namespace VELNOLOR.ViewModels
                     case NavigateEnum.Prev:
                         if (currentIndex > 0)
                         {
-                            updatedList = DataDateTimeList[currentIndex - 1];
+                            targetDate = DataDateTimeList[currentIndex - 1];
                             SetButtonsEnability(currentIndex - 1);
                             _textReportViewModelObj.ScrollBarValue = currentIndex;
                         }
@@ -2318,13 +2316,13 @@ namespace VELNOLOR.ViewModels
                     case NavigateEnum.Next:
                         // Relies on the Next button being disabled on the last day, where there is
                         // no later index to read.
-                        updatedList = DataDateTimeList[currentIndex + 1];
+                        targetDate = DataDateTimeList[currentIndex + 1];
                         SetButtonsEnability(currentIndex + 1);
                         _textReportViewModelObj.ScrollBarValue = currentIndex + 2;
                         break;
 
                     case NavigateEnum.Last:
-                        updatedList = DataDateTimeList[DataDateTimeList.Count - 1];
+                        targetDate = DataDateTimeList[DataDateTimeList.Count - 1];
                         IsEnableFirstButton = true;
                         IsEnablePrevButton = true;
                         IsEnableNextButton = false;
@@ -2340,14 +2338,14 @@ namespace VELNOLOR.ViewModels
                     IsDateNavigationAvailable = true;
 
                     // Refresh the Text Report
-                    _textReportViewModelObj.RefreshData(updatedList);
+                    _textReportViewModelObj.RefreshData(targetDate);
 
-                    SyncGraphViewModelObj.RefreshGraphData(updatedList, updatedList, IsDisplayChartValuesInGraph, false, -1024, 1024, -1024, 1024);
+                    SyncGraphViewModelObj.RefreshGraphData(targetDate, targetDate, IsDisplayChartValuesInGraph, false, -1024, 1024, -1024, 1024);
                 }
 
-                SelectedDateData = updatedList.ToString(DateFormatSelected);
+                SelectedDateData = targetDate.ToString(DateFormatSelected);
 
-                mSelectedDateDataDateTime = updatedList;
+                mSelectedDateDataDateTime = targetDate;
             }
 
             // The text view may report a different model number for the day just shown.
@@ -2513,7 +2511,7 @@ namespace VELNOLOR.ViewModels
                                     UpdateDataAsPerDates();
                                 }
                                 
-                                IsRightYAxisExist = (GraphReportViewModelObj.SelectedTabIndex == 0);
+                                IsRightYAxisExist = (GraphReportViewModelObj.SelectedTabIndex == (int)GraphViewTabsEnum.All);
                             }
                             else if (SelectedReportTabIndex == 2)
                             {

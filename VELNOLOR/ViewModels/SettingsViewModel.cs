@@ -6,7 +6,6 @@ using VELNOLOR.Contracts.Services;
 using VELNOLOR.Helpers;
 using Renritia.Common;
 using static Renritia.Common.Enumerations;
-using CustomMessageBox = System.Windows.MessageBox;
 
 namespace VELNOLOR.ViewModels
 {
@@ -127,9 +126,8 @@ namespace VELNOLOR.ViewModels
             // Passes an empty array rather than null for the custom setting names.
             var customSettingsNames = new System.Collections.Generic.List<string>().ToArray();
             IniFileHandler.SaveIniFile(Utilities.glIniFileObj, true, customSettingsNames, null, null);
-            // The explicit cast throws if ShellWindow is not a Window. The message appears only
-            // after SaveIniFile returns.
-            CustomMessageBox.Show("Saved Successfully", ((Window)ShellWindow).Title, MessageBoxButton.OK, MessageBoxImage.Information);
+            // The message appears only after SaveIniFile returns.
+            MessageBox.Show("Saved Successfully", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Information);
         }
     }
 }

@@ -149,34 +149,34 @@ namespace VELNOLOR.ViewModels
                             // example "Oil Temp" with Temperature under Celcius becomes "Oil Temp
                             // (C)". Changing the unit needs a reload. The same name with two unit
                             // types gives two columns, both with the bare caption.
-                            var columnWit4UnitString = result.DataContent + this.GetSensorTypeUnitLabel(result.ParameterUnitValueType);
+                            var columnNameWithUnit = result.DataContent + this.GetSensorTypeUnitLabel(result.ParameterUnitValueType);
 
                             // A column is created the first time its name appears, and is grouped
                             // by that record's IODump type only. Rows added before that stay empty
                             // in it.
-                            if (!dt.Columns.Contains(columnWit4UnitString))
+                            if (!dt.Columns.Contains(columnNameWithUnit))
                             {
-                                dt.Columns.Add(columnWit4UnitString).Caption = result.DataContent;
+                                dt.Columns.Add(columnNameWithUnit).Caption = result.DataContent;
 
                                 if (result.IODump == IODumpType.AIO)
                                 {
-                                    this.AIColumns.Add(columnWit4UnitString);
+                                    this.AIColumns.Add(columnNameWithUnit);
                                 }
                                 else if (result.IODump == IODumpType.AOO)
                                 {
-                                    this.AOColumns.Add(columnWit4UnitString);
+                                    this.AOColumns.Add(columnNameWithUnit);
                                 }
                                 else if (result.IODump == IODumpType.DIO)
                                 {
-                                    this.DIColumns.Add(columnWit4UnitString);
+                                    this.DIColumns.Add(columnNameWithUnit);
                                 }
                                 else if (result.IODump == IODumpType.DOO)
                                 {
-                                    this.DOColumns.Add(columnWit4UnitString);
+                                    this.DOColumns.Add(columnNameWithUnit);
                                 }
                             }
 
-                            dr[columnWit4UnitString] = result?.ValueContent;
+                            dr[columnNameWithUnit] = result?.ValueContent;
                         }
                     }
                     // The IO row is added before its alarms, so alarm rows appear directly under

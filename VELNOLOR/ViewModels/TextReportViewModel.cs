@@ -237,7 +237,7 @@ namespace VELNOLOR.ViewModels
             TextViewData objectFoundToSelect = null;
             RangeObservableCollection<TextViewData> selectedCurrentCollectionObject = null;
 
-            if (SelectedTabIndex == 0)
+            if (SelectedTabIndex == (int)TextViewTabsEnum.SensorsAndEvents)
             {
                 if (prevSearchedForEvent != isSearchEvent)
                 {
@@ -255,13 +255,13 @@ namespace VELNOLOR.ViewModels
                 currentObject = SensorAndEventSelected;
                 selectedCurrentCollectionObject = SensorsAndEventsList;                
             }
-            else if (SelectedTabIndex == 1)
+            else if (SelectedTabIndex == (int)TextViewTabsEnum.EventsData)
             {
                 filteredData = selectedEvent == "72" && !string.IsNullOrWhiteSpace(searchAlarmSelected) && !searchAlarmSelected.ToUpper().Equals("ANY ALARM") ? EventsList.ToList().FindAll(a => a.Id == selectedEvent && a.SubRecord == searchAlarmSelected && a.RecordCategory == DataTypeEnum.Event) : EventsList.ToList().FindAll(a => a.Id == selectedEvent && a.RecordCategory == DataTypeEnum.Event);
                 currentObject = EventSelected;
                 selectedCurrentCollectionObject = EventsList;
             }
-            else if (SelectedTabIndex == 2)
+            else if (SelectedTabIndex == (int)TextViewTabsEnum.SensorsData)
             {
                 filteredData = SensorList.ToList().FindAll(a => a.Id == searchSensorSelected && a.RecordCategory == DataTypeEnum.Sensor);
                 currentObject = SensorSelected;
@@ -349,9 +349,9 @@ namespace VELNOLOR.ViewModels
                                 var prevSelectedItemIndex = selectedCurrentCollectionObject.IndexOf(currentObject);
                                 for (var i = 0; i < filteredData.Count; i++)
                                 {
-                                    var tempId = selectedCurrentCollectionObject.IndexOf(filteredData[i]);
+                                    var matchPosition = selectedCurrentCollectionObject.IndexOf(filteredData[i]);
 
-                                    if (prevSelectedItemIndex <= tempId)
+                                    if (prevSelectedItemIndex <= matchPosition)
                                         break;
 
                                     searchIndex = i;
@@ -397,9 +397,9 @@ namespace VELNOLOR.ViewModels
                         var prevSelectedItemIndex = selectedCurrentCollectionObject.IndexOf(currentObject);
                         for (var i=0; i < filteredData.Count;i++)
                         {
-                            var tempId = selectedCurrentCollectionObject.IndexOf(filteredData[i]);
+                            var matchPosition = selectedCurrentCollectionObject.IndexOf(filteredData[i]);
 
-                            if(prevSelectedItemIndex <= tempId)
+                            if(prevSelectedItemIndex <= matchPosition)
                                 break;
 
                             searchIndex = i;
@@ -425,15 +425,15 @@ namespace VELNOLOR.ViewModels
 
                 if(objectFoundToSelect != null)
                 {
-                    if (SelectedTabIndex == 0)
+                    if (SelectedTabIndex == (int)TextViewTabsEnum.SensorsAndEvents)
                     {
                         SensorAndEventSelected = objectFoundToSelect;
                     }
-                    else if (SelectedTabIndex == 1)
+                    else if (SelectedTabIndex == (int)TextViewTabsEnum.EventsData)
                     {
                         EventSelected = objectFoundToSelect;
                     }
-                    else if (SelectedTabIndex == 2)
+                    else if (SelectedTabIndex == (int)TextViewTabsEnum.SensorsData)
                     {
                         SensorSelected = objectFoundToSelect;
                     }
@@ -832,8 +832,8 @@ namespace VELNOLOR.ViewModels
             // The Events column leaves out IDs 76 and 1 to 4, and anything not selected in the
             // events filter. Set point values come from their own list below.
             List<Reports.ReportDataModel> eventItems = (from model in this.mReportHandler.ParsedADXRecords
-                                                        join senItem in EventsFilter.INSTANCE.EventsList on model.ID equals senItem.ID
-                                                        select new { model, eventFilterItem = senItem } into a
+                                                        join eventItem in EventsFilter.INSTANCE.EventsList on model.ID equals eventItem.ID
+                                                        select new { model, eventFilterItem = eventItem } into a
                                                         where a.eventFilterItem.Selected && a.model.RecordCategory == DataTypeEnum.Event && a.model.ID != 76 && a.model.ID != 1 && a.model.ID != 2 && a.model.ID != 3 && a.model.ID != 4 && a.model.ActualDateTime >= dateFilter.FromDate && a.model.ActualDateTime <= dateFilter.ToDate
                                                         select a.model).ToList();
 
@@ -1306,8 +1306,8 @@ a.ID == 10 || a.ID == 11 || a.ID == 12 || a.ID == 15 || a.ID == 26 || a.ID == 28
                 if (isEventDataSelected)
                 {
                     List<Reports.ReportDataModel> eventItems = (from model in this.mReportHandler.ParsedADXRecords
-                                                                join senItem in EventsFilter.INSTANCE.EventsList on model.ID equals senItem.ID
-                                                                select new { model, eventFilterItem = senItem } into a
+                                                                join eventItem in EventsFilter.INSTANCE.EventsList on model.ID equals eventItem.ID
+                                                                select new { model, eventFilterItem = eventItem } into a
                                                                 where a.eventFilterItem.Selected && (a.model.RecordCategory == DataTypeEnum.Event || a.model.RecordCategory == DataTypeEnum.USBInfo) && a.model.ActualDateTime >= dateFilter.FromDate && a.model.ActualDateTime <= dateFilter.ToDate
                                                                 select a.model).ToList();
 
@@ -1444,8 +1444,8 @@ a.ID == 10 || a.ID == 11 || a.ID == 12 || a.ID == 15 || a.ID == 26 || a.ID == 28
                 if (isEventDataSelected)
                 {
                     List<Reports.ReportDataModel> eventItems = (from model in this.mReportHandler.ParsedADXRecords
-                                                                join senItem in EventsFilter.INSTANCE.EventsList on model.ID equals senItem.ID
-                                                                select new { model, eventFilterItem = senItem } into a
+                                                                join eventItem in EventsFilter.INSTANCE.EventsList on model.ID equals eventItem.ID
+                                                                select new { model, eventFilterItem = eventItem } into a
                                                                 where a.eventFilterItem.Selected && (a.model.RecordCategory == DataTypeEnum.Event || a.model.RecordCategory == DataTypeEnum.USBInfo) && a.model.ActualDateTime >= dateFilter.FromDate && a.model.ActualDateTime <= dateFilter.ToDate
                                                                 select a.model).ToList();
 

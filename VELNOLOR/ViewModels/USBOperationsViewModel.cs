@@ -826,15 +826,15 @@ namespace VELNOLOR.ViewModels
                 return;
             }
 
-            // If parsing fails, cabinUsbType holds the enum's default value and is applied anyway.
-            Enum.TryParse<USBManager.WelveViaUSBType>(SelectedUsbType, out USBManager.WelveViaUSBType cabinUsbType);
-            selectedUSBDeviceInfo.WelveViaUSBType = cabinUsbType;
+            // If parsing fails, usbType holds the enum's default value and is applied anyway.
+            Enum.TryParse<USBManager.WelveViaUSBType>(SelectedUsbType, out USBManager.WelveViaUSBType usbType);
+            selectedUSBDeviceInfo.WelveViaUSBType = usbType;
             // The cached entry is matched by DeviceName, not by drive letter, and First needs such
             // an entry to exist.
-            _connectedUSBList.First(x => x.DeviceName == selectedUSBDeviceInfo.DeviceName).WelveViaUSBType = cabinUsbType;
+            _connectedUSBList.First(x => x.DeviceName == selectedUSBDeviceInfo.DeviceName).WelveViaUSBType = usbType;
             // Turning a stick into an extraction stick archives its program and config data and
             // creates the download folder before the details are redrawn.
-            if (cabinUsbType == USBManager.WelveViaUSBType.ADXFilesExtraction)
+            if (usbType == USBManager.WelveViaUSBType.ADXFilesExtraction)
             {
                 usbManager.ArchiveProgramFolder(selectedUSBDeviceInfo, true);
                 usbManager.ArchiveUSBConfigData(selectedUSBDeviceInfo, true);
@@ -978,11 +978,11 @@ namespace VELNOLOR.ViewModels
         /// </summary>
         private void OnUSBFileCheckedInvoked()
         {
-            var fileCount = USBDownloadFilesList?.Where(x => x.USBFileChecked);
-            if (fileCount != null && fileCount.Count() > 0)
+            var checkedFiles = USBDownloadFilesList?.Where(x => x.USBFileChecked);
+            if (checkedFiles != null && checkedFiles.Count() > 0)
             {
                 IsDownloadFileSelected = true;
-                if (fileCount.Count() > 1)
+                if (checkedFiles.Count() > 1)
                 {
                     IsMoreThanOneADXSelected = true;
                 }

@@ -95,7 +95,7 @@ namespace VELNOLOR.ViewModels
         private DateTime mUserSelectedDate;
         private DateTime? mUserSelectedTime;
 
-        private bool mReadIsCANInstalled;
+        private bool mReadIsCAHInstalled;
         private bool mIsCAHInstalled;
 
         private bool mReadIsTractorEngineBlockInstalled;
@@ -454,7 +454,7 @@ namespace VELNOLOR.ViewModels
                 IsCAHInstalled = ControllerServiceInstance.ReadFFHInstalled();
                 // The value read from the controller is kept so that Send writes this option only
                 // when the user has changed it.
-                mReadIsCANInstalled = IsCAHInstalled;
+                mReadIsCAHInstalled = IsCAHInstalled;
                 SelectedModel = modelInfo.MappingID;
                 CCUMainSoftwareVersion = modelInfo.CCUMainSWVersion;
                 CCUIOSoftwareVersion = modelInfo.CCUIOSWVersion;
@@ -801,7 +801,7 @@ namespace VELNOLOR.ViewModels
                 }
 
                 // Compared against the value read at the last load, not the last value sent.
-                if (mReadIsCANInstalled != IsCAHInstalled)
+                if (mReadIsCAHInstalled != IsCAHInstalled)
                 {
                     ControllerServiceInstance.WriteFFHInstalled(isInstalled: IsCAHInstalled);
                     Task.Delay(20).Wait();

@@ -229,7 +229,7 @@ namespace VELNOLOR.ViewModels
 
         private void StartpreTripCommandInvoked()
         {
-            if (MessageBox.Show("Do you want start Pre-Trip?", ((Window)ShellWindow).Title, MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+            if (MessageBox.Show("Do you want start Pre-Trip?", ShellWindow.Title, MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
                 ChildWindowManager.ShowChildWindowAsync<bool>(ShellWindow, new VELNOLOR.Views.Controls.PreTripControl(new PreTripViewModel()) { IsModal = true });
         }
 
@@ -245,7 +245,7 @@ namespace VELNOLOR.ViewModels
                     // Returning early keeps the editor open and polling stopped.
                     if (SetPoint < MinSetPointValue || SetPoint > MaxSetPointValue)
                     {
-                        MessageBox.Show("Setpoint should be between " + MinSetPointValue + " and " + MaxSetPointValue + ".", ((Window)ShellWindow).Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show("Setpoint should be between " + MinSetPointValue + " and " + MaxSetPointValue + ".", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
                     }
                     else
@@ -271,12 +271,12 @@ namespace VELNOLOR.ViewModels
                         else if (writeSetPointStatus == 1)
                         {
                             //setpoint lock is active
-                            MessageBox.Show("Setpoint Lock is Active, Cannot change.", ((Window)ShellWindow).Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show("Setpoint Lock is Active, Cannot change.", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Information);
                         }
                         else if (writeSetPointStatus == 2)
                         {
                             //setpoint change not allowd in defrost mode
-                            MessageBox.Show("Setpoint cannot be changed in Defrost mode", ((Window)ShellWindow).Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show("Setpoint cannot be changed in Defrost mode", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Information);
                         }
                         else
                         {
