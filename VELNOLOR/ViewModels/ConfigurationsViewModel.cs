@@ -730,7 +730,7 @@ namespace VELNOLOR.ViewModels
 
             // A mapping ID of 255 from the controller is reported as BLANKMODEL, and loading stops
             // here.
-            if (ModelInfoViewModel.IsControllerConnetced && ModelMappingID == 255)
+            if (ModelInfoViewModel.IsControllerConnetced && ModelMappingID == (int)Renritia.Common.Data.SystemConfigData.ModelMappingId.BLANK_MODEL)
             {
                 MessageBox.Show("BLANKMODEL is set on controller. Please change the model using system setup and try again.", "System Information", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;

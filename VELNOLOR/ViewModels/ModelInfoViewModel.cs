@@ -158,7 +158,7 @@ namespace VELNOLOR.ViewModels
                 // Null, empty or whitespace-only input is stored as the placeholder.
                 if (String.IsNullOrWhiteSpace(value))
                 {
-                    value = "xx.xx.xx";
+                    value = DefaultVELNOLORConstants.DefaultOfflineVersionValue;
                 }
                 Set(ref _version, value);
             }
@@ -172,7 +172,7 @@ namespace VELNOLOR.ViewModels
                 // Whitespace-only counts as missing here, as in Version.
                 if (string.IsNullOrWhiteSpace(value))
                 {
-                    value = "xxxxxxxxxxx";
+                    value = DefaultVELNOLORConstants.DefaultOfflineStringValue;
                 }
                 Set(ref _unitModelNumber, value);
             }
@@ -187,7 +187,7 @@ namespace VELNOLOR.ViewModels
                 // unlike the model number.
                 if (string.IsNullOrEmpty(value))
                 {
-                    value = "xxxxxxxxxxx";
+                    value = DefaultVELNOLORConstants.DefaultOfflineStringValue;
                 }
                 Set(ref _unitSerialNumber, value);
             }
@@ -201,7 +201,7 @@ namespace VELNOLOR.ViewModels
                 // Same rule as UnitSerialNumber: whitespace-only input is kept as given.
                 if (string.IsNullOrEmpty(value))
                 {
-                    value = "xxxxxxxxxxx";
+                    value = DefaultVELNOLORConstants.DefaultOfflineStringValue;
                 }
                 Set(ref _tractorSerialNumber, value);
             }

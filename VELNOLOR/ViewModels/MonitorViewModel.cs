@@ -658,7 +658,7 @@ namespace VELNOLOR.ViewModels
             : base(Properties.Resources.MonitorPageTitle)
         {
             Init_ControllerInfo(false);
-            if (ModelInfoViewModel.IsControllerConnetced && ModelMappingID == 255)
+            if (ModelInfoViewModel.IsControllerConnetced && ModelMappingID == (int)Renritia.Common.Data.SystemConfigData.ModelMappingId.BLANK_MODEL)
             {
                 ModelInfoViewModel.IsOpenButtonVisible = false;
                 ModelInfoViewModel.IsSaveButtonVisible = false;
@@ -682,7 +682,7 @@ namespace VELNOLOR.ViewModels
             Init_MonitorView();
 
             //load it only if device is connected
-            if (ModelMappingID != 255)
+            if (ModelMappingID != (int)Renritia.Common.Data.SystemConfigData.ModelMappingId.BLANK_MODEL)
             {
                 ThreadPool.QueueUserWorkItem(PerformLoadingTask);
             }

@@ -777,7 +777,7 @@ namespace VELNOLOR.ViewModels
                 ModelInfo modelInfo = new ModelInfo();
                 // MappingID stays -1 and the serial fields stay unset unless their own changed
                 // flag is set.
-                modelInfo.MappingID = -1;
+                modelInfo.MappingID = DefaultVELNOLORConstants.DefaultSelectModelID;
 
                 if (IsModelNumberChanged)
                 {
