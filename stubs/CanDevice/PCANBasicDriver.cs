@@ -1,6 +1,6 @@
 // Stand-in for the PEAK PCAN-Basic driver class (Peak.Can.Basic.PCANBasic with TPCANStatus,
 // TPCANBaudrate and TPCANTimestamp), which is not served here: only the members PEAK.cs calls. The
-// message structs stay in 003's Peak/Can/Basic/PCANBasic.cs. One adapter is present, on
+// message structs stay in Core/Peak/Can/Basic/PCANBasic.cs. One adapter is present, on
 // PCAN_USBBUS1, connected to the simulated controller (CanDevice.SimulatedController).
 using System;
 using System.Linq;

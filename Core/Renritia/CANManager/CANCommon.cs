@@ -15,7 +15,7 @@ namespace Renritia.CANManager
         internal static bool WriteRealTimeClock(DateTime rtcTime, UNICAN oUNICAN)
         {
             uint seconds = (uint)(rtcTime - new DateTime(2009, 1, 1, 0, 0, 0)).TotalSeconds;
-            UNICAN.CANMsg oSendingCANMsg = new UNICAN.CANMsg { ID = 0x1320E920, Length = 5, Data = new byte[5] };
+            UNICAN.CANMsg oSendingCANMsg = new UNICAN.CANMsg { ID = CANConstants.REQUEST_MSG_ID_120, Length = 5, Data = new byte[5] };
             oSendingCANMsg.Data[0] = CANConstants.CAN_CMD_SET_DATE_AND_TIME;
             Array.Copy(BitConverter.GetBytes(seconds), 0, oSendingCANMsg.Data, 1, 4);
             oUNICAN.SendCANMsg(oSendingCANMsg);

@@ -24,13 +24,13 @@ namespace Renritia.CANManager
             try
             {
                 UNICAN.CANMsg oSetpointCANMSg = new UNICAN.CANMsg();
-                oSetpointCANMSg.ID = 0x1320E920;
+                oSetpointCANMSg.ID = CANConstants.REQUEST_MSG_ID_120;
                 oSetpointCANMSg.Length = 1;
                 oSetpointCANMSg.Data = new byte[oSetpointCANMSg.Length];
                 oSetpointCANMSg.Data[0] = (byte)compartmentSetpoint;
                 oUNICAN.SendCANMsg(oSetpointCANMSg);
                 UNICAN.CANMsg oRecieveCANMSg = new UNICAN.CANMsg();
-                if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecieveCANMSg, 200)
+                if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecieveCANMSg, 200)
                     && oRecieveCANMSg.Data.Length > 3)
                 {
                     if (oRecieveCANMSg.Data[0] == (byte)compartmentSetpoint)
@@ -58,7 +58,7 @@ namespace Renritia.CANManager
             try
             {
                 UNICAN.CANMsg oSetpointCANMSg = new UNICAN.CANMsg();
-                oSetpointCANMSg.ID = 0x1320E920;
+                oSetpointCANMSg.ID = CANConstants.REQUEST_MSG_ID_120;
                 oSetpointCANMSg.Length = 5;
                 oSetpointCANMSg.Data = new byte[oSetpointCANMSg.Length];
                 oSetpointCANMSg.Data[0] = 0x05;
@@ -75,7 +75,7 @@ namespace Renritia.CANManager
                 oRecieveCANMSg = new UNICAN.CANMsg();
                 // A reply with byte 3 = 0x02 puts the compartment on the shared setpoint-locked
                 // list. Nothing here removes duplicates or clears the list.
-                if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecieveCANMSg, 200)
+                if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecieveCANMSg, 200)
                     && oRecieveCANMSg.Data.Length > 2 && oRecieveCANMSg.Data[3] == 0x02)
                 {
                     if (Utilities.SetpointLockedCompartmentsList == null)
@@ -117,7 +117,7 @@ namespace Renritia.CANManager
             {
                 if (oCANParams != null && oCANParams.Count > 0)
                 {
-                    oSendingCANMsg.ID = 0x0020E950;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                     oSendingCANMsg.Length = 4;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x01;
@@ -130,7 +130,7 @@ namespace Renritia.CANManager
                         oUNICAN.SendCANMsg(oSendingCANMsg);
 
                         requiredCount++;
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 35))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 35))
                         {
                             responseCount++;
                             // A reply is used only when it echoes this parameter's type and ID. A
@@ -146,7 +146,7 @@ namespace Renritia.CANManager
                     DateTime retryLimit = DateTime.Now.AddMilliseconds(250);
                     while (retryLimit > DateTime.Now && responseCount != requiredCount)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 10))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 10))
                         {
                             responseCount++;
                             // Late replies are matched against every parameter, since the reply
@@ -189,7 +189,7 @@ namespace Renritia.CANManager
             {
                 if (oCANParams != null && oCANParams.Count > 0)
                 {
-                    oSendingCANMsg.ID = 0x0020E950;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                     oSendingCANMsg.Length = 4;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x01;
@@ -202,7 +202,7 @@ namespace Renritia.CANManager
                         oUNICAN.SendCANMsg(oSendingCANMsg);
 
                         requiredCount++;
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 35))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 35))
                         {
                             responseCount++;
                             if ((int)oCANFloatParam.ParamValueType == oRecievingCANMsg.Data[1] && (int)oCANFloatParam.ParamEnumID == oRecievingCANMsg.Data[2])
@@ -216,7 +216,7 @@ namespace Renritia.CANManager
                     DateTime retryLimit = DateTime.Now.AddMilliseconds(250);
                     while (retryLimit > DateTime.Now && responseCount != requiredCount)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 10))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 10))
                         {
                             responseCount++;
                             foreach (RenritiaCANConfigFloatParameter oCANFloatParam in oCANParams)
@@ -259,7 +259,7 @@ namespace Renritia.CANManager
             {
                 if (oCANParams != null && oCANParams.Count > 0)
                 {
-                    oSendingCANMsg.ID = 0x0020E950;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                     oSendingCANMsg.Length = 4;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x01;
@@ -272,7 +272,7 @@ namespace Renritia.CANManager
                         oUNICAN.SendCANMsg(oSendingCANMsg);
 
                         requiredCount++;
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 35))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 35))
                         {
                             responseCount++;
                             if ((int)oCANByteParam.ParamValueType == oRecievingCANMsg.Data[1] && (int)oCANByteParam.ParamEnumID == oRecievingCANMsg.Data[2])
@@ -298,7 +298,7 @@ namespace Renritia.CANManager
                     DateTime retryLimit = DateTime.Now.AddMilliseconds(250);
                     while (retryLimit > DateTime.Now && responseCount != requiredCount)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 10))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 10))
                         {
                             responseCount++;
                             foreach (RenritiaCANFunctionalByteParameter oCANByteParam in oCANParams)
@@ -348,7 +348,7 @@ namespace Renritia.CANManager
             {
                 if (oCANParams != null && oCANParams.Count > 0)
                 {
-                    oSendingCANMsg.ID = 0x0020E950;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                     oSendingCANMsg.Length = 4;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x01;//Set to read the CAN Parameters
@@ -371,7 +371,7 @@ namespace Renritia.CANManager
                         oUNICAN.SendCANMsg(oSendingCANMsg);
 
                         requiredCount++;
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 35))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 35))
                         {
                             responseCount++;
                             if ((int)oCANFloatParam.ParamEnumID == oRecievingCANMsg.Data[2])
@@ -392,7 +392,7 @@ namespace Renritia.CANManager
                     DateTime retryLimit = DateTime.Now.AddMilliseconds(250);
                     while (retryLimit > DateTime.Now && responseCount != requiredCount)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 10))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 10))
                         {
                             responseCount++;
                             foreach (RenritiaCANFunctionalFloatParameter oCANFloatParam in oCANParams)
@@ -440,7 +440,7 @@ namespace Renritia.CANManager
             {
                 if (oCANParam != null)
                 {
-                    oSendingCANMsg.ID = 0x1320E920;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                     oSendingCANMsg.Length = 3;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x09;
@@ -455,7 +455,7 @@ namespace Renritia.CANManager
                     oSendingCANMsg.Data[2] = (byte)oCANParam.ParamEnumID;
 
                     oUNICAN.SendCANMsg(oSendingCANMsg);
-                    if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecievingCANMsg, 100))
+                    if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecievingCANMsg, 100))
                     {
                         if (oCANParam.ParamValueType == CANEnums.RENRITIA_PARAM_VALUE_TYPE.STD_HOUR_METER)
                         {
@@ -512,14 +512,14 @@ namespace Renritia.CANManager
             {
                 if (oCANParam != null)
                 {
-                    oSendingCANMsg.ID = 0x1320E920;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                     oSendingCANMsg.Length = 3;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x09;
                     oSendingCANMsg.Data[1] = 0x04;
                     oSendingCANMsg.Data[2] = (byte)oCANParam.ParamEnumID;
                     oUNICAN.SendCANMsg(oSendingCANMsg);
-                    if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecievingCANMsg, 100))
+                    if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecievingCANMsg, 100))
                     {
                         if (0x09 == oRecievingCANMsg.Data[0] && 0x04 == oRecievingCANMsg.Data[1]
                                 && oCANParam.ParamEnumID == oRecievingCANMsg.Data[2])
@@ -566,13 +566,13 @@ namespace Renritia.CANManager
                         }
                         else if (oCANParam.ParamValueType == CANEnums.RENRITIA_PARAM_VALUE_TYPE.CUSTOM_MESSAGES)
                         {
-                            oCANParam.ParamValue = ReadCutomMessageParameter(oCANParam, oUNICAN);
+                            oCANParam.ParamValue = ReadCustomMessageParameter(oCANParam, oUNICAN);
                         }
                         else
                         {
                             // The outgoing buffer is rebuilt for each parameter because the other
                             // branches use a different ID.
-                            oSendingCANMsg.ID = 0x0020E950;
+                            oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                             oSendingCANMsg.Length = 4;
                             oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                             oSendingCANMsg.Data[0] = 0x01;
@@ -600,7 +600,7 @@ namespace Renritia.CANManager
                             oUNICAN.SendCANMsg(oSendingCANMsg);
 
                             requiredCount++;
-                            if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 100))
+                            if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 100))
                             {
                                 responseCount++;
                                 // Replies are decoded by the wire type code in byte 1 first, then
@@ -677,7 +677,7 @@ namespace Renritia.CANManager
                     // data recording reply (codes 0x03/0x04) is counted but not decoded here.
                     while (retryLimit > DateTime.Now && responseCount != requiredCount)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 10))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 10))
                         {
                             responseCount++;
                             foreach (RenritiaCANParameter oCANParam in oCANParams)
@@ -752,7 +752,7 @@ namespace Renritia.CANManager
                     {
                         if (oCANParam.ParamValue != null)
                         {
-                            oSendingCANMsg.ID = 0x0020E950;
+                            oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                             oSendingCANMsg.Length = 5;
                             oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                             oSendingCANMsg.Data[0] = 0x01;
@@ -837,7 +837,7 @@ namespace Renritia.CANManager
                                     // other meters.
                                     case CANEnums.RENRITIA_PARAM_VALUE_TYPE.HOUR_METER:
                                         {
-                                            oSendingCANMsg.ID = 0x1320E920;
+                                            oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                                             oSendingCANMsg.Length = 8;
                                             oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                                             oSendingCANMsg.Data[0] = 0x09;
@@ -848,7 +848,7 @@ namespace Renritia.CANManager
                                         }
                                     case CANEnums.RENRITIA_PARAM_VALUE_TYPE.STD_HOUR_METER:
                                         {
-                                            oSendingCANMsg.ID = 0x1320E920;
+                                            oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                                             oSendingCANMsg.Length = 8;
                                             oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                                             oSendingCANMsg.Data[0] = 0x09;
@@ -859,7 +859,7 @@ namespace Renritia.CANManager
                                         }
                                     case CANEnums.RENRITIA_PARAM_VALUE_TYPE.PM_HOUR_METER_CONFIG:
                                         {
-                                            oSendingCANMsg.ID = 0x1320E920;
+                                            oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                                             oSendingCANMsg.Length = 4;
                                             oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                                             oSendingCANMsg.Data[0] = 0x09;
@@ -872,7 +872,7 @@ namespace Renritia.CANManager
                                     // with its ID. Its text value is not written.
                                     case CANEnums.RENRITIA_PARAM_VALUE_TYPE.CUSTOM_MESSAGES:
                                         {
-                                            oSendingCANMsg.ID = 0x1320E920;
+                                            oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                                             oSendingCANMsg.Length = 2;
                                             oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                                             oSendingCANMsg.Data[0] = 0x14;
@@ -1058,7 +1058,7 @@ namespace Renritia.CANManager
                     }
                     else
                     {
-                        oSendingCANMsg.ID = 0x0020E950;
+                        oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_150;
                         oSendingCANMsg.Length = 4;
                         oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                         oSendingCANMsg.Data[0] = 0x00;
@@ -1083,7 +1083,7 @@ namespace Renritia.CANManager
                         oUNICAN.SendCANMsg(oSendingCANMsg);
 
                         requiredCount++;
-                        if (oUNICAN.RecvSpecificCANMsg(0x023A8150, ref oRecievingCANMsg, 100))
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_150, ref oRecievingCANMsg, 100))
                         {
                             responseCount++;
                             // The reply must echo all four request bytes before its value is used.
@@ -1151,7 +1151,7 @@ namespace Renritia.CANManager
             {
                 if (oUNICAN != null)
                 {
-                    oSendingCANMsg.ID = 0x1320E920;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                     oSendingCANMsg.Length = 1;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x06;
@@ -1159,7 +1159,7 @@ namespace Renritia.CANManager
 
                     for (int i = 0; i < 6; i++)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecievingCANMsg, 100)
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecievingCANMsg, 100)
                             && oSendingCANMsg.Data[0] == oRecievingCANMsg.Data[0] && (oRecievingCANMsg.Data.Length == 8))
                         {
                             byte relays = oRecievingCANMsg.Data[1];
@@ -1220,7 +1220,7 @@ namespace Renritia.CANManager
                     // Requesting for Alarms Detail including Active and Inactive Time
                     ReadMonitorAlarms(oUNICAN, out activeAlarms, out inactiveAlarms);
 
-                    oSendingCANMsg.ID = 0x13204121;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_121;
                     oSendingCANMsg.Length = 1;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x00;
@@ -1234,7 +1234,7 @@ namespace Renritia.CANManager
                     try
                     {
                         oUNICAN.SendCANMsg(oSendingCANMsg);
-                        oUNICAN.RecvSpecificCANMsg(0x12108121, ref oRecievingCANMsg, 40);
+                        oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_121, ref oRecievingCANMsg, 40);
                         // The first reply frame must echo request byte 0 and carry a zero status
                         // in byte 1. Bytes 2-3 give the total payload length and bytes 4-7 give
                         // the first 4 payload bytes.
@@ -1251,7 +1251,7 @@ namespace Renritia.CANManager
                                 // does not arrive within 40 ms simply adds nothing.
                                 for (int index = 0; index <= (totalBytes / 6); index++)
                                 {
-                                    if (oUNICAN.RecvSpecificCANMsg(0x12108121, ref oRecievingCANMsg, 40))
+                                    if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_121, ref oRecievingCANMsg, 40))
                                     {
                                         if (currentLength + 6 > totalBytes)
                                         {
@@ -1352,7 +1352,7 @@ namespace Renritia.CANManager
             try
             {
                 UNICAN.CANMsg oSendingCANMsg = new UNICAN.CANMsg();
-                oSendingCANMsg.ID = 0x1320E920;
+                oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                 oSendingCANMsg.Length = 3;
                 oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                 oSendingCANMsg.Data[0] = 0x05;
@@ -1361,7 +1361,7 @@ namespace Renritia.CANManager
                 oUNICAN.SendCANMsg(oSendingCANMsg);
 
                 UNICAN.CANMsg oRecievingCANMsg = new UNICAN.CANMsg();
-                if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecievingCANMsg, 200))
+                if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecievingCANMsg, 200))
                 {
                     if (oSendingCANMsg.Data[0] == oRecievingCANMsg.Data[0] && oSendingCANMsg.Data[1] == oRecievingCANMsg.Data[1])
                     {
@@ -1385,7 +1385,7 @@ namespace Renritia.CANManager
         /// Collects the text of one custom message from up to 20 reply frames with code 0x14. It
         /// stops at the first frame whose byte 1 has bit 7 set.
         /// </summary>
-        private static string ReadCutomMessageParameter(RenritiaCANParameter oCANParam, UNICAN oUNICAN)
+        private static string ReadCustomMessageParameter(RenritiaCANParameter oCANParam, UNICAN oUNICAN)
         {
             string stringValue = "";
             UNICAN.CANMsg oSendingCANMsg = new UNICAN.CANMsg();
@@ -1394,7 +1394,7 @@ namespace Renritia.CANManager
             {
                 if (oCANParam != null)
                 {
-                    oSendingCANMsg.ID = 0x1320E920;
+                    oSendingCANMsg.ID = CANConstants.REQUEST_MSG_ID_120;
                     oSendingCANMsg.Length = 2;
                     oSendingCANMsg.Data = new byte[oSendingCANMsg.Length];
                     oSendingCANMsg.Data[0] = 0x14;
@@ -1403,7 +1403,7 @@ namespace Renritia.CANManager
                     oUNICAN.SendCANMsg(oSendingCANMsg);
                     for (int retryCount = 0; retryCount != 20; retryCount++)
                     {
-                        if (oUNICAN.RecvSpecificCANMsg(0x123A8120, ref oRecievingCANMsg, 100, true)
+                        if (oUNICAN.RecvSpecificCANMsg(CANConstants.RESPONSE_MSG_ID_120, ref oRecievingCANMsg, 100, true)
                            && oRecievingCANMsg.Data[0] == 0x14)
                         {
                             try

@@ -130,10 +130,10 @@ namespace Renritia.CANManager
         /// Private so that instances are created only through GetInstance. The channel comes from
         /// the shared wrapper for the chosen device.
         /// </summary>
-        private CANDriver(UNICAN.DeviceType selectedDevide)
+        private CANDriver(UNICAN.DeviceType selectedDevice)
         {            
-            _oUNICAN                                 =   VELNOLORControllerWrapper.Instance(selectedDevide).CurrentUNICANInstance;
-            _selectedDevice                          =  selectedDevide;
+            _oUNICAN                                 =   VELNOLORControllerWrapper.Instance(selectedDevice).CurrentUNICANInstance;
+            _selectedDevice                          =  selectedDevice;
 
         }
 
@@ -165,19 +165,19 @@ namespace Renritia.CANManager
         /// <summary>
         /// Create CAN Driver class object
         /// </summary>
-        /// <param name="selectedDevide"></param>
+        /// <param name="selectedDevice"></param>
         /// <returns></returns>
-        public static CANDriver GetInstance(UNICAN.DeviceType selectedDevide)
+        public static CANDriver GetInstance(UNICAN.DeviceType selectedDevice)
         {
             // The first call picks the device. Later calls with a different device replace only
             // SelectedDevice, while _oUNICAN stays the channel opened first.
             if ( _driverInstance == null)
             {
-                _driverInstance         = new CANDriver(selectedDevide);
+                _driverInstance         = new CANDriver(selectedDevice);
             }
-            else if(_driverInstance.SelectedDevice != selectedDevide)
+            else if(_driverInstance.SelectedDevice != selectedDevice)
             {
-                _driverInstance.SelectedDevice = VELNOLORControllerWrapper.Instance(selectedDevide).SelectedDevice;
+                _driverInstance.SelectedDevice = VELNOLORControllerWrapper.Instance(selectedDevice).SelectedDevice;
             }
             return _driverInstance;
         }
@@ -403,7 +403,7 @@ namespace Renritia.CANManager
                 {
                     _oCANUpgrade.ProgramDirectory = programDirectory;
                 }
-                _oCANUpgrade.CANMessageLogginEnabled = logCANMessages;
+                _oCANUpgrade.CANMessageLoggingEnabled = logCANMessages;
                 _oCANUpgrade.UpgradeSoftware();
             }
             catch(Exception exc)

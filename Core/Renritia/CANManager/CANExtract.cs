@@ -262,12 +262,12 @@ namespace Renritia.CANManager
 						// Formats the header time under en-US and restores the caller's culture,
 						// so the "/" and ":" separators do not follow the user's locale.
 						System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
-						string fileVersion = DateTime.Now.ToString("yy/MM/dd HH:mm");
+						string extractionTime = DateTime.Now.ToString("yy/MM/dd HH:mm");
 						System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 						string extractionMethod = string.Format("WELVEVIA {0}", Utilities.WelveViaVersion);
 
 						streamADX.Write(System.Text.Encoding.ASCII.GetBytes(string.Format("Filename:{0}\n", DataFileName)));
-						streamADX.Write(Utility.StringToBytes(string.Format("Extraction Time:{0}\n", fileVersion)));
+						streamADX.Write(Utility.StringToBytes(string.Format("Extraction Time:{0}\n", extractionTime)));
 						streamADX.Write(Utility.StringToBytes(string.Format("Extraction Method:{0}\n", extractionMethod)));
 						streamADX.Write(Utility.StringToBytes(string.Format("Micro Software Revision:{0}\n", microSwVersion)));
 						streamADX.Write(Utility.StringToBytes(string.Format("Micro Serial Number:{0}\n", microSerialNumber)));
@@ -280,7 +280,7 @@ namespace Renritia.CANManager
 
 						// If no segment byte arrives within 5 seconds of the header being written,
 						// the run is cancelled with a no-data message.
-						DateTime fileVersiontimeOut = DateTime.Now.AddSeconds(5);
+						DateTime noDataDeadline = DateTime.Now.AddSeconds(5);
 
 						while (_continue && !_cancelled)
 						{
@@ -291,7 +291,7 @@ namespace Renritia.CANManager
 							}
 							// Checked before each receive as well as on foreign messages, so the
 							// timeout still fires when the bus is silent.
-							if (fileVersiontimeOut < DateTime.Now && _bytesTransfered <= 0)
+							if (noDataDeadline < DateTime.Now && _bytesTransfered <= 0)
 							{
 								_cancelled = true;
 								_continue = false;
@@ -322,7 +322,7 @@ namespace Renritia.CANManager
 								}
 								else
 								{
-									if (fileVersiontimeOut < DateTime.Now && _bytesTransfered <= 0)
+									if (noDataDeadline < DateTime.Now && _bytesTransfered <= 0)
 									{
 										_cancelled = true;
 										_continue = false;

@@ -38,7 +38,6 @@ namespace Renritia.CANManager
                 // Command keeps 10 bits (0x3FF). Its setter is unmasked, so a value above 0x3FF
                 // corrupts Source.
                 _command = _temp & 0x3ff;
-                _command = _command;
                 return _command;
             }
             set

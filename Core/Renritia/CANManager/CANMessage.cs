@@ -30,14 +30,13 @@ namespace Renritia.CANManager
         /// </summary>
         public int CreateCANID(CANEnums.CAN_COMMAND_TYPE command, uint dest, CANEnums.CAN_MESAGE_TYPE msgType)
         {
-            int result;
             CANId CanID = new CANId();
 
             CanID.Whole = 0;
             CanID.Parts.Type = (int)msgType;
             // Dest has only 6 bits (16..21), so the mask keeps an oversized address from spilling
             // into Group. Bit 0x40 of dest is carried separately as Group.
-            CanID.Parts.Dest = (int)dest & (int)0x3F;
+            CanID.Parts.Dest = (int)dest & 0x3F;
             CanID.Parts.Source = 0x3A;
             CanID.Parts.Command = (int)command;
             // Priority comes only from the command; callers cannot override it. Commands not
@@ -52,8 +51,7 @@ namespace Renritia.CANManager
 
             // Whole is the raw Parts.Temp. Type and Command are not masked before being ORed in,
             // so oversized enum values would bleed into neighbouring fields.
-            result = CanID.Whole;
-            return result;
+            return CanID.Whole;
         }
         /// <summary>
         /// Same as the overload above, except the source comes from src masked to 6 bits. For
@@ -61,13 +59,12 @@ namespace Renritia.CANManager
         /// </summary>
         public int CreateCANID(CANEnums.CAN_COMMAND_TYPE command, uint dest, CANEnums.CAN_MESAGE_TYPE msgType, uint src)
         {
-            int result;
             CANId CanID = new CANId();
 
             CanID.Whole = 0;
             CanID.Parts.Type = (int)msgType;
-            CanID.Parts.Dest = (int)dest & (int)0x3F;
-            CanID.Parts.Source = (int)src & (int)0x3F;
+            CanID.Parts.Dest = (int)dest & 0x3F;
+            CanID.Parts.Source = (int)src & 0x3F;
             CanID.Parts.Command = (int)command;
             CanID.Parts.Priority = (int)this.CmdToPrioLU(command);
 
@@ -76,8 +73,7 @@ namespace Renritia.CANManager
             else
                 CanID.Parts.Group = 0;
 
-            result = CanID.Whole;
-            return result;
+            return CanID.Whole;
         }
         #endregion
 

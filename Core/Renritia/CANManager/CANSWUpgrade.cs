@@ -310,7 +310,7 @@ namespace Renritia.CANManager
         private int totalBoards;
         private long processedBytes;
         private string SelectedFile;
-        private string TaskCompetionMessage;
+        private string TaskCompletionMessage;
         private StreamWriter fileWrite;
         private BackgroundWorker _bgSWUpgradeWorker;
         private bool _logCANMsgs;
@@ -344,7 +344,7 @@ namespace Renritia.CANManager
         private bool DumpReceivedQueue;
         private bool m_DetectDelta;
 
-        internal bool CANMessageLogginEnabled
+        internal bool CANMessageLoggingEnabled
         {
             get { return _logCANMsgs; }
             set { _logCANMsgs = value; }
@@ -755,23 +755,23 @@ namespace Renritia.CANManager
                 }
                 programmingRequired = false;
 
-                for (int seletedBoard = 0; seletedBoard < NUM_TARGETS; seletedBoard++) {
-                    SWVersionInfoType versionInfo = InstalledSWRecord[seletedBoard];
+                for (int selectedBoard = 0; selectedBoard < NUM_TARGETS; selectedBoard++) {
+                    SWVersionInfoType versionInfo = InstalledSWRecord[selectedBoard];
                     if (versionInfo != null) {
-                        if (seletedBoard == (int)SystemBoardIDType.CCU_MAIN) {
-                            mainVersion = InstalledSWRecord[seletedBoard].Version;
+                        if (selectedBoard == (int)SystemBoardIDType.CCU_MAIN) {
+                            mainVersion = InstalledSWRecord[selectedBoard].Version;
                         }
 
                         string strAvailableVer = "SW not found";
-                        if (AvailableSoftwares[seletedBoard] != null && AvailableSoftwares[seletedBoard].SWVersion != null) {
-                            strAvailableVer = AvailableSoftwares[seletedBoard].SWVersion.ToString();
+                        if (AvailableSoftwares[selectedBoard] != null && AvailableSoftwares[selectedBoard].SWVersion != null) {
+                            strAvailableVer = AvailableSoftwares[selectedBoard].SWVersion.ToString();
                         }
                         else {
                             // A missing-software line for a board is added only once across the
                             // several detect passes of one upgrade.
-                            if (!TaskCompetionMessage.Contains(((SystemBoardIDType)seletedBoard).ToString())) {
-                                SystemBoardIDType eSelectedBoar = (SystemBoardIDType)seletedBoard;
-                                var boardName = eSelectedBoar == SystemBoardIDType.VELNOLOR_IO || eSelectedBoar == SystemBoardIDType.VELNOLOR_IO ? "VELNOLOR_IO" : eSelectedBoar.ToString();
+                            if (!TaskCompletionMessage.Contains(((SystemBoardIDType)selectedBoard).ToString())) {
+                                SystemBoardIDType selectedBoardType = (SystemBoardIDType)selectedBoard;
+                                var boardName = selectedBoardType == SystemBoardIDType.VELNOLOR_IO ? "VELNOLOR_IO" : selectedBoardType.ToString();
                                 strTaskDashboard.Append(string.Format("SW not found for Board : {0}{1}", boardName, Environment.NewLine));
                             }
                         }
@@ -783,10 +783,10 @@ namespace Renritia.CANManager
                             programmingRequired = true;
                         }
                         if (Utilities.blnIsAuditEnabled) {
-                            PrintOutput(FormatString((SystemBoardIDType)seletedBoard, versionInfo.Version.ToString(), strAvailableVer, upgradeRequired));
+                            PrintOutput(FormatString((SystemBoardIDType)selectedBoard, versionInfo.Version.ToString(), strAvailableVer, upgradeRequired));
                         }
                         // add to calcs for progress
-                        Node nSW = AvailableSoftwares[seletedBoard];
+                        Node nSW = AvailableSoftwares[selectedBoard];
 
                         // programmingRequired stays set once any board needs programming, so the
                         // file sizes of every later board are added to the progress total too.
@@ -801,7 +801,7 @@ namespace Renritia.CANManager
             }
             finally {
                 if (getStatus) {
-                    TaskCompetionMessage += strTaskDashboard.ToString();
+                    TaskCompletionMessage += strTaskDashboard.ToString();
                 }
             }
         }
@@ -810,7 +810,7 @@ namespace Renritia.CANManager
             string responseStatus = string.Empty;
             try {
                 var modelNumber = Utilities.currentModelNumber;
-                TaskCompetionMessage = Environment.NewLine;
+                TaskCompletionMessage = Environment.NewLine;
                 if (verAvailable == null) {
                     PrintOutput("Please select the software to be installed");
                     return;
@@ -821,8 +821,8 @@ namespace Renritia.CANManager
                 programmingRequired = false;
                 OpenLogFile();
                 if (Utilities.blnIsAuditEnabled) {
-                    string strOSVersion = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE").ToString();
-                    PrintOutput(string.Format("OS Version is : {0}; CAN Adapter : {1}", strOSVersion, Members.CANChannel));
+                    string processorArchitecture = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE").ToString();
+                    PrintOutput(string.Format("OS Version is : {0}; CAN Adapter : {1}", processorArchitecture, Members.CANChannel));
                     PrintOutput("DELAY to read AutoDetect Response : " + Utilities.gliCANDelay);
                 }
                 InitializeDataStructures();
@@ -831,8 +831,8 @@ namespace Renritia.CANManager
                 AutoDetectBoards(true);
 
 
-                if (TaskCompetionMessage != Environment.NewLine) {
-                    CANDriver.GetCurrentInstance().NotifyUpgradeComplete?.Invoke(false, false, TaskCompetionMessage, string.Empty);
+                if (TaskCompletionMessage != Environment.NewLine) {
+                    CANDriver.GetCurrentInstance().NotifyUpgradeComplete?.Invoke(false, false, TaskCompletionMessage, string.Empty);
                 }
 
                 // Installing an older major version over a board is refused only when the board's
@@ -931,7 +931,7 @@ namespace Renritia.CANManager
                     AutoDetectBoards(false);
                     // The message reports success only when the last programmed board's result in
                     // valid is true.
-                    responseStatus = !valid ? "Software Install Incomplete. Please try again." : "Software Install Completed." + TaskCompetionMessage;
+                    responseStatus = !valid ? "Software Install Incomplete. Please try again." : "Software Install Completed." + TaskCompletionMessage;
                 }
 
                 return;
@@ -956,9 +956,9 @@ namespace Renritia.CANManager
             }
         }
 
-        private string FormatString (SystemBoardIDType Board, string arg2, string arg3, bool needProgramming) {
+        private string FormatString (SystemBoardIDType board, string controllerVersion, string programVersion, bool needProgramming) {
             return string.Format("{0} \t CTRL Ver : {1}\tPROGRAM Ver : {2} {3}",
-                                 ModuleNames[(int)Board], arg2, arg3, needProgramming ? "****" : "");
+                                 ModuleNames[(int)board], controllerVersion, programVersion, needProgramming ? "****" : "");
         }
 
         private void ProgrammingHandler (bool bDelta) {
@@ -987,8 +987,8 @@ namespace Renritia.CANManager
                     // programmingRequired is cleared before each board so that a failure is
                     // reported only when the board needed programming.
                     if (!ProcessProgrammingCmd(1, bDelta, (SystemBoardIDType)i) && programmingRequired) {
-                        SystemBoardIDType eSelectedBoar = (SystemBoardIDType)i;
-                        var boardAlias = eSelectedBoar == SystemBoardIDType.VELNOLOR_IO || eSelectedBoar == SystemBoardIDType.VELNOLOR_IO ? "VELNOLOR_IO" : eSelectedBoar.ToString();
+                        SystemBoardIDType selectedBoardType = (SystemBoardIDType)i;
+                        var boardAlias = selectedBoardType == SystemBoardIDType.VELNOLOR_IO ? "VELNOLOR_IO" : selectedBoardType.ToString();
                         PrintOutput(string.Format("Program Failure : {0}\n", boardAlias));
                     }
                     modCnt++;
@@ -1126,10 +1126,10 @@ namespace Renritia.CANManager
         }
 
         private Node GetSWType (int targetIndex) {
-            Node swList = null;
+            Node software = null;
             try {
                 for (int indx = 0; indx < NUM_TARGETS; indx++) {
-                    swList = AvailableSoftwares[indx];
+                    software = AvailableSoftwares[indx];
                     if (targetIndex == indx) {
                         break;
                     }
@@ -1139,15 +1139,15 @@ namespace Renritia.CANManager
                 throw e;
             }
 
-            return swList;
+            return software;
         }
 
         private Node GetSWType (TargetSWType target) {
-            Node swList = null;
+            Node software = null;
             try {
                 for (int i = 0; i < NUM_TARGETS; i++) {
                     if (AvailableSoftwares[i] != null && target == AvailableSoftwares[i].TargetNode) {
-                        swList = AvailableSoftwares[i];
+                        software = AvailableSoftwares[i];
                         break;
                     }
                 }
@@ -1156,7 +1156,7 @@ namespace Renritia.CANManager
                 throw e;
             }
 
-            return swList;
+            return software;
         }
 
         private bool ProcessProgrammingCmd (byte SourceType, bool bDeltaOnly, SystemBoardIDType Board) {
@@ -1248,7 +1248,7 @@ namespace Renritia.CANManager
                                     // The expected bootloader reply is 0xAC, then the board family
                                     // byte (0xFB on the ARM boards, 0xBA on the PIC boards), then
                                     // 0x01.
-                                    ChkVals[0] = 0xAC;
+                                    ChkVals[0] = CANConstants.CAN_ACK;
                                     if (Board == SystemBoardIDType.FIRST_TARGET || Board == SystemBoardIDType.CCU_MAIN_ALT || Board == SystemBoardIDType.CCU_SBL) {
                                         ChkVals[1] = 0xFB;//0xfb = freescale board
                                     }
@@ -1260,11 +1260,11 @@ namespace Renritia.CANManager
 
                                     // The reply to the state check is expected on the board's sync
                                     // message ID plus 1.
-                                    RespID = (int)(MsgID + 1);
+                                    RespID = MsgID + 1;
                                     //Write and validate
                                     valid = WriteAndValProgMsg(BaseID + 1, Buff, 0, ref RespID, RespBuff, ref RespLength, 3, ChkVals);
                                     if (!valid) {
-                                        TaskCompetionMessage += string.Format("\nERROR - Bootloader in Wrong State : Board : {0}", Board);
+                                        TaskCompletionMessage += string.Format("\nERROR - Bootloader in Wrong State : Board : {0}", Board);
                                         PrintOutput(String.Format("ERROR - Bootloader in Wrong State : Board : {0}", Board));
                                     }
 
@@ -1277,16 +1277,16 @@ namespace Renritia.CANManager
                                             valid = ParseARMBexFile(Board);
                                         }
                                         if (!valid) {
-                                            TaskCompetionMessage += string.Format("\nERROR - Bootloader in Wrong State : Board : {0}", Board);
+                                            TaskCompletionMessage += string.Format("\nERROR - Bootloader in Wrong State : Board : {0}", Board);
                                             PrintOutput(String.Format("ERROR - Failed Programming"));
                                         }
                                         else {
-                                            ChkVals[0] = 0xAC;
+                                            ChkVals[0] = CANConstants.CAN_ACK;
                                             // CCU_SBL and CCU_MAIN_ALT are verified through ID
                                             // offset 0x206. All other boards use 0x205.
-                                            RespID = MsgID + 0x205 + ((Board != SystemBoardIDType.CCU_SBL && Board != SystemBoardIDType.CCU_MAIN_ALT) ? 0 : 1);
+                                            RespID = MsgID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VERIFY_DOWNLOAD + ((Board != SystemBoardIDType.CCU_SBL && Board != SystemBoardIDType.CCU_MAIN_ALT) ? 0 : 1);
                                             //Verify everything is HAPPY                    
-                                            valid = WriteAndValProgMsg(BaseID + 0x205 + ((Board != SystemBoardIDType.CCU_SBL && Board != SystemBoardIDType.CCU_MAIN_ALT) ? 0 : 1),
+                                            valid = WriteAndValProgMsg(BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VERIFY_DOWNLOAD + ((Board != SystemBoardIDType.CCU_SBL && Board != SystemBoardIDType.CCU_MAIN_ALT) ? 0 : 1),
                                                 Buff, 0, ref RespID, RespBuff, ref RespLength, 1, ChkVals);
                                             if (!valid) {
                                                 PrintOutput("ERROR - Verification Failure after Download");
@@ -1407,7 +1407,7 @@ namespace Renritia.CANManager
             bGotData = false;
             if (InstalledSWRecord != null) {
                 for (int i = 0; i < InstalledSWRecord.Length; i++) {
-                    SWVersionInfoType swInfo = (SWVersionInfoType)InstalledSWRecord[i];
+                    SWVersionInfoType swInfo = InstalledSWRecord[i];
                     if (swInfo != null) {
                         if ((swInfo.SystemBoardID == SystemBoardIDType.FIRST_TARGET) ||
                              (swInfo.SystemBoardID == SystemBoardIDType.CCU_MAIN_ALT)) {
@@ -1463,12 +1463,12 @@ namespace Renritia.CANManager
                                     // app ID, major, minor and test.
                                     if (comID.Parts.Command == (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_ACK &&
                                        comID.Parts.Dest == (int)CANEnums.CAN_NODE_ID_TYPE.CAN_NODE_HOST &&
-                                       dataRecv[0] == 0xAC &&
+                                       dataRecv[0] == CANConstants.CAN_ACK &&
                                        lenRecv >= 5 &&
                                        comID.Parts.Source <= (int)CANEnums.CAN_SENSOR_ID_TYPE.CAN_DEVICE_NODE_LIMIT) {
 
-                                        byte defaultHardSoft = (byte)(0xFF);
-                                        byte defaultBLMajVersion = (byte)(0xFF);
+                                        byte defaultHardSoft = 0xFF;
+                                        byte defaultBLMajVersion = 0xFF;
 
                                         targetSWVersion = new SWVersionInfoType();
                                         Byte nodeID = Convert.ToByte(comID.Parts.Source);
@@ -1493,8 +1493,8 @@ namespace Renritia.CANManager
                                         // bootloader major version. Each falls back to 0xFF when
                                         // the reply is too short.
                                         ProcessSWVersionInfoResp((CANEnums.CAN_NODE_ID_TYPE)nodeID, targetSWVersion,
-                                                                (lenRecv >= 7 ? (byte)dataRecv[6] : defaultHardSoft),
-                                                                (lenRecv == 8 ? (byte)dataRecv[7] : defaultBLMajVersion));
+                                                                (lenRecv >= 7 ? dataRecv[6] : defaultHardSoft),
+                                                                (lenRecv == 8 ? dataRecv[7] : defaultBLMajVersion));
                                         //continue looping to see if there are more modules to get state
                                     }
                                 }
@@ -1507,7 +1507,7 @@ namespace Renritia.CANManager
                             // The broadcast ID plus 0x200 with the 8-byte payload "BOOTLOAD" asks
                             // every node to enter its bootloader. It is repeated six times, one
                             // second apart, so that boards still restarting also see it.
-                            AUNICANMsg.ID = (this.BroadcastID + 0x200);
+                            AUNICANMsg.ID = (this.BroadcastID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_FORCE_BOOTLOAD);
                             AUNICANMsg.Length = 8;
                             AUNICANMsg.Data = new byte[8];
                             AUNICANMsg.Data[0] = Convert.ToByte('B');
@@ -1528,7 +1528,7 @@ namespace Renritia.CANManager
                         boardIndex = this.BaseIDs[processData];
                         for (int i = 0; i < 9; i++) {
                             AUNICANMsg = new UNICAN.CANMsg();
-                            AUNICANMsg.ID = (boardIndex + 0x200);
+                            AUNICANMsg.ID = (boardIndex + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_FORCE_BOOTLOAD);
                             AUNICANMsg.Length = 8;
                             AUNICANMsg.Data = new byte[8];
                             AUNICANMsg.Data[0] = Convert.ToByte('B');
@@ -1548,7 +1548,7 @@ namespace Renritia.CANManager
                         AUNICANMsg = new UNICAN.CANMsg();
                         // An empty frame on the broadcast ID plus 0x208 tells all boards to start
                         // their applications.
-                        AUNICANMsg.ID = (this.BroadcastID + 0x208);
+                        AUNICANMsg.ID = (this.BroadcastID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VECTOR_TO_APP);
                         AUNICANMsg.Length = 0;
                         AUNICANMsg.Data = new byte[0];
                         _oUNICAN.SendCANMsg(AUNICANMsg);
@@ -1556,14 +1556,14 @@ namespace Renritia.CANManager
                     case DialogCMDType.LAUNCH_SELECTED: //Launch one of the boards
                         SystemBoardIDType Board = (SystemBoardIDType)processData;
                         boardIndex = this.BaseIDs[processData];
-                        chkVals[0] = Convert.ToByte(0xAC);
-                        valid = WriteAndValProgMsg(boardIndex + 0x205 + ((Board != SystemBoardIDType.CCU_SBL &&
+                        chkVals[0] = CANConstants.CAN_ACK;
+                        valid = WriteAndValProgMsg(boardIndex + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VERIFY_DOWNLOAD + ((Board != SystemBoardIDType.CCU_SBL &&
                             Board != SystemBoardIDType.CCU_MAIN_ALT) ? 0 : 1),
                             Buff, 0, ref RespID, response, ref respLength, 1, chkVals);
                         if (valid){
                             PrintOutput("APPLICATION PROGRAM VERIFIED");
                             if (mOrderedCMD == DialogCMDType.LAUNCH_SELECTED) {
-                                valid = WriteAndValProgMsg(boardIndex + 0x208, Buff, 0, ref RespID, response, ref respLength, 1, chkVals);
+                                valid = WriteAndValProgMsg(boardIndex + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VECTOR_TO_APP, Buff, 0, ref RespID, response, ref respLength, 1, chkVals);
                                 if (valid) {
                                     PrintOutput("APPLICATION LAUNCHED");
                                 }
@@ -1578,7 +1578,7 @@ namespace Renritia.CANManager
                         break;
                     case DialogCMDType.CHECK_BOOTLOADER_STATE:
                         boardIndex = this.BaseIDs[processData];
-                        chkVals[0] = Convert.ToByte(0xAC);
+                        chkVals[0] = CANConstants.CAN_ACK;
                         chkVals[1] = Convert.ToByte(0xBA);
                         chkVals[2] = Convert.ToByte(0x01);
                         valid = WriteAndValProgMsg(boardIndex + 0x1, Buff, 0, ref RespID, response, ref respLength, 4, chkVals);
@@ -1718,7 +1718,7 @@ namespace Renritia.CANManager
             for (int i = 0; i < 9; i++) {
                 UNICAN.CANMsg AUNICANMsg;
                 AUNICANMsg = new UNICAN.CANMsg();
-                AUNICANMsg.ID = boardID + 0x200;
+                AUNICANMsg.ID = boardID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_FORCE_BOOTLOAD;
                 AUNICANMsg.Length = 8;
                 AUNICANMsg.Data = new byte[8];
                 AUNICANMsg.Data[0] = Convert.ToByte('B');
@@ -1739,7 +1739,7 @@ namespace Renritia.CANManager
             for (int i = 0; i < 9; i++) {
                 UNICAN.CANMsg AUNICANMsg;
                 AUNICANMsg = new UNICAN.CANMsg();
-                AUNICANMsg.ID = this.BroadcastID + 0x200;
+                AUNICANMsg.ID = this.BroadcastID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_FORCE_BOOTLOAD;
                 AUNICANMsg.Length = 8;
                 AUNICANMsg.Data = new byte[8];
                 AUNICANMsg.Data[0] = Convert.ToByte('B');
@@ -1759,8 +1759,8 @@ namespace Renritia.CANManager
 
         private void LaunchSelected (SystemBoardIDType board) {
             int boardID = BaseIDs[(int)board];
-            ChkVals[0] = Convert.ToByte(0xAC);
-            valid = WriteAndValProgMsg(boardID + 0x205 + (
+            ChkVals[0] = CANConstants.CAN_ACK;
+            valid = WriteAndValProgMsg(boardID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VERIFY_DOWNLOAD + (
                     (board != SystemBoardIDType.CCU_SBL
                     && board != SystemBoardIDType.CCU_MAIN_ALT) ? 0 : 1),
                 Buff, 0, ref RespID, RespBuff, ref RespLength, 1, ChkVals);
@@ -1770,7 +1770,7 @@ namespace Renritia.CANManager
                 // mOrderedCMD is reset to CMD_NONE after every command, so when this is reached
                 // outside DoProcessing the board is only verified and not launched.
                 if (mOrderedCMD == DialogCMDType.LAUNCH_SELECTED) {
-                    valid = WriteAndValProgMsg(boardID + 0x208, Buff, 0, ref RespID, RespBuff, ref RespLength, 1, ChkVals);
+                    valid = WriteAndValProgMsg(boardID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VECTOR_TO_APP, Buff, 0, ref RespID, RespBuff, ref RespLength, 1, ChkVals);
 
 
                     if (valid) {
@@ -1792,7 +1792,7 @@ namespace Renritia.CANManager
                 uint recvID = (uint)respID;
                 CANMsg AUNICANMsg;
                 AUNICANMsg = new CANMsg();
-                AUNICANMsg.ID = (int)messageID;
+                AUNICANMsg.ID = messageID;
                 AUNICANMsg.Length = msgLength;
                 AUNICANMsg.Data = new byte[AUNICANMsg.Length];
                 Array.Copy(message, 0, AUNICANMsg.Data, 0, AUNICANMsg.Length);
@@ -1840,8 +1840,8 @@ namespace Renritia.CANManager
             bool bStoredSWType = false;
             try {
                 for (int SWTypeIndx = 0; SWTypeIndx <= (int)SystemBoardIDType.VELNOLOR_IO && !bStoredSWType; SWTypeIndx++) {
-                    SWUpgradeStatusType swInfo = GetSWUpgradeStatus((int)SWTypeIndx);
-                    if (swInfo != null && swInfo != null && CANNodeID == swInfo.NodeID) {
+                    SWUpgradeStatusType swInfo = GetSWUpgradeStatus(SWTypeIndx);
+                    if (swInfo != null && CANNodeID == swInfo.NodeID) {
                         // can get main_ctrl && main_ctrl_sbl on the same node
                         if (InstalledVersionInfo.ApplicationID == ApplicationIDTypes.CCU_SBL_APP && swInfo.AppID == ApplicationIDTypes.CCU_MAIN_APP) {
                             continue;
@@ -1947,7 +1947,7 @@ namespace Renritia.CANManager
                 byte[] inputBuffer = new byte[fileBuff.Length];
                 byte[] CanBuffer = new byte[100];
 
-                CANEnums.FILE_RECORD_TYPE SrecType;
+                CANEnums.FILE_RECORD_TYPE recordType;
                 uint RecLen, Offset;
                 bool LastRec = false;
                 bool outOfRange = false;
@@ -1983,13 +1983,13 @@ namespace Renritia.CANManager
 
                 // Two handshakes are done before streaming the PIC image: 0x201 and then 0x202,
                 // each expecting 0xAC as the first reply byte.
-                xChkVals[0, 0] = 0xAC;
-                xRespIDRcv[0] = MsgID + 0x201;
-                valid = WriteAndValProgMsg(BaseID + 0x201, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0], 1, GetByteArray(xChkVals, 0));
+                xChkVals[0, 0] = CANConstants.CAN_ACK;
+                xRespIDRcv[0] = MsgID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_START_DOWNLOAD;
+                valid = WriteAndValProgMsg(BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_START_DOWNLOAD, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0], 1, GetByteArray(xChkVals, 0));
                 if (valid) {
-                    xChkVals[0, 0] = 0xAC;
-                    xRespIDRcv[0] = MsgID + 0x202;
-                    valid = WriteAndValProgMsg(BaseID + 0x202, GetByteArray(xReqMsg, 0), 4, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0], 1, GetByteArray(xChkVals, 0));
+                    xChkVals[0, 0] = CANConstants.CAN_ACK;
+                    xRespIDRcv[0] = MsgID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_DOWNLOAD_ADDR;
+                    valid = WriteAndValProgMsg(BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_DOWNLOAD_ADDR, GetByteArray(xReqMsg, 0), 4, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0], 1, GetByteArray(xChkVals, 0));
                 }
 
                 lenRec = fileBuff.Length;
@@ -2084,8 +2084,8 @@ namespace Renritia.CANManager
                                 Offset = ((uint)fileBuff[recStart + 2] << 8) + fileBuff[recStart + 3];
                                 ckSum += (byte)(Offset & 0xFF);
                                 ckSum += (byte)(Offset >> 8);
-                                SrecType = (CANEnums.FILE_RECORD_TYPE)fileBuff[recStart + 4];
-                                ckSum += (byte)SrecType;
+                                recordType = (CANEnums.FILE_RECORD_TYPE)fileBuff[recStart + 4];
+                                ckSum += (byte)recordType;
                                 for (msgIdx = 0; msgIdx <= RecLen; msgIdx++) {
                                     CanBuffer[msgIdx] = fileBuff[recStart + msgIdx + 5];
                                     ckSum += CanBuffer[msgIdx];
@@ -2098,7 +2098,7 @@ namespace Renritia.CANManager
                                 chunkIdx = 0;
                                 dataIdx = 0;
                                 byteIdx = 0;
-                                switch (SrecType) {
+                                switch (recordType) {
                                     case CANEnums.FILE_RECORD_TYPE.DATA_RECORD:
                                         // On this path 0x51FFC is treated as the last word of the
                                         // programmable range and 0x52000 as the first address past
@@ -2127,7 +2127,7 @@ namespace Renritia.CANManager
                                             // contiguous data.
                                             if (Base + Offset != Xaddress) {
                                                 Xaddress = Base + Offset;
-                                                xRespID[msgIdx] = BaseID + 0x202;
+                                                xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_DOWNLOAD_ADDR;
                                                 xRespLen[msgIdx] = 4;
                                                 // The PIC address message carries a word address,
                                                 // half the byte address, sent little-endian in four
@@ -2139,11 +2139,11 @@ namespace Renritia.CANManager
                                                 xReqMsg[msgIdx, 2] = (byte)((wordAddress & 0xFF0000) >> 16);
                                                 xReqMsg[msgIdx, 3] = (byte)((wordAddress & 0xFF000000) >> 24);
                                                 xChkValLen[msgIdx] = 1;
-                                                xChkVals[msgIdx, 0] = 0xAC;
+                                                xChkVals[msgIdx, 0] = CANConstants.CAN_ACK;
                                                 msgIdx++;
                                             }
                                             for (chunkIdx = 0; chunkIdx < chunks; chunkIdx++) {
-                                                xRespID[msgIdx] = BaseID + 0x203;
+                                                xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_DOWNLOAD_DATA;
                                                 if (lastWord) {
                                                     xRespLen[msgIdx] = 4;
                                                 }
@@ -2158,7 +2158,7 @@ namespace Renritia.CANManager
                                                     dataIdx++;
                                                 }
                                                 xChkValLen[msgIdx] = 1;
-                                                xChkVals[msgIdx, 0] = 0xAC;
+                                                xChkVals[msgIdx, 0] = CANConstants.CAN_ACK;
                                                 msgIdx++;
                                             }
                                             lastCounter = (sbyte)msgIdx;
@@ -2173,16 +2173,16 @@ namespace Renritia.CANManager
                                             PrintOutput("01 - END_OF_FILE");
                                         }
                                         writeFile = true;
-                                        xRespID[msgIdx] = BaseID + 0x204;
+                                        xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_END_DOWNLOAD;
                                         // END_OF_FILE queues two messages: slot 0 goes to the
                                         // 0x204 ID and slot 1 to the 0x205 ID, which the later
                                         // verify step also uses.
                                         for (chunkIdx = 0; chunkIdx < 2; chunkIdx++) {
                                             xRespLen[msgIdx] = 0;
                                             xChkValLen[msgIdx] = 1;
-                                            xChkVals[msgIdx, 0] = 0xAC;
+                                            xChkVals[msgIdx, 0] = CANConstants.CAN_ACK;
                                             msgIdx++;
-                                            xRespID[msgIdx] = BaseID + 0x205;
+                                            xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VERIFY_DOWNLOAD;
                                         }
                                         lastCounter = (sbyte)msgIdx;
                                         LastRec = true;
@@ -2246,8 +2246,8 @@ namespace Renritia.CANManager
                     // On any failure a bare 0x204 message is sent without checking the reply, so
                     // the board is still sent the end-of-sequence message before this returns
                     // false.
-                    xRespIDRcv[0] = MsgID + 0x204;
-                    WriteProgMsg(BaseID + 0x204, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0]);
+                    xRespIDRcv[0] = MsgID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_END_DOWNLOAD;
+                    WriteProgMsg(BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_END_DOWNLOAD, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0]);
                 }
             }
             catch (Exception e) {
@@ -2281,7 +2281,7 @@ namespace Renritia.CANManager
                 byte[] inputBuffer;
                 byte[] CanBuffer = new byte[100];
 
-                CANEnums.FILE_RECORD_TYPE SrecType;
+                CANEnums.FILE_RECORD_TYPE recordType;
                 uint RecLen, Offset;
                 bool LastRec = false;
                 // Base defaults to 0x60000000, so ARM records that come before any extended linear
@@ -2312,11 +2312,11 @@ namespace Renritia.CANManager
                 char[] chunk = new char[fileBuff.Length];
                 byte[] inBuf = new byte[fileBuff.Length];
 
-                xChkVals[0, 0] = 0xAC;
-                xRespIDRcv[0] = MsgID + 0x201;
+                xChkVals[0, 0] = CANConstants.CAN_ACK;
+                xRespIDRcv[0] = MsgID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_START_DOWNLOAD;
                 // The ARM path only sends the 0x201 handshake; its first data record always
                 // carries an address message because Xaddress starts at 0xFFFFFFFF.
-                valid = WriteAndValProgMsg(BaseID + 0x201, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0], 1, GetByteArray(xChkVals, 0));
+                valid = WriteAndValProgMsg(BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_START_DOWNLOAD, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0], 1, GetByteArray(xChkVals, 0));
 
                 lenRec = fileBuff.Length;
                 lenSave = fileBuff.Length;
@@ -2399,8 +2399,8 @@ namespace Renritia.CANManager
                                 Offset = ((uint)inputBuffer[recStart + 2] << 8) + inputBuffer[recStart + 3];
                                 ckSum += (byte)(Offset & 0xFF);
                                 ckSum += (byte)(Offset >> 8);
-                                SrecType = (CANEnums.FILE_RECORD_TYPE)inputBuffer[recStart + 4];
-                                ckSum += (byte)SrecType;
+                                recordType = (CANEnums.FILE_RECORD_TYPE)inputBuffer[recStart + 4];
+                                ckSum += (byte)recordType;
                                 for (msgIdx = 0; msgIdx <= RecLen; msgIdx++) {
                                     CanBuffer[msgIdx] = inputBuffer[recStart + msgIdx + 5];
                                     ckSum += CanBuffer[msgIdx];
@@ -2413,14 +2413,14 @@ namespace Renritia.CANManager
                                 chunkIdx = 0;
                                 dataIdx = 0;
                                 byteIdx = 0;
-                                switch (SrecType) {
+                                switch (recordType) {
                                     case CANEnums.FILE_RECORD_TYPE.DATA_RECORD:
                                         ushort chunks = (ushort)(RecLen / 8 + (RecLen % 8 != 0 ? 1 : 0));
                                         lastCounter = 0;
                                         writeFile = true;
                                         if (Base + Offset != Xaddress) {
                                             Xaddress = Base + Offset;
-                                            xRespID[msgIdx] = BaseID + 0x202;
+                                            xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_DOWNLOAD_ADDR;
                                             xRespLen[msgIdx] = 4;
                                             // The ARM board receives the byte address itself,
                                             // little-endian, not halved as in the PIC path.
@@ -2429,11 +2429,11 @@ namespace Renritia.CANManager
                                             xReqMsg[msgIdx, 2] = (byte)((Xaddress & 0xFF0000) >> 16);
                                             xReqMsg[msgIdx, 3] = (byte)((Xaddress & 0xFF000000) >> 24);
                                             xChkValLen[msgIdx] = 1;
-                                            xChkVals[msgIdx, 0] = 0xAC;
+                                            xChkVals[msgIdx, 0] = CANConstants.CAN_ACK;
                                             msgIdx++;
                                         }
                                         for (chunkIdx = 0; chunkIdx < chunks; chunkIdx++) {
-                                            xRespID[msgIdx] = BaseID + 0x203;
+                                            xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_DOWNLOAD_DATA;
                                             if (dataIdx + 8 <= RecLen) {
                                                 xRespLen[msgIdx] = 8;
                                             }
@@ -2449,7 +2449,7 @@ namespace Renritia.CANManager
                                                 dataIdx++;
                                             }
                                             xChkValLen[msgIdx] = 1;
-                                            xChkVals[msgIdx, 0] = 0xAC;
+                                            xChkVals[msgIdx, 0] = CANConstants.CAN_ACK;
                                             msgIdx++;
                                         }
                                         lastCounter = (sbyte)msgIdx;
@@ -2460,13 +2460,13 @@ namespace Renritia.CANManager
                                             PrintOutput("01 - END_OF_FILE");
                                         }
                                         writeFile = true;
-                                        xRespID[msgIdx] = BaseID + 0x204;
+                                        xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_END_DOWNLOAD;
                                         for (chunkIdx = 0; chunkIdx < 2; chunkIdx++) {
                                             xRespLen[msgIdx] = 0;
                                             xChkValLen[msgIdx] = 1;
-                                            xChkVals[msgIdx, 0] = 0xAC;
+                                            xChkVals[msgIdx, 0] = CANConstants.CAN_ACK;
                                             msgIdx++;
-                                            xRespID[msgIdx] = BaseID + 0x205;
+                                            xRespID[msgIdx] = BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_VERIFY_DOWNLOAD;
                                         }
                                         lastCounter = (sbyte)msgIdx;
                                         LastRec = true;
@@ -2524,8 +2524,8 @@ namespace Renritia.CANManager
                 }
                 while (valid && !LastRec);
                 if (valid == false) {
-                    xRespIDRcv[0] = MsgID + 0x204;
-                    WriteProgMsg(BaseID + 0x204, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0]);
+                    xRespIDRcv[0] = MsgID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_END_DOWNLOAD;
+                    WriteProgMsg(BaseID + (int)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_END_DOWNLOAD, GetByteArray(xReqMsg, 0), 0, ref xRespIDRcv[0], GetByteArray(xRespMsg, 0), ref xLen[0]);
                 }
             }
             catch (Exception e) {

@@ -193,10 +193,10 @@ namespace Renritia.CANManager
                 Canlib.canStatus stat = Canlib.canWrite(channelHandle, canMsg.ID, canMsg.Data, canMsg.Length, Canlib.canMSG_EXT);
                 if (stat != Canlib.canStatus.canOK)
                 {
-                    Canlib.canGetErrorText(stat, out string temps);
+                    Canlib.canGetErrorText(stat, out string errorText);
                     if (Utilities.blnIsAuditEnabled)
                     {
-                        CANDriver.GetCurrentInstance().NotifyOutputMessage?.Invoke($"Error sending Kvaser message [{stat}] - {temps} ");
+                        CANDriver.GetCurrentInstance().NotifyOutputMessage?.Invoke($"Error sending Kvaser message [{stat}] - {errorText} ");
                     }
                 }
             }
@@ -224,7 +224,7 @@ namespace Renritia.CANManager
                 Canlib.canStatus stat = Canlib.canRead(channelHandle, out canMsg.ID, data, out canMsg.Length, out int mFlags, out long time);
                 if (stat != Canlib.canStatus.canOK)
                 {
-                    Canlib.canGetErrorText(stat, out string temps);
+                    Canlib.canGetErrorText(stat, out string errorText);
                 }
                 else
                 {

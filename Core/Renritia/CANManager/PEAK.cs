@@ -14,36 +14,36 @@ namespace Renritia.CANManager
         /// </summary>
         public int LookupBaudRate(UNICAN.BaudRate baudRate)
         {
-            int kvaBaudRate = 0x01c;
+            int pcanBaudRate = 0x01c;
 
             switch (baudRate)
             {
                 case UNICAN.BaudRate.CAN_BAUD_10K:
-                    kvaBaudRate = 0x672F;
+                    pcanBaudRate = 0x672F;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_50K:
-                    kvaBaudRate = 0x472F;
+                    pcanBaudRate = 0x472F;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_83K:
-                    kvaBaudRate = 0x852B;
+                    pcanBaudRate = 0x852B;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_100K:
-                    kvaBaudRate = 0x432F;
+                    pcanBaudRate = 0x432F;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_125K:
-                    kvaBaudRate = 0x031c;
+                    pcanBaudRate = 0x031c;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_250K:
-                    kvaBaudRate = 0x011c;
+                    pcanBaudRate = 0x011c;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_500K:
-                    kvaBaudRate = 0x001c;
+                    pcanBaudRate = 0x001c;
                     break;
                 case UNICAN.BaudRate.CAN_BAUD_1000K:
-                    kvaBaudRate = 0x0014;
+                    pcanBaudRate = 0x0014;
                     break;
             }
-            return kvaBaudRate;
+            return pcanBaudRate;
         }
 
         /// <summary>

@@ -344,9 +344,9 @@ namespace Renritia.CANManager
                 // The first four bytes are read as seconds counted from 2009-01-01 00:00, not from
                 // 1970. For example, 86400 gives 2009-01-02 00:00. The result has an unspecified
                 // DateTimeKind.
-                uint unixValue = BitConverter.ToUInt32(canData, 0);
-                DateTime unixStart = new DateTime(2009, 1, 1, 0, 0, 0);
-                dateTime = unixStart.AddSeconds(unixValue);
+                uint secondsSince2009 = BitConverter.ToUInt32(canData, 0);
+                DateTime epoch2009 = new DateTime(2009, 1, 1, 0, 0, 0);
+                dateTime = epoch2009.AddSeconds(secondsSince2009);
 
             }
             return dateTime;
@@ -371,7 +371,7 @@ namespace Renritia.CANManager
 
                 // Retried up to three times, 300 ms each. If every attempt fails the method
                 // returns 0, which cannot be told apart from a real 0 reading.
-                byte[] frameData = GetResponseWithCompleteFrame(_oUNICAN, 0x1320E920, 0x123A8120, canData, 8, 300);
+                byte[] frameData = GetResponseWithCompleteFrame(_oUNICAN, CANConstants.REQUEST_MSG_ID_120, CANConstants.RESPONSE_MSG_ID_120, canData, 8, 300);
                 if (frameData != null)
                 {
                     // Bytes 4-5 hold a signed 16-bit value in hundredths of a degree Celsius. For
@@ -673,7 +673,7 @@ namespace Renritia.CANManager
 
                 canData[0] = CANMessageData.Write_Model[0];
                 canData[1] = CANMessageData.Write_Model[1];
-                canData[2] = (byte)255;
+                canData[2] = 255;
                 canData[3] = 0x7F;
 
                 var frameData = ExecuteCommand(_oUNICAN, 0x1F204150, 0x1E108150, canData, true, 350);
@@ -905,7 +905,7 @@ namespace Renritia.CANManager
             {
                 byte[] frameData = ExecuteCommand(_oUNICAN, 0x1120E802, 0x123A8002, canData, true, 350);
 
-                if (frameData != null && frameData.Length >= 5 && frameData[0] == 0xAC && frameData[1] == 0x08)
+                if (frameData != null && frameData.Length >= 5 && frameData[0] == CANConstants.CAN_ACK && frameData[1] == 0x08)
                 {
                     ccu_main_version = GetVersion(frameData[2], frameData[3], frameData[4]);
                     break;
@@ -932,7 +932,7 @@ namespace Renritia.CANManager
             {
                 byte[] frameData = ExecuteCommand(_oUNICAN, 0x1108E802, 0x10BA2002, canData, true, 350);
 
-                if (frameData != null && frameData.Length >= 5 && frameData[0] == 0xAC && frameData[1] == 0x0A)
+                if (frameData != null && frameData.Length >= 5 && frameData[0] == CANConstants.CAN_ACK && frameData[1] == 0x0A)
                 {
                     ccu_io_version = GetVersion(frameData[2], frameData[3], frameData[4]);
                     // Byte 6 of the CCU IO reply set to 2 marks the newer CCU board.
@@ -953,7 +953,7 @@ namespace Renritia.CANManager
             {
                 byte[] frameData = ExecuteCommand(_oUNICAN, 0x1131E802, 0x10BAC402, canData, true, 350);
 
-                if (frameData != null && frameData.Length >= 5 && frameData[0] == 0xAC && frameData[1] == 0x0B)
+                if (frameData != null && frameData.Length >= 5 && frameData[0] == CANConstants.CAN_ACK && frameData[1] == 0x0B)
                 {
                     velnolor_io_version = GetVersion(frameData[2], frameData[3], frameData[4]);
                     break;
@@ -1023,7 +1023,7 @@ namespace Renritia.CANManager
         {
             int retryCount = 3;
             var canData = CANMessageData.GetParameterData("FFH_INSTALLED", true);
-            bool isBlockHeaterInstalled = false;
+            bool isFFHInstalled = false;
 
             while (retryCount > 0)
             {
@@ -1032,7 +1032,7 @@ namespace Renritia.CANManager
                 var frameData = GetResponseWithCompleteFrame(_oUNICAN, 0x1F204150, 0x1E108150, canData, 5, 350);
                 if (frameData != null)
                 {
-                    isBlockHeaterInstalled = Convert.ToBoolean(frameData[4]);
+                    isFFHInstalled = Convert.ToBoolean(frameData[4]);
                     break;
                 }
 
@@ -1040,7 +1040,7 @@ namespace Renritia.CANManager
                 Task.Delay(30);
             }
 
-            return isBlockHeaterInstalled;
+            return isFFHInstalled;
         }
 
         /// <summary>
@@ -1271,7 +1271,7 @@ namespace Renritia.CANManager
 
             string orderedFanSpeed = string.Empty;
             string runStopSwitch = string.Empty;
-            string startStopSwitch = string.Empty;
+            string controlMode = string.Empty;
             if (isReceived && frameData.Data.Length >= 2)
             {
                 orderedFanSpeed = frameData.Data[1].ToString();
@@ -1289,19 +1289,19 @@ namespace Renritia.CANManager
                             switch ((CANEnums.CAN_CONTROL_MODE)ctrlMode)
                             {
                                 case CANEnums.CAN_CONTROL_MODE.TEMP_MODE_OFF:
-                                    startStopSwitch = "Off";
+                                    controlMode = "Off";
                                     break;
                                 case CANEnums.CAN_CONTROL_MODE.TEMP_MODE_HEAT:
-                                    startStopSwitch = "Heating";
+                                    controlMode = "Heating";
                                     break;
                                 case CANEnums.CAN_CONTROL_MODE.TEMP_MODE_FAN_ONLY:
-                                    startStopSwitch = "Fan";
+                                    controlMode = "Fan";
                                     break;
                                 case CANEnums.CAN_CONTROL_MODE.TEMP_MODE_COOL:
-                                    startStopSwitch = "Cooling";
+                                    controlMode = "Cooling";
                                     break;
                                 case CANEnums.CAN_CONTROL_MODE.TEMP_MODE_NULL_OR_IDLE:
-                                    startStopSwitch = "Idle Mode";
+                                    controlMode = "Idle Mode";
                                     break;
                             }
                         }
@@ -1310,9 +1310,7 @@ namespace Renritia.CANManager
             }
 
 
-            Tuple<string, string, string> runnStopSwitch = new Tuple<string, string, string>(orderedFanSpeed, runStopSwitch, startStopSwitch);
-
-            return runnStopSwitch;
+            return new Tuple<string, string, string>(orderedFanSpeed, runStopSwitch, controlMode);
         }
 
         /// <summary>
@@ -1492,14 +1490,14 @@ namespace Renritia.CANManager
             byte[] canData = null;
             try
             {
-                UNICAN.CANMsg launchAllData = new UNICAN.CANMsg { ID = requestID, Length = data.Length, Data = data };
-                uniCAN.SendCANMsg(launchAllData);
+                UNICAN.CANMsg requestMsg = new UNICAN.CANMsg { ID = requestID, Length = data.Length, Data = data };
+                uniCAN.SendCANMsg(requestMsg);
 
                 UNICAN.CANMsg canObj = new UNICAN.CANMsg();
                 // The request payload is handed to the driver, together with the minimum length,
                 // so that the driver can pick the matching reply out of other traffic on the same
                 // response ID.
-                if (uniCAN.RecvSpecificCANMsg((uint)responseID, ref canObj, timeout, launchAllData.Data, responseMinLength))
+                if (uniCAN.RecvSpecificCANMsg((uint)responseID, ref canObj, timeout, requestMsg.Data, responseMinLength))
                 {
                     canData = canObj.Data;
                 }
@@ -1520,8 +1518,8 @@ namespace Renritia.CANManager
             List<byte[]> frameData = null;
             try
             {
-                UNICAN.CANMsg launchAllData = new UNICAN.CANMsg { ID = requestID, Length = data.Length, Data = data };
-                uniCAN.SendCANMsg(launchAllData);
+                UNICAN.CANMsg requestMsg = new UNICAN.CANMsg { ID = requestID, Length = data.Length, Data = data };
+                uniCAN.SendCANMsg(requestMsg);
 
                 List<UNICAN.CANMsg> canObjList;
                 // With start frames, replies are matched against those bytes. Without them, any
@@ -1629,7 +1627,7 @@ namespace Renritia.CANManager
             int retryCount = 3;
             while (retryCount > 0)
             {
-                byte[] frameData = GetResponseWithCompleteFrame(_oUNICAN, 0x1320E920, 0x123A8120, canData, 7, 300);
+                byte[] frameData = GetResponseWithCompleteFrame(_oUNICAN, CANConstants.REQUEST_MSG_ID_120, CANConstants.RESPONSE_MSG_ID_120, canData, 7, 300);
                 if (frameData != null)
                 {
                     // Returns the raw 3-byte counter from bytes 3-5, without the divide-by-60
@@ -1652,7 +1650,7 @@ namespace Renritia.CANManager
         public void SetHourMeterValue(string parameterName, string ParamVal)
         {
             UNICAN.CANMsg can_writeHourMeter = new UNICAN.CANMsg();
-            can_writeHourMeter.ID = 0x1320E920;
+            can_writeHourMeter.ID = CANConstants.REQUEST_MSG_ID_120;
             can_writeHourMeter.Data = new byte[8];
             can_writeHourMeter.Length = 8;
 
