@@ -518,8 +518,11 @@ namespace VELNOLOR.ViewModels
             // Must be true before the task starts, or the loop exits at once.
             ControllerStatus = true;
 
-            ActiveAlarms.Clear();
-            InActiveAlarms.Clear();
+            lock (_lock)
+            {
+                ActiveAlarms.Clear();
+                InActiveAlarms.Clear();
+            }
 
             // The driver is created once per view model, for the device selected on the configured
             // CAN channel.

@@ -82,13 +82,13 @@ namespace Renritia.VELNOLOR.Core.Reports
 
         /// <summary>
         /// All or nothing: it reads nothing and reports -1 unless NumOfBytes are available from the
-        /// current position, or from the offset position when ByteOffset is positive. ByteOffset
-        /// is applied relative to the current position after that check.
+        /// position ByteOffset bytes past the current one. ByteOffset is applied relative to the
+        /// current position after that check.
         /// </summary>
         public int ReadByteFromStream(int ByteOffset, int NumOfBytes, ref byte[] ByteArray)
         {
             long position = mMemoryStream.Position;
-            if (mMemoryStream.Length >= position + Math.Max(ByteOffset, 0) + NumOfBytes)
+            if (mMemoryStream.Length >= position + ByteOffset + NumOfBytes)
             {
                 mMemoryStream.Seek(ByteOffset, SeekOrigin.Current);
                 if (mMemoryStream.Read(ByteArray, 0, NumOfBytes) == 0 && NumOfBytes != 0)
