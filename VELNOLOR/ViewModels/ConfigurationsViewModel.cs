@@ -136,7 +136,7 @@ namespace VELNOLOR.ViewModels
         readonly object mLock = new object();
         /// <summary>
         /// Lets the grids accept changes to these lists from a worker thread, since Init_Parameters
-        /// is started with Task.Factory.StartNew. The registration belongs to these instances, so a
+        /// is started with Task.Run. The registration belongs to these instances, so a
         /// list that GroupParameters replaces is not covered by this call.
         /// </summary>
         private void EnableDataGridSync()
@@ -705,7 +705,7 @@ namespace VELNOLOR.ViewModels
         {
 
         }
-        async void LoadDefaultConfigData()
+        async Task LoadDefaultConfigData()
         {
 
             _configData = await _confiurationService.GetConfigurationParameters(ModelMappingID);
@@ -761,8 +761,8 @@ namespace VELNOLOR.ViewModels
             if (ModelInfoViewModel.IsControllerConnetced && ModelMappingID >= 0)
             {
                 if (mIsInitialLoading)
-                    LoadDefaultConfigData();
-                await Task.Factory.StartNew(Init_Parameters);
+                    await LoadDefaultConfigData();
+                await Task.Run(Init_Parameters);
             }
 
             ModelInfoViewModel.IsRefreshButtonEnabled = true;
@@ -786,7 +786,7 @@ namespace VELNOLOR.ViewModels
             }
         }
 
-        private async void Init_Parameters()
+        private async Task Init_Parameters()
         {
             if (ModelMappingID >= 0)
             {

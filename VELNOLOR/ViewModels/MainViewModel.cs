@@ -53,17 +53,12 @@ namespace VELNOLOR.ViewModels
 
 		private void OnNavigateCommnadInvoked(ActionType parameter)
 		{
-            // Cleared before the switch, so any action other than Setup leaves the flag off, even
-            // the ignored ones below.
-            isInSetupPage = false;
-
             switch (parameter)
             {
                 case ActionType.Status:
                     _navigationService.NavigateTo(typeof(VELNOLORControllerStatusViewModel).FullName);
                     break;
                 case ActionType.Setup:
-                    isInSetupPage = true;
                     _navigationService.NavigateTo(typeof(VELNOLORControllerSetupViewModel).FullName);
                     break;
 				case ActionType.Configurations:
@@ -84,13 +79,14 @@ namespace VELNOLOR.ViewModels
                 case ActionType.About:
 					_navigationService.NavigateTo(typeof(AboutUsViewModel).FullName);
                     break;
-                // These actions open no page; their only effect is clearing the setup flag.
+                // These actions open no page, so the setup flag keeps its value.
                 case ActionType.Dashboard:
                 case ActionType.ComponentTest:
                 case ActionType.Diagnosis:
                 default:
                     return;
             }
+            isInSetupPage = parameter == ActionType.Setup;
 		}
     }
 }

@@ -760,45 +760,48 @@ namespace VELNOLOR.ViewModels
 
                 var preferredGraphParameters = _fileService.Read<IList<PreferredGraphColor>>(VELNOLOR_Temp_FilePath, DefaultVELNOLORConstants.Temp_Preferred_Graph_Settings);
 
-                foreach (var data in hvac_data)
+                lock (_rowLock)
                 {
-                    this.HVACParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
-                }
-                // Preselects the first two parameters for graphing, so each list needs at least
-                // two entries or indexing throws.
-                HVACParameterList[0].IsGraphSelected = true;
-                HVACParameterList[1].IsGraphSelected = true;
+                    foreach (var data in hvac_data)
+                    {
+                        this.HVACParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
+                    }
+                    // Preselects the first two parameters for graphing, so each list needs at least
+                    // two entries or indexing throws.
+                    HVACParameterList[0].IsGraphSelected = true;
+                    HVACParameterList[1].IsGraphSelected = true;
 
-                foreach (var data in powerUnit_data)
-                {
-                    this.PowerUnitParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
-                }
-                PowerUnitParameterList[0].IsGraphSelected = true;
-                PowerUnitParameterList[1].IsGraphSelected = true;
+                    foreach (var data in powerUnit_data)
+                    {
+                        this.PowerUnitParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
+                    }
+                    PowerUnitParameterList[0].IsGraphSelected = true;
+                    PowerUnitParameterList[1].IsGraphSelected = true;
 
-                foreach (var data in dpf_data)
-                {
-                    this.DPFParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
-                }
-                DPFParameterList[0].IsGraphSelected = true;
-                DPFParameterList[1].IsGraphSelected = true;
+                    foreach (var data in dpf_data)
+                    {
+                        this.DPFParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
+                    }
+                    DPFParameterList[0].IsGraphSelected = true;
+                    DPFParameterList[1].IsGraphSelected = true;
 
-                foreach (var data in cah_data)
-                {
-                    // FFH parameters are skipped on older boards, and on newer ones when no FFH is
-                    // installed.
-                    if (!ModelInfoViewModel.IsNewCCUBoard && (data.Name == "HEAT_PWR_FFH" || data.Name == "CABIN_TEMP_FFH")) { continue; }
-                    else if (ModelInfoViewModel.IsNewCCUBoard && ControllerServiceInstance.ReadFFHInstalled() == false && (data.Name == "HEAT_PWR_FFH" || data.Name == "CABIN_TEMP_FFH")) { continue; }
+                    foreach (var data in cah_data)
+                    {
+                        // FFH parameters are skipped on older boards, and on newer ones when no FFH is
+                        // installed.
+                        if (!ModelInfoViewModel.IsNewCCUBoard && (data.Name == "HEAT_PWR_FFH" || data.Name == "CABIN_TEMP_FFH")) { continue; }
+                        else if (ModelInfoViewModel.IsNewCCUBoard && ControllerServiceInstance.ReadFFHInstalled() == false && (data.Name == "HEAT_PWR_FFH" || data.Name == "CABIN_TEMP_FFH")) { continue; }
 
-                    CAHParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
-                }
-                CAHParameterList[0].IsGraphSelected = true;
-                CAHParameterList[1].IsGraphSelected = true;
+                        CAHParameterList.Add(new ExtendedParameter(data, preferredGraphParameters));
+                    }
+                    CAHParameterList[0].IsGraphSelected = true;
+                    CAHParameterList[1].IsGraphSelected = true;
 
-                foreach (var data in diagnostic_data)
-                {
-                    // Diagnostic codes take no saved graph colours.
-                    DiagnosticCodeParameterList.Add(new ExtendedParameter(data, null));
+                    foreach (var data in diagnostic_data)
+                    {
+                        // Diagnostic codes take no saved graph colours.
+                        DiagnosticCodeParameterList.Add(new ExtendedParameter(data, null));
+                    }
                 }
                 LoadAlarmsTabData();
             });
@@ -910,16 +913,19 @@ namespace VELNOLOR.ViewModels
         {
             canDriver.ReadMonitorAlarms(out List<AlarmInfo> currentAlarm, out List<AlarmInfo> previousAlarm, true);
 
-            AlarmsList.Clear();
-
-            foreach (AlarmInfo info in currentAlarm)
+            lock (_rowLock)
             {
-                AlarmsList.Add(info);
-            }
+                AlarmsList.Clear();
 
-            foreach (AlarmInfo info in previousAlarm)
-            {
-                AlarmsList.Add(info);
+                foreach (AlarmInfo info in currentAlarm)
+                {
+                    AlarmsList.Add(info);
+                }
+
+                foreach (AlarmInfo info in previousAlarm)
+                {
+                    AlarmsList.Add(info);
+                }
             }
         }
 
@@ -1046,7 +1052,8 @@ namespace VELNOLOR.ViewModels
         private Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
 
         /// <summary>
-        /// Stopping cancels the token and ends the periodic refresh loop, so live values stop too.
+        /// Stopping cancels the token and ends the periodic refresh loop, so live values stop too;
+        /// starting runs the loop again.
         /// </summary>
         private void OnStartStopGraphCommnadInvoked()
         {
@@ -1061,6 +1068,7 @@ namespace VELNOLOR.ViewModels
                 GraphButtonContent = Properties.Resources.Button_Graph_Stop;
                 IsRunGraphs = true;
                 GraphDataList.Clear();
+                if (cancellationTokenSource?.IsCancellationRequested == true) { StartLiveDataDrawGraph(null); }
             }
         }
 
@@ -1356,8 +1364,9 @@ namespace VELNOLOR.ViewModels
 
                 // While recording, the current tab contributes every parameter, for display. Each
                 // other tab contributes only its Record-flagged ones, and its own tab is skipped
-                // so no parameter is read twice. On the CV tab its own list is not added, because
-                // the source tabs already supply their Record-flagged items.
+                // so no parameter is read twice. On the CV tab only its items without Record are
+                // added, for display, because the source tabs already supply their Record-flagged
+                // items.
                 if (!IsTabSelected("CV"))
                 {
                     ExtendedParameter param;
@@ -1366,6 +1375,10 @@ namespace VELNOLOR.ViewModels
                         param = parameter.GetCopy();
                         recordParameters.Add(param);
                     }
+                }
+                else
+                {
+                    recordParameters.AddRange(parameterListTemp.ToList().FindAll(x => !x.Record).ConvertAll(x => x.GetCopy()));
                 }
 
                 if (!IsTabSelected("HVAC"))

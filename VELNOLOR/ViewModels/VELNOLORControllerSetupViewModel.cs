@@ -800,7 +800,7 @@ namespace VELNOLOR.ViewModels
                     ControllerServiceInstance.SetModelInfoToController(modelInfo);
                 }
 
-                // Compared against the value read at the last load, not the last value sent.
+                // Compared against the value read at the last load or sent last.
                 if (mReadIsCAHInstalled != IsCAHInstalled)
                 {
                     ControllerServiceInstance.WriteFFHInstalled(isInstalled: IsCAHInstalled);
@@ -823,6 +823,8 @@ namespace VELNOLOR.ViewModels
                 IsModelNumberChanged = false;
                 IsUnitSerialNumberChanged = false;
                 IsTractorSerialNumberChanged = false;
+                mReadIsCAHInstalled = IsCAHInstalled;
+                mReadIsTractorEngineBlockInstalled = IsTractorEngineBlockInstalled;
 
                 MessageBox.Show("Sent Successfully", ShellWindow.Title, MessageBoxButton.OK, MessageBoxImage.Information);
 

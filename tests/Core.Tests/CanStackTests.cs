@@ -197,6 +197,17 @@ public class CanStackTests
     }
 
     [Fact]
+    public void ControllerSilentAfterTheDataRecorderEndsTheAlarmDownloadWithNoData()
+    {
+        var done = Download(m => m == "MSG_EXTRACTION_NO_DATA", m =>
+        {
+            if (m == "Extraction Completed")
+                unit.Online = false;
+        });
+        Assert.Equal((false, "MSG_EXTRACTION_NO_DATA"), (done.Last().Ok, done.Last().Message));
+    }
+
+    [Fact]
     public void DownloadCancelledAtStartReportsCancelledAndWritesNoFile()
     {
         unit.RecordData(17, T0);

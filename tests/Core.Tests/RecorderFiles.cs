@@ -25,10 +25,13 @@ internal static class RecorderFiles
         return frame.ToArray();
     }
 
-    /// <summary>Event 76: set point 18.0, tractor id, serials, model, logging settings.</summary>
-    public static byte[] ControllerInformation(uint time) => Frame(76, time, 0, new byte[] { 0x40, 0x02 }
+    /// <summary>
+    /// Event 76: set point 18.0, tractor id, serials, model, then the data coder configuration
+    /// (by default 8 sensors' 2-bit logging states in two bytes), system mode and hour meter states.
+    /// </summary>
+    public static byte[] ControllerInformation(uint time, byte[] dataCoder = null) => Frame(76, time, 0, new byte[] { 0x40, 0x02 }
         .Concat("TRK-0001\0\0"u8.ToArray()).Concat("USN12345678"u8.ToArray()).Concat("A-STA\0\0\0\0\0\0\0\0"u8.ToArray())
-        .Concat(new byte[] { 0xFF, 0xFF, 0x04, 0x02, 0x02, 0x55, 0xAA, 0x00, 0x00 }).ToArray());
+        .Concat(new byte[] { 0xFF, 0xFF }).Concat(dataCoder ?? new byte[] { 0x04, 0x02, 0x08, 0x95, 0xAA, 0x03, 0x00 }).ToArray());
 
     public static byte[] AdxHeader(string model = "A-STA") => Encoding.ASCII.GetBytes(
         "Filename:2024_03_05_14-00-00.ADX\n" +

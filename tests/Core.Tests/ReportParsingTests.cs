@@ -100,8 +100,11 @@ public class ReportParsingTests
         var softwareApplied = Frame(5, T0, 0x0E, 0x01, 0x30, 0x00);
         var controlMode = Frame(16, T0, 0, 0x01, 0x01);
         var controllerInfo = ControllerInformation(T0);
+        // No sensors (count 255): the system mode follows the count byte.
+        var noSensors = ControllerInformation(T0 + 60, new byte[] { 0x02, 0x02, 0xFF, 0x02, 0x00 });
         var moduleSerial = Frame(80, T0, 0, new byte[] { 0x01, 0x20 }.Concat(System.Text.Encoding.ASCII.GetBytes("CCU000000001")).ToArray());
-        var rows = ParseAdx(out _, functionsChanged, softwareApplied, controlMode, controllerInfo, moduleSerial);
+        var bothModules = Frame(33, T0, 0, 0x09);
+        var rows = ParseAdx(out _, functionsChanged, softwareApplied, controlMode, controllerInfo, noSensors, moduleSerial, bothModules);
 
         string Value(string label) => rows.First(r => r.DataContent == label).ValueContent;
         Assert.Equal("Metric", Value("Pressure Units"));
@@ -110,10 +113,16 @@ public class ReportParsingTests
         Assert.Equal("SV4 Loaded", Value("Control Mode Special Information"));
         Assert.Equal(("TRK-0001", "USN12345678", "A-STA"), (Value("Tractor Id"), Value("Unit Serial Number"), Value("Unit Model Number")));
         Assert.Equal("Snapshot Logging", Value("Return Air Temperature"));
+        // Sensor 2 is skipped but keeps its bit pair, so sensor 3 reads bits 6-7 of 0x95.
+        Assert.Equal("Snapshot Logging", Value("Ambient Air Temperature"));
+        Assert.Equal("Engine Continuous Run", Value("System Mode"));
+        Assert.Equal("Engine Start - Stop On", rows.Single(r => r.ID == 76 && r.DataContent == "System Mode" && r.ActualDateTime == Time(T0 + 60)).ValueContent);
+        Assert.All(rows.Where(r => r.ID == 33), r => Assert.Equal(DataTypeEnum.EventsData, r.RecordCategory));
+        Assert.Equal(2, rows.Count(r => r.ID == 33));
         Assert.Equal("CCU000000001", Value("CCU Main Serial Number"));
 
         // Event 76 (as 1 to 4): its heading row, then its items; other events keep their category.
-        var controllerRows = rows.Where(r => r.ID == 76).ToList();
+        var controllerRows = rows.Where(r => r.ID == 76 && r.ActualDateTime == Time(T0)).ToList();
         Assert.Equal(("Controller Information General", DataTypeEnum.Event), (controllerRows[0].DataContent, controllerRows[0].RecordCategory));
         Assert.All(controllerRows.Skip(1), r => Assert.Equal(DataTypeEnum.USBInfo, r.RecordCategory));
         Assert.Equal("18.0", Value("Set Point"));

@@ -278,8 +278,8 @@ namespace Renritia.CANManager
 						// A single NUL separates the text header from the binary recorder data.
 						streamADX.Write(System.Text.Encoding.ASCII.GetBytes("\0"));
 
-						// If no segment byte arrives within 5 seconds of the header being written,
-						// the run is cancelled with a no-data message.
+						// If no segment arrives for 5 seconds, the run is cancelled with a
+						// no-data message.
 						DateTime noDataDeadline = DateTime.Now.AddSeconds(5);
 
 						while (_continue && !_cancelled)
@@ -291,7 +291,7 @@ namespace Renritia.CANManager
 							}
 							// Checked before each receive as well as on foreign messages, so the
 							// timeout still fires when the bus is silent.
-							if (noDataDeadline < DateTime.Now && _bytesTransfered <= 0)
+							if (noDataDeadline < DateTime.Now)
 							{
 								_cancelled = true;
 								_continue = false;
@@ -322,7 +322,7 @@ namespace Renritia.CANManager
 								}
 								else
 								{
-									if (noDataDeadline < DateTime.Now && _bytesTransfered <= 0)
+									if (noDataDeadline < DateTime.Now)
 									{
 										_cancelled = true;
 										_continue = false;
@@ -344,6 +344,7 @@ namespace Renritia.CANManager
 								switch (id)
 								{
 									case (long)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_RECORDER_DATA_SEGMENT:
+										noDataDeadline = DateTime.Now.AddSeconds(5);
 										_bytesTransfered += canMsg.Length;
 										for (byte j = 0; j < canMsg.Length; j++)
 										{
@@ -412,8 +413,8 @@ namespace Renritia.CANManager
 		}
 
 		/// <summary>
-		/// Unlike the data recorder, this has no timeout, so with no completion, cancel or local
-		/// cancel the loop never ends.
+		/// Ends with a no-data message when no segment arrives for 5 seconds, as the data
+		/// recorder does.
 		/// </summary>
 		private bool ExtractAlarmRecorder()
 		{
@@ -432,6 +433,7 @@ namespace Renritia.CANManager
 				// lines differ in form from the first header line.
 				streamAAX.Write(string.Format("Extraction Method:{0}\n", extractionMethod));
 				streamAAX.Write("RECORDED ALARM BUFFER\n");
+				DateTime noDataDeadline = DateTime.Now.AddSeconds(5);
 
 				while (_continue && !_cancelled)
 				{
@@ -439,6 +441,13 @@ namespace Renritia.CANManager
 					{
 						SendStartRequest(CANEnums.CAN_RECORDER_TYPE.ALARM_RECORDER, null);
 						firstStart = false;
+					}
+					if (noDataDeadline < DateTime.Now)
+					{
+						_continue = false;
+						result = false;
+						CANDriver.GetCurrentInstance().NotifyUpgradeComplete?.Invoke(false, false, "MSG_EXTRACTION_NO_DATA", string.Empty);
+						break;
 					}
 
 					//-- IF EXTRT mesg received.
@@ -452,6 +461,7 @@ namespace Renritia.CANManager
 							switch (id)
 							{
 								case (long)CANEnums.CAN_COMMAND_TYPE.CAN_CMD_RECORDER_DATA_SEGMENT:
+									noDataDeadline = DateTime.Now.AddSeconds(5);
 									// _bytesTransfered is not reset here, so alarm progress
 									// continues from the data recorder's total.
 									_bytesTransfered += msg.Length;

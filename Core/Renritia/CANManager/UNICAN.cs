@@ -100,8 +100,8 @@ namespace Renritia.CANManager
         public UNICAN()
         {
             _channelList = new System.Collections.Generic.List<ChannelType>();
-            // -1 means no channel is selected. PreferDevice must succeed before sending or
-            // receiving; otherwise indexing the list with -1 throws.
+            // -1 means no channel is selected. Initialize selects the first channel it finds, and
+            // PreferDevice can select another.
             _selectedChannel = -1;
 
             if (Members.CANChannel == "KVASER" && Members.IsCANDriverDllFound("KVASER"))
@@ -182,6 +182,7 @@ namespace Renritia.CANManager
                 && !string.IsNullOrEmpty(chType.DeviceName))
             {
                 _channelList.Add(chType);
+                _selectedChannel = 0;
             }
 
             //Channel found?
@@ -319,7 +320,7 @@ namespace Renritia.CANManager
         {
             try
             {
-                // Uses the channel chosen by PreferDevice. With an empty list or no adapter, the
+                // Uses the selected channel. With an empty list or no adapter, the
                 // message is silently dropped.
                 if (_channelList != null && _channelList.Count > 0 && _activeCANDevice != null)
                 {

@@ -71,7 +71,11 @@ namespace Renritia.Common
             // A null audit is ignored without any error.
             if (audit != null)
             {
-                Logger.Write(audit);
+                LogEntry entryAuditLog = new LogEntry();
+                entryAuditLog.Title = audit.AuditOperation;
+                entryAuditLog.Message = string.Format("{0} (User: {1}, Type: {2}, Updated: {3})", audit.AuditMessage, audit.AuditUserName, audit.AuditType, audit.AuditUpdatedOn);
+                entryAuditLog.Categories.Add("Audit");
+                Logger.Write(entryAuditLog);
             }
         }
         #endregion

@@ -29,12 +29,7 @@ namespace VELNOLOR.EventsParser
             if (ADXUtilities.GetBitFromByte(rawDataRecord.RecordData[0], 3, 1) == 1)
             {
                 dataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, ParameterUnitType.None);
-                // Only the first row in the list is tagged as EventsData, so when both flags are
-                // set the second row keeps its default category.
-                if (dataCollector.Count == 0)
-                {
-                    dataModel.RecordCategory = DataTypeEnum.EventsData;
-                }
+                dataModel.RecordCategory = DataTypeEnum.EventsData;
                 dataModel.DataContent = "DataTrak Advanceed Installed";
                 dataCollector.Add(dataModel);
             }

@@ -396,14 +396,11 @@ namespace VELNOLOR.EventsParser
 
                             // total Number of Sensors
                             numOfItems = rawDataRecord.RecordData[byteIndex];
-
-                            // Unlike the other counts, 255 is tested before the index moves past
-                            // it, so the following params start at the count byte.
+                            ++byteIndex;
                             if (numOfItems == 255)
                             {
                                 continue;
                             }
-                            ++byteIndex;
 
                             byte sensorId = 0;
                             byte lastShift = 0;
@@ -411,7 +408,7 @@ namespace VELNOLOR.EventsParser
                             // bits. sensorId keeps running across bytes, so byte n covers sensors
                             // 4n to 4n+3.
                             byte shiftBy = 2;
-                            for (int i = 0; i < numOfItems; i++)
+                            for (int i = 0; i < numOfItems; i += 4)
                             {
                                 if (rawDataRecord.RecordData.Length <= byteIndex)
                                 {
@@ -422,7 +419,7 @@ namespace VELNOLOR.EventsParser
                                 ++byteIndex;
                                 lastShift = 0;
 
-                                for (int j = 0; j < 4; j++)
+                                for (int j = 0; j < 4 && i + j < numOfItems; j++)
                                 {
                                     reportDataModel = ADXUtilities.GetReportModelInstance(rawDataRecord, param.ParameterUnitType);
 
@@ -430,12 +427,11 @@ namespace VELNOLOR.EventsParser
                                     // display 'FieldName' from there..
 
                                     var sensor = VELNOLORSensors.Sensors.Find(x => x.Index == sensorId);
-                                    // A missing or skipped sensor moves to the next sensor id but
-                                    // does not move the bit position. The states of the later
-                                    // sensors in that byte then shift into lower bit pairs.
+                                    // A missing or skipped sensor gives no row but keeps its bit pair.
                                     if (sensor == null || sensor.SkipParam)
                                     {
                                         sensorId++;
+                                        lastShift = (byte)(lastShift + shiftBy);
                                         continue;
                                     }
                                     {
